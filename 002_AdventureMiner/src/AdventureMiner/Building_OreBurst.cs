@@ -1,0 +1,16 @@
+using UnityEngine;
+using System;
+
+namespace AdventureMiner
+{
+    public class Building_OreBurst : Building_Boost
+    {
+        [SerializeField] private string oreType;
+        [SerializeField] private double quantity;
+        public static Action OnBurst;
+
+        public override void GiveBoost(){
+            OnBurst();
+        }
+    }
+}

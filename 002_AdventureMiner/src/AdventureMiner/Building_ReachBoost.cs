@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace AdventureMiner
+{
+    public class Building_ReachBoost : Building_Boost
+    {
+        [SerializeField] private float reachMultiplier;
+        [SerializeField] private int buffTime;
+
+        /// <summary>
+        /// Method to give the boost to the player.
+        /// </summary>
+        public override void GiveBoost(){
+            buff.BuffMiner(new Buff(BuffType.Reach, reachMultiplier, buffTime));
+        }
+   }
+}

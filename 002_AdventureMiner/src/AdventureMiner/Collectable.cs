@@ -1,0 +1,21 @@
+using Common;
+using DG.Tweening;
+using System;
+using UnityEngine;
+
+namespace AdventureMiner {
+
+    public class Collectable : MonoBehaviour {
+        public static Action<int> OnCollectableCollected;
+        public Action<int> OnCollectableInstanceCollected;
+        [SerializeField] int value;
+        [SerializeField] GameObject collectFX;
+
+        private void OnTriggerEnter (Collider other) {
+            if (other.tag == "Player") {
+                OnCollectableCollected?.Invoke (value);
+                OnCollectableInstanceCollected?.Invoke (value);
+            }
+        }
+    }
+}

@@ -1,0 +1,178 @@
+using DG.Tweening;
+using System;
+using UnityEngine;
+
+namespace AdventureMiner
+{
+    public class CollectableFossil : MiningBlock
+    {
+        [SerializeField, Header("Fossil Block Settings")]
+        private FossilDefinition fossilDefinition;
+        [SerializeField]
+        private LayerMask blockLayer;
+        [SerializeField]
+        private Transform fossilVisual;
+
+        [SerializeField, Header("Collection Settings")]
+        private Outline outline;
+
+
+        [SerializeField]
+        private Animator animCollectable;
+        [SerializeField]
+        private float height;
+        [SerializeField]
+        private float spawnDistance;
+        private bool collected;
+        private Transform player;
+        private MiningBlock block;
+
+        public static Action<FossilDefinition> OnFossilFound;
+        public static Action<FossilDefinition, Transform> OnFossilCollected;
+        public static Action<FossilDefinition> OnFossilCollectionCompleted;
+        private bool minedWhenInactive;
+        private bool canBeCollected;
+
+        private bool reachedDestination;
+        // Start is called before the first frame update
+        void Start()
+        {
+            minedWhenInactive = true;
+            reachedDestination = false;
+
+            fossilVisual.localScale = Vector3.zero;
+            gameObject.SetActive(false);
+
+        }
+        void OnDestroy()
+        {
+            MiningInteractable.OnBlockMined -= BlockMined;
+        }
+
+        public void Setup(Vector3 destination)
+        {
+            var objP = CreatePublicInstance();
+            objP.transform.position = destination;
+
+            RandomizeSpawn();
+            gameObject.SetActive(true);
+            fossilVisual.DOScale(1f, .25f);
+            MiningInteractable.OnBlockMined += BlockMined;
+        }
+
+        void RandomizeSpawn()
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                var rdm = UnityEngine.Random.insideUnitCircle.normalized;
+                var rdmPos = transform.position + new Vector3(rdm.x, 0, rdm.y) * spawnDistance;
+                Ray ray = new Ray(rdmPos, -transform.up);
+
+                RaycastHit hit;
+
+                if (Physics.Raycast(ray, out hit, 10f, blockLayer))
+                {
+                    if (Vector3.Distance(transform.position, hit.transform.position) < 1f)
+                        continue;
+
+                    transform.position = rdmPos;
+                    Debug.DrawLine(rdmPos, hit.transform.position);                   
+                    break;
+                }
+            }
+        }
+
+     
+
+        void HandleComplete()
+        {
+            StartCoroutine(Exploding(fossilDefinition.GetScale()));
+        }
+
+        
+
+       
+        private void OnTriggerStay(Collider other)
+        {
+            if (!player && other.CompareTag(AppConfig.PLAYER_TAG))
+            {
+                CollectableItem col = other.GetComponent<CollectableItem>();
+
+                if (col && !col.CollectableType.Equals(CollectableType.Backpack))
+                {
+                    player = other.transform;
+                }
+            }
+        }
+
+        private void BlockMined(MiningBlock blockMined)
+        {
+            block = blockMined;
+
+            Collider[] hits = Physics.OverlapSphere(block.transform.position, 1.5f, 1 << 10);
+
+            bool isUndergroundFossil = hits.Length == 2 ? true : false;
+
+            if (!isUndergroundFossil)
+                return;
+
+            if (DOTween.IsTweening(fossilVisual))
+                return;
+
+                Vector3[] path = new Vector3[2];
+                path[0] = transform.position;
+                path[1] = block.transform.position;
+
+                var destroyer = fossilDefinition.GetFossilDestroyer(block.FossilID);
+
+                CollectableFossil fossil = gameObject.GetComponent<CollectableFossil>();
+                fossil.DestroyBlock = destroyer == null ? true : destroyer.DestroysFossil;
+
+                Debug.Log("Block to destroy: " + fossil.DestroyBlock);
+
+                var visual = Instantiate(fossilVisual, block.transform.position, fossilVisual.transform.localRotation, block.transform);
+
+                var seq = DOTween.Sequence();
+                seq.Join(visual.DOPath(path, .5f, PathType.CatmullRom, PathMode.Full3D));
+                seq.Join(visual.DOScale(Vector3.zero, .4f));
+                seq.Join(fossilVisual.DOScale(Vector3.zero, .6f));
+                
+               seq.OnComplete(() =>
+               {
+                   if (destroyer == null|| block.FossilID.Equals("FOSSIL_09"))
+                   {
+                       gameObject.SetActive(false);
+                       return;
+                   }
+                   if (GroundFossil.FirstFossilCollected)
+                   {
+                       SaveFossil();
+                       AnalyticsManager.Instance.OnTutorialComplete("fossil_tutorial");
+
+                       if (GameManager.Instance.QuestSaver.Quest == null)
+                       {
+                           GameManager.Instance.uiManager.uiInventory.AddQuestCompletionAction(HandleComplete);
+                           GameManager.Instance.uiManager.uiInventory.Open();
+                       }
+                       else
+                       {
+                           fossil.GetHit(10000, transform.position, transform.position);
+                       }
+
+                   }
+                   else
+                   {
+                       Destroy(gameObject);
+                   }
+               });
+        }
+
+        void SaveFossil()
+        {
+            fossilDefinition.UnLock();
+        }
+        public override void GetHit(double damage, Vector3 point, Vector3 normal)
+        {
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace AdventureMiner
+{
+    public class FossilCollectedUI : ScreenUI
+    {
+        public static Action OnFossilCollected;
+
+        [SerializeField] private GameObject fossilCollectedScreen = null;
+        [SerializeField] private Image fossilIcon = null;
+        [SerializeField] private Button closeButton = null;
+
+        private Transform collectedFossil;
+
+        private void Awake()
+        {
+            GoldenOre.OnFossilCollected += GroundFossilCollected;
+        }
+
+        private void OnDestroy()
+        {
+            GoldenOre.OnFossilCollected -= GroundFossilCollected;
+        }
+
+        private void GroundFossilCollected(string collectionName, Sprite icon, Transform fossil)
+        {
+            fossilIcon.sprite = icon;
+
+            collectedFossil = fossil;
+
+            ChangeLayer(collectedFossil.transform, 9); // Default Unlit
+
+            collectedFossil.SetParent(fossilIcon.transform);
+
+            collectedFossil.position = new Vector3(0, 0, 0);
+
+            gameObject.SetActive(true);
+
+            UnityAnalyticsHandler.Fossils.CollectFossil(collectionName, InGameManager.CurrentZone, InGameManager.CurrentLevel);
+
+            OnFossilCollected?.Invoke();
+
+        }
+
+        private void ChangeLayer(Transform obj, int layer)
+        {
+            if (obj == null)
+                return;
+
+            foreach (Transform child in obj)
+            {
+                if (child == null)
+                {
+                    continue;
+                }
+
+                child.gameObject.layer = layer;
+
+                ChangeLayer(child, layer);
+            }
+        }
+
+        public void CloseScreen()
+        {
+            gameObject.SetActive(false);
+
+            collectedFossil.gameObject.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+
+namespace AdventureMiner
+{
+    [Serializable]
+    public class IdleMinerDefinition
+    {
+        /// <summary>
+        /// A double price holds values far beyond the int range.
+        /// </summary>
+        public double price;
+		
+		public string miningOre;
+		
+		public int maxCapacity;
+		
+		public float timeToFillUp;
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using UnityEngine;
+
+namespace AdventureMiner
+{
+    public class Interactable : MonoBehaviour
+    {
+        [SerializeField]
+        private InteractableType type;
+
+        public static Action<InteractableType> OnPlayerEnterRange;
+        public Action OnPlayerEnterRangeInstance;
+        public static Action<InteractableType> OnPlayerExitRange;
+        public Action OnPlayerExitRangeInstance;
+
+        private void OnTriggerEnter(Collider other)
+        {
+            if (!other.tag.Equals(AppConfig.PLAYER_TAG))
+                return;
+            
+            OnPlayerEnterRange?.Invoke(type);
+            OnPlayerEnterRangeInstance?.Invoke();
+        }
+        
+        private void OnTriggerExit(Collider other)
+        {
+            if (!other.tag.Equals(AppConfig.PLAYER_TAG))
+                return;
+
+            OnPlayerExitRange?.Invoke(type);
+            OnPlayerExitRangeInstance?.Invoke();
+        }
+    }
+}

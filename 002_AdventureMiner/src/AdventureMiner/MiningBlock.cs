@@ -1,0 +1,234 @@
+using MoreMountains.NiceVibrations;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace AdventureMiner
+{
+    [SelectionBase]
+    public class MiningBlock : GamePiece
+    {
+        public static Action<MiningBlock> OnBlockHit, OnBlockMined;
+        public static bool DoubleOres = false;
+        private static GameObject oresContainer;
+        public static GameObject OresContainer => oresContainer;
+        public static int OresNotCollected => Prefs.IntOresNotCollected + GameObject.FindGameObjectsWithTag(Tags.Ore).Length;
+
+        [SerializeField] private OreTable oreTable;
+        [SerializeField] private double startingHP;
+        [SerializeField] private int oreWorth;
+        [SerializeField, Space] private string oreName = "";
+        [SerializeField] protected string hitEffectName;
+        [SerializeField, Space] private Transform blockObject;
+        [SerializeField] private Transform topObject;
+        [SerializeField] private MeshFilter topObjMeshFilter;
+        [SerializeField] private Renderer topObjRenderer;
+        [SerializeField] private Renderer blockRenderer;
+        [SerializeField] private float topObjectHeight;
+        [SerializeField] private TopObjectSettings[] randomTopObjs;
+
+        public float CurrentState { get; protected set; }
+        public int OreWorth => oreWorth;
+        public string OreName => oreName;
+        public Renderer TopObjRenderer => topObjRenderer;
+        public Renderer BlockRenderer => blockRenderer;
+        public double CurrentHP => currentHP;
+        protected double currentHP;
+        protected bool initialized;
+
+        private int currentOres = 0;
+        private Stack<CollectableOre> preloadedOres = new Stack<CollectableOre>();
+
+        private bool ignoreHitEffect;
+
+        private void Awake()
+        {
+            if(oresContainer == null)
+            {
+                oresContainer = new GameObject("Ores Container");
+            }
+
+            ignoreHitEffect = false;
+            blockObject.localScale = Vector3.one * tileSize;
+            topObjRenderer.sharedMaterial = oreTable.TopMaterial;
+            blockRenderer.sharedMaterial = oreTable.BlockMaterial;
+        }
+
+        private void SetVisualBasedOnState(float state)
+        {
+            topObjMeshFilter.sharedMesh = oreTable.GetMeshBasedOnState(state);
+            topObjRenderer.sharedMaterial = oreTable.GetMaterialBasedOnState(state);
+            topObject.localScale = Vector3.one * oreTable.GetTopObjectScale(state);
+            topObject.localPosition = new Vector3(0f, oreTable.GetTopObjHeightBasedOnState(state), 0f);
+            blockRenderer.sharedMaterial = oreTable.GetBlockMaterialBasedOnState(state);
+
+            if (randomTopObjs.Length > 0)
+            {
+                if (state == 0f)
+                {
+                    RemoveOldObjectOnTop();
+                }
+                else if (state < 1f)
+                {
+                    TopObjectSettings topSetting = randomTopObjs[UnityEngine.Random.Range(0, randomTopObjs.Length)];
+                    PutObjectOnTop(topSetting.objToBeTop, topSetting.randomScale, topSetting.randomRotationAxis, topSetting.additionalHeight);
+                }
+            }
+        }
+
+        private CollectableOre SpitOre(Vector3 position)
+        {
+            CollectableOre ore;
+
+            if (preloadedOres.Count == 0)
+            {
+                ore = CollectableOre.GetOre(oreName, position + Vector3.up, oreWorth);
+            }
+            else
+            {
+                ore = preloadedOres.Pop();
+                ore.transform.position = position + Vector3.up;
+            }
+
+            return ore;
+        }
+
+        public bool IsFullOfOres()
+        {
+            return currentOres >= oreTable.MaximumNumberOfOres;
+        }
+
+        public void PreloadOre()
+        {
+            if(IsFullOfOres() == false)
+            {
+                preloadedOres.Push(SpitOre(transform.position));
+            }
+        }
+
+        public void SetIgnoreHitEffect()
+        {
+            ignoreHitEffect = true;
+        }
+
+
+        public virtual void GetHit(double damage, Vector3 point, Vector3 normal)
+        {
+            currentHP -= damage;
+            float statePerHit = 1f / oreTable.HitsToBeMined;
+
+            bool willSpitOre = false;
+
+            if (DoubleOres)
+            {
+                if (currentOres + 1 < oreTable.MaximumNumberOfOres)
+                {
+                    currentHP -= damage;
+                    willSpitOre = true;
+                    CurrentState += statePerHit;
+                }
+            }
+
+            CurrentState += statePerHit;
+            willSpitOre = true;
+
+            bool breaking = CurrentState >= 1f;
+
+            if(breaking == false && currentHP <= 0)
+            {
+                currentHP = startingHP;
+                willSpitOre = true;
+            }
+
+            //In Debg Log attempt to spit ore message
+            Debug.Log($"Attempt to spit OreName:{oreName}, PartResilience:{startingHP}, OreCounter: {currentOres + 1}, HP Remaining:{currentHP}, IsBreaking: {breaking}, Double Ores:{DoubleOres}, statePerHit:{statePerHit}, currentState:{CurrentState}");
+
+            if (willSpitOre)
+            {
+                currentOres++;
+
+                CollectableOre spit = SpitOre(transform.position);
+
+                float randY = IsFullOfOres() ? (UnityEngine.Random.Range(0.5f, 0.75f) * tileSize) : (UnityEngine.Random.Range(0.3f, 0.5f) * tileSize);
+
+                SpitForce(spit, transform.position + Vector3.up * randY);
+
+                MoreMountains.NiceVibrations.MMVibrationManager.Haptic(HapticTypes.LightImpact);
+            }
+
+            if(ignoreHitEffect == false)
+            {
+                Vector3 effectPosition = transform.TransformPoint(point) - normal * 0.05f;
+                EffectHolder.PlayEffect(hitEffectName, effectPosition, Quaternion.identity);
+            }
+
+            OnBlockHit?.Invoke(this);
+
+            SetState(CurrentState);
+
+            if (CurrentState >= 1f)
+            {
+                OnBlockMined?.Invoke(this);
+            }
+        }
+
+        public virtual void SetState(float state)
+        {
+            CurrentState = state;
+
+            SetVisualBasedOnState(state);
+
+            if (CurrentState >= 1f)
+            {
+                Destroy(gameObject);
+            }
+        }
+
+        public override string ToString()
+        {
+            return GetType() + " " + oreName;
+        }
+
+        private void SetAsBlock(string name)
+        {
+            this.oreName = name;
+            this.oreTable = OreTable.GetOreTable(name);
+            this.startingHP = oreTable.BlockHitsToBeMined;
+            this.oreWorth = this.oreTable.OreValue;
+            this.CurrentState = 0f;
+            this.preloadedOres.Clear();
+            this.currentOres = 0;
+            this.name = name;
+        }
+
+        public static void ClearContainer()
+        {
+            if(oresContainer != null)
+            {
+                Tweening.FadeAndDestroy(oresContainer);
+            }
+        }
+
+        public static MiningBlock GetMiningBlock(string name, Vector3 position, float state = 0f)
+        {
+            Transform t = FindObjectOfType<MiningBlock>().transform;
+
+            MiningBlock newBlock = Instantiate(t.gameObject).GetComponent<MiningBlock>();
+
+            newBlock.transform.SetParent(t.parent);
+
+            newBlock.SetAsBlock(name);
+
+            newBlock.currentHP = newBlock.startingHP;
+
+            newBlock.transform.position = position;
+
+            newBlock.gameObject.SetActive(true);
+
+            newBlock.SetVisualBasedOnState(state);
+
+            return newBlock;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using UnityEngine;
+
+namespace AdventureMiner
+{
+    public class Mountain : MonoBehaviour
+    {
+        public static Action<Mountain> OnMountainCreated;
+        public static Action<Mountain> OnMountainDestroyed;
+
+        private MeshRenderer renderer;
+        public MeshRenderer Renderer => renderer;
+
+        private void Awake()
+        {
+            renderer = GetComponentInChildren<MeshRenderer>();
+        }
+
+        private void Start()
+        {
+            OnMountainCreated?.Invoke(this);
+            PathManager.ObstecleList.Add(this.GetType());
+        }
+
+        private void OnDestroy()
+        {
+            OnMountainDestroyed?.Invoke(this);
+            PathManager.ObstecleList.Remove(this.GetType());
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+
+namespace AdventureMiner
+{
+	[Serializable]
+	public class SpecialEffectAndObject
+	{
+		/// <summary>
+		/// SpecialEffectType is a flags enum, so one entry can hold combined effects.
+		/// </summary>
+		public SpecialEffectType SpecialEffectType;
+		
+		public GameObject ReferencedObject;
+	}
+}

@@ -1,0 +1,15 @@
+namespace SytaVex
+{
+    public abstract class AMenu : YCBehaviour
+    {
+        /// <summary>
+        /// Both bodies are empty, so subclasses override only the ones they need.
+        /// </summary>
+        public virtual void Display()
+        {
+        }
+        public virtual void Hide()
+        {
+        }
+    }
+}

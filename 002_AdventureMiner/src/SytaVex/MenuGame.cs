@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace SytaVex
+{
+    public class MenuGame : AMenu
+    {
+        /// <summary>
+        /// Public, so Unity serializes it and it can be assigned in the Inspector.
+        /// </summary>
+        public Button bBack;
+
+        void Start()
+        {
+        }
+    }
+}

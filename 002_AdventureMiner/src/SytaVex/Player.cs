@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace SytaVex
+{
+	public class Player : YCBehaviour
+	{
+		public Player()
+		{
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace SytaVex
+{
+	public class Shortcut : YCBehaviour
+	{
+		public Shortcut()
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace SytaVex
+{
+	public sealed class UtilsEase
+	{
+	}
+}
