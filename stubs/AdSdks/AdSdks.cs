@@ -1,0 +1,38 @@
+// Stand-ins for the ad SDKs (services, not rebuilt): Selrenor MobileMonetization, NorvoVikUnity's ads
+// extensions and EasyAds. They show nothing and report at once: an interstitial counts as loaded and
+// shown; removing ads is a purchase, and it answers unpaid.
+using System;
+using System.Collections.Generic;
+
+namespace Selrenor.MobileMonetization
+{
+    public static class AdvertisingSystem
+    {
+        public static bool IsInterstitialLoaded(string adNetwork) => true;
+    }
+}
+
+namespace Selrenor.MobileMonetization.Scripts.Data
+{
+    /// <summary>Marker: the scripts only import this namespace.</summary>
+    public static class ImportedNamespace { }
+}
+
+namespace NorvoVikUnity.Scripts.AdsExtensions.CoreUnity
+{
+    /// <summary>A rewarded-video placement: its id and whether it can play.</summary>
+    public class RewardedVideoAdPlacement
+    {
+        public static readonly List<RewardedVideoAdPlacement> placements = new List<RewardedVideoAdPlacement>();
+        public string id = "";
+        public bool isPlayable;
+    }
+}
+
+public class EasyAds
+{
+    public static EasyAds Instance { get; } = new EasyAds();
+
+    /// <summary>Runs the action once ads are bought away; unpaid here, so it never runs.</summary>
+    public void RemoveAds(Action onAdsRemoved) { }
+}
