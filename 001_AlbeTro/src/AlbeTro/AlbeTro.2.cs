@@ -17,14 +17,17 @@ namespace AlbeTro
         public int multipleAmount;
         public int continuousInterval;
         public float continuousDuration;
+        public int preLoadedID;
     }
     /// <summary>
     /// Unity saves enum fields as integers, so add members only at the end.
     /// </summary>
     public enum VibrationType
     {
-        Haptics,
-        Transient
+        Haptic,
+        Transient,
+        Preset,
+        PreLoaded
     }
     
     public enum VibrationMode

@@ -17,11 +17,24 @@ namespace AlbeTro
 
         public bool pause = false;
         public bool running = false;
+        private Coroutine routine;
+
+        public ContinuousVibration(VibrationData data, MonoBehaviour monoBehaviour, bool rumble = false)
+        {
+            type = data.type;
+            this.monoBehaviour = monoBehaviour;
+            this.rumble = rumble;
+            duration = data.continuousDuration;
+            frameInterval = data.continuousInterval;
+            intensity = data.intensity;
+            sharpness = data.sharpness;
+            hapticType = data.haptic;
+        }
 
         public ContinuousVibration Start()
         {
             running = true;
-            monoBehaviour.StartCoroutine(Vibration());
+            routine = monoBehaviour.StartCoroutine(Vibration());
             return this;
         }
 
@@ -29,7 +42,7 @@ namespace AlbeTro
         {
             running = false;
             pause = false;
-            monoBehaviour.StopCoroutine(Vibration());
+            monoBehaviour.StopCoroutine(routine);
             return this;
         }
 
@@ -129,15 +142,15 @@ namespace AlbeTro
                         if (instance.rumble)
                         {                         
                             HapticVibration(
-                                data.hapticType,
+                                data.haptic,
                                 true,
-                                instance
+                                monoBehaviour ?? instance
                                 );
                         }
                         else
                         {
                             HapticVibration(
-                                data.hapticType,
+                                data.haptic,
                                 false,
                                 null,
                                 iOSDefaultOnIncompatible
@@ -154,7 +167,7 @@ namespace AlbeTro
                                 data.intensity,
                                 data.sharpness,
                                 true,
-                                instance
+                                monoBehaviour ?? instance
                                 );
                         }
                         else
@@ -176,7 +189,7 @@ namespace AlbeTro
                                 instance.vibrationDataDB.patterns[data.preLoadedID].intensity,
                                 instance.vibrationDataDB.patterns[data.preLoadedID].sharpness,
                                 true,
-                                instance
+                                monoBehaviour ?? instance
                                 ); 
                         }
                         else

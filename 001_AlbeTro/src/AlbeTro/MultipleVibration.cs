@@ -1,3 +1,4 @@
+using System.Collections;
 using MoreMountains.NiceVibrations;
 using UnityEngine;
 
@@ -24,11 +25,40 @@ public class MultipleVibration
 
 	public HapticTypes hapticType;
 
+	public MultipleVibration(VibrationData data, MonoBehaviour monoBehaviour, bool rumble = false)
+	{
+		type = data.type;
+		this.monoBehaviour = monoBehaviour;
+		this.rumble = rumble;
+		tapAmount = data.multipleAmount;
+		frameInterval = data.multipleInterval;
+		intensity = data.intensity;
+		sharpness = data.sharpness;
+		hapticType = data.haptic;
+	}
+
 	public void Start()
 	{
+		monoBehaviour.StartCoroutine(Vibration());
+	}
+
+	private IEnumerator Vibration()
+	{
+		for (int tap = 0; tap < tapAmount; tap++)
+		{
+			Vibrate();
+			for (int i = 0; i < frameInterval; i++)
+				yield return new WaitForEndOfFrame();
+		}
 	}
 
 	private void Vibrate()
 	{
+		if (type == VibrationType.Preset)
+			AlbeTroVibrator.SimpleVibration();
+		else if (type == VibrationType.Haptic)
+			AlbeTroVibrator.HapticVibration(hapticType, rumble, monoBehaviour);
+		else
+			AlbeTroVibrator.TransientVibration(intensity, sharpness, rumble, monoBehaviour);
 	}
 }

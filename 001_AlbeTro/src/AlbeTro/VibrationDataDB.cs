@@ -10,4 +10,17 @@ namespace AlbeTro;
 public class VibrationDataDB : ScriptableObject
 {
 	public List<VibrationDataAsset> VibrationDataAssets;
+
+	/// <summary>
+	/// The assets' vibrations in list order; a pre-loaded vibration names one by its index.
+	/// </summary>
+	public List<VibrationData> patterns => VibrationDataAssets.ConvertAll(asset => asset.data);
+
+	public VibrationData GetVibrationData(string assetName)
+	{
+		VibrationDataAsset asset = VibrationDataAssets.Find(a => a.name == assetName);
+		if (asset == null)
+			throw new KeyNotFoundException("No vibration data named " + assetName + " in " + name);
+		return asset.data;
+	}
 }

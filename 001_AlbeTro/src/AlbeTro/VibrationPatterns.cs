@@ -7,7 +7,7 @@ public static class VibrationPatterns
 	private const string patternPrefix = "Vibration_";
 
 	/// <summary>
-	/// Always null here; callers must handle a missing pattern.
+	/// The asset Vibration_1 of the vibrator's database.
 	/// </summary>
-	public static VibrationData Pattern1 => null;
+	public static VibrationData Pattern1 => AlbeTroVibrator.VibrationDataDB.GetVibrationData(patternPrefix + 1);
 }
