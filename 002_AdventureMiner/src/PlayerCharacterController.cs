@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 /// <summary>
 /// Turns the figure toward the stick direction and drives the animator's "move" float.
 /// </summary>
@@ -15,10 +17,37 @@ public class PlayerCharacterController : MonoBehaviour
     private Vector3 originalPosition;
     private Quaternion originalRotation;
 
+    public GameObject Model { get; set; }
+    public GameObject PickaxeModel { get; set; }
+    public Renderer ModelRenderer { get; set; }
+    public Renderer SecondModelRenderer { get; set; }
+    public List<GameObject> PowerEffects { get; set; }
+    public List<GameObject> ReachEffects { get; set; }
+    public Dictionary<Image, (Material material, bool isEffectMeshRenderer)> MaterialDict { get; set; }
+
+    /// <summary>
+    /// True while the mining animation is still playing.
+    /// </summary>
+    public bool IsMining
+    {
+        get
+        {
+            if (animator == null) return false;
+            AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
+            return state.IsName("Mining Animation") && state.normalizedTime < 1f;
+        }
+    }
+
     private void Awake()
     {
         originalPosition = transform.position;
         originalRotation = transform.rotation;
+        GameController.onLevelStarted += OnStartLevel;
+    }
+
+    private void OnDestroy()
+    {
+        GameController.onLevelStarted -= OnStartLevel;
     }
     public void SetAnimator(Animator animator)
     {
@@ -65,7 +94,10 @@ public class PlayerCharacterController : MonoBehaviour
     /// </summary>
     private void OnStartLevel()
     {
-        
+        transform.position = originalPosition;
+        transform.rotation = originalRotation;
+        SetCanWalk(true);
+        onCharacterReset?.Invoke();
     }
     /// <summary>
     /// Sets the state of the character
@@ -82,6 +114,11 @@ public class PlayerCharacterController : MonoBehaviour
     public void SetSpeed(float speed)
     {
         moveSpeed = speed;
+    }
+    public void StartMiningAnimation()
+    {
+        if (animator == null) return;
+        animator.Play("Mining Animation");
     }
     public float GetAnimatorFloat(string parameter)
     {

@@ -8,7 +8,16 @@ namespace Selrenor.MobileMonetization
 {
     public static class AdvertisingSystem
     {
+        /// <summary>The interstitials shown, by placement (not part of the real SDK).</summary>
+        public static readonly List<string> Shown = new List<string>();
+
         public static bool IsInterstitialLoaded(string adNetwork) => true;
+
+        public static void ShowInterstitial(string placement)
+        {
+            Shown.Add(placement);
+            UnityEngine.Debug.Log("[Ads] interstitial " + placement);
+        }
     }
 }
 

@@ -309,6 +309,19 @@ namespace UnityEngine
         }
     }
 
+    public class MissingComponentException : Exception
+    {
+        public MissingComponentException(string message) : base(message) { }
+    }
+
+    /// <summary>Unity's JSON of an object's public and [SerializeField] fields, here by System.Text.Json.</summary>
+    public static class JsonUtility
+    {
+        static readonly JsonSerializerOptions Options = new JsonSerializerOptions { IncludeFields = true };
+        public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), Options);
+        public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, Options);
+    }
+
     public class TextAsset : Object
     {
         public TextAsset() : this("") { }

@@ -172,10 +172,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Records parameters and the state it is told to play; no clips run.</summary>
+    /// <summary>Records parameters and the state it is told to play; no clips run, every state lasts one second.</summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        float stateStart;
         public string CurrentState { get; private set; } = "";
         public List<string> Triggers { get; } = new List<string>();
         public void SetFloat(string name, float value) => parameters[name] = value;
@@ -185,7 +186,17 @@ namespace UnityEngine
         public void SetInteger(string name, int value) => parameters[name] = value;
         public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
         public void SetTrigger(string name) { parameters[name] = true; Triggers.Add(name); }
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) => CurrentState = stateName;
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { CurrentState = stateName; stateStart = Time.time - normalizedTime; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(CurrentState, Time.time - stateStart);
+    }
+
+    public struct AnimatorStateInfo
+    {
+        readonly string state;
+        internal AnimatorStateInfo(string state, float normalizedTime) { this.state = state; this.normalizedTime = normalizedTime; }
+        public bool IsName(string name) => state == name;
+        public float length => 1f;
+        public float normalizedTime { get; }
     }
 
     /// <summary>Remembers whether it was told to play; emits nothing.</summary>

@@ -16,7 +16,12 @@ namespace Game.Tests
             Host.Reset(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
         }
 
-        public void Dispose() => Host.Reset();
+        public virtual void Dispose()
+        {
+            var thrown = Host.Exceptions.ToArray();
+            Host.Reset();
+            Assert.Empty(thrown);
+        }
 
         protected static GameObject Make(string name, Transform parent = null)
         {

@@ -23,25 +23,59 @@ namespace AdventureMiner
 		{
 		}
 
+		/// <summary>
+		/// Hits every block in the radius on the exploding layer, then breaks the barrel.
+		/// </summary>
 		void Explode()
 		{
+			FindHitBlocks();
+			if (explodingFX != null)
+				explodingFX.Play();
+			foreach (MiningBlock block in hitBlocks)
+				block.GetHit(1, Vector3.zero, Vector3.up);
+			SetState(1f);
 		}
 
 		void FindHitBlocks()
 		{
+			hitBlocks = new List<MiningBlock>();
+			foreach (Collider hit in Physics.OverlapSphere(transform.position, radius, explodingLayer))
+			{
+				MiningBlock block = hit.GetComponentInParent<MiningBlock>();
+				if (block != null && block != this && !block.IsBroken && !hitBlocks.Contains(block))
+					hitBlocks.Add(block);
+			}
+			hitBlockOresQty = hitBlocks.Count;
 		}
 
 		IEnumerator LoadOresAndExplode()
 		{
-			return null;
+			if (animator != null)
+				animator.SetTrigger("Explode");
+			yield return new WaitForSeconds(explodingTime);
+			Explode();
 		}
 
+		/// <summary>
+		/// The first hit lights the barrel; it explodes after its time.
+		/// </summary>
 		public override void GetHit(double damage, Vector3 point, Vector3 normal)
 		{
+			if (CurrentState > 0f)
+				return;
+			CurrentState = 0.5f;
+			OnBlockHit?.Invoke(this);
+			StartCoroutine(LoadOresAndExplode());
 		}
 
 		public override void SetState(float state)
 		{
+			CurrentState = state;
+			if (state >= 1f)
+			{
+				OnBlockMined?.Invoke(this);
+				Destroy(gameObject);
+			}
 		}
 	}
 }

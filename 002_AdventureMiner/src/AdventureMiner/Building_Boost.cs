@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace AdventureMiner
@@ -7,6 +8,24 @@ namespace AdventureMiner
     /// </summary>
     public abstract class Building_Boost : MonoBehaviour
     {
+        public static Building_Boost Instance;
+
+        /// <summary>
+        /// What the boost gives.
+        /// </summary>
+        [Serializable]
+        public class BoostData
+        {
+            public double amount;
+        }
+
+        [SerializeField] protected BoostData data;
+
+        /// <summary>
+        /// The player's miner, who takes the boost.
+        /// </summary>
+        protected Miner buff => Player.Instance.buffs;
+
         public abstract void GiveBoost();
     }
 }

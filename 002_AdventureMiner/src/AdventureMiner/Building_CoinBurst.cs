@@ -10,6 +10,9 @@ namespace AdventureMiner
 		[SerializeField] ParticleSystem coinBurstFX;
 		public override void GiveBoost()
 		{
+			Cash.AddCoins(coinReward);
+			coinBurstFX.Play();
+			OnBurst?.Invoke();
 		}
 	}
 }

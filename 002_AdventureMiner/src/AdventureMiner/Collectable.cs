@@ -10,6 +10,9 @@ namespace AdventureMiner {
         public Action<int> OnCollectableInstanceCollected;
         [SerializeField] int value;
         [SerializeField] GameObject collectFX;
+        [HideInInspector] public bool isBackpack;
+
+        public BackpackMaster Controller => BackpackMaster.Instance;
 
         private void OnTriggerEnter (Collider other) {
             if (other.tag == "Player") {

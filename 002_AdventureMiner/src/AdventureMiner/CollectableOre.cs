@@ -1,5 +1,6 @@
 using DG.Tweening;
 using System;
+using System.Collections;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -23,19 +24,31 @@ namespace AdventureMiner
         // Event triggered when stack is full.
         [SerializeField]
         private UnityEvent stackFullEvent;
+        // Models shown in the backpack for this ore.
+        public GameObject[] visualBlocks;
+        // Power-ups this piece carries.
+        public int PowerUps;
 
         private Rigidbody rb;
         private Collider col;
         private bool collected;
         private bool onGround;
+        private string oreName;
 
         // Whether this ore can be collected by the player.
         public bool CanBeCollected => onGround;
+
+        // Value of this ore, which also names its type.
+        public int Ores => OreCalculator.ValueForOre(oreName);
+
+        // Sell price of this ore.
+        public double price => OreTable.GetOreTable(oreName).definitionsDictionary[oreName].price;
 
         private void Awake()
         {
             rb = GetComponent<Rigidbody>();
             col = GetComponent<Collider>();
+            collectable.OnCollectableInstanceCollected += BeCollected;
         }
 
         // Subscribe to mining hit events.
@@ -95,11 +108,22 @@ namespace AdventureMiner
         // Set this ore instance as specified ore type.
         private void SetAsOre(string name)
         {
+            oreName = name;
             oreTable.SetAsOre(name);
         }
 
+        // The player touched this ore's collectable.
         private void BeCollected(int value)
         {
+            BeCollected();
+        }
+
+        // Waits until the ore may be picked up, then collects it at once when AutoCollect is on.
+        private IEnumerator PlayCollect()
+        {
+            yield return new WaitForSeconds(timeBeforeCollect);
+            if (AutoCollect)
+                BeCollected();
         }
 
         // Called when player has picked this ore. Destroys it and increases the stack.

@@ -600,13 +600,13 @@ namespace AdventureMiner {
                 return;
             }
 
-            OreBlock nearestBlock = null;
+            MiningBlock nearestBlock = null;
             var lowestDistance = Mathf.Infinity;
 
             foreach (var hit in hitInfo) {
                 if (hit.collider == null)
                     continue;
-                var hitBlock = hit.collider.GetComponent<OreBlock> ();
+                var hitBlock = hit.collider.GetComponent<MiningBlock> ();
                 if (hitBlock == null)
                     continue;
                 var blockDistance = Vector3.Distance (hit.transform.position, transform.position);
@@ -669,15 +669,15 @@ namespace AdventureMiner {
                 if (decreaseQuantity >= leastValue && blocksCollected.IsEmpty () == false) {
                     OnOreRemoved?.Invoke (leastName);
                     decreaseQuantity -= leastValue;
-                    blocksCollected.RemoveAt (blocksCollected.Count - 1);
+                    blocksCollected.Remove (leastName);
                 } else {
                     var newValue = leastValue - decreaseQuantity;
                     var newName = OreCalculator.ExtractOre (newValue);
                     decreaseQuantity = 0;
-                    var value = blocksCollected[blocksCollected.Count - 1];
+                    var value = blocksCollected[blocksCollected.IndexOf (leastName)];
                     var oldName = OreCalculator.ExtractOre (value);
                     OnOreRemoved?.Invoke (oldName);
-                    blocksCollected[blocksCollected.Count - 1] = newName;
+                    blocksCollected[blocksCollected.IndexOf (leastName)] = newName;
                     OnOreCollected?.Invoke (newName);
                 }
             }
@@ -689,14 +689,14 @@ namespace AdventureMiner {
         /// <param name="speedMultiplier">The speed multiplier requested</param>
         /// <param name="time">The duration of the speed boost.</param>
         public void ChangeSpeedForTime (float speedMultiplier, int time) {
-            var newValue = EquippedBonusesManager.ActualValueFor (SpecialEffectType.Velocity);
-            this.speedMultiplier = newValue;
+            this.speedMultiplier = speedMultiplier;
             OnSpeedBoostStarted?.Invoke (
                 EquippedBonusesManager.ActualValueFor (SpecialEffectType.Velocity));
             PlayFX (SpecialEffectType.Velocity);
             if (time <= 0) return;
             speedCoroutine.MustStop (this);
             speedCoroutine = this.WaitForSeconds (time, () => {
+                this.speedMultiplier = 1;
                 OnSpeedBoostStarted?.Invoke (0);
                 OnBuffEnded?.Invoke (SpecialEffectType.Velocity);
             });
@@ -708,14 +708,14 @@ namespace AdventureMiner {
         /// <param name="strengthMultiplier">The strength multiplier requested</param>
         /// <param name="time">The duration of the strength boost.</param>
         public void ChangeStrengthForTime (float strengthMultiplier, int time) {
-            var newValue = EquippedBonusesManager.ActualValueFor (SpecialEffectType.Damage);
-            this.strengthMultiplier = newValue;
+            this.strengthMultiplier = strengthMultiplier;
             OnStrengthBoostStarted?.Invoke (
                 EquippedBonusesManager.ActualValueFor (SpecialEffectType.Damage));
             PlayFX (SpecialEffectType.Damage);
             if (time <= 0) return;
             strengthCoroutine.MustStop (this);
             strengthCoroutine = this.WaitForSeconds (time, () => {
+                this.strengthMultiplier = 1;
                 OnStrengthBoostStarted?.Invoke (0);
                 OnBuffEnded?.Invoke (SpecialEffectType.Damage);
             });
@@ -727,14 +727,14 @@ namespace AdventureMiner {
         /// <param name="reachMultiplier">The reach multiplier requested</param>
         /// <param name="time">The duration of the reach boost.</param>
         public void ChangeReachForTime (float reachMultiplier, int time) {
-            var newValue = EquippedBonusesManager.ActualValueFor (SpecialEffectType.Reach);
-            this.reachMultiplier = newValue;
+            this.reachMultiplier = reachMultiplier;
             OnReachBoostStarted?.Invoke (
                 EquippedBonusesManager.ActualValueFor (SpecialEffectType.Reach));
             PlayFX (SpecialEffectType.Reach);
             if (time <= 0) return;
             reachCoroutine.MustStop (this);
             reachCoroutine = this.WaitForSeconds (time, () => {
+                this.reachMultiplier = 1;
                 OnReachBoostStarted?.Invoke (0);
                 OnBuffEnded?.Invoke (SpecialEffectType.Reach);
             });
@@ -797,8 +797,14 @@ namespace AdventureMiner {
             OnOreCollected?.Invoke (OreCalculator.OreForValue (value));
         }
 
+        /// <summary>
+        /// Takes up to the given quantity of ores out of the backpack, the last put in first.
+        /// </summary>
         public Transform[] GetOres (int quantity) {
-            return null;
+            int count = Mathf.Min (quantity, blocksInBackpack.Count);
+            var ores = blocksInBackpack.GetRange (blocksInBackpack.Count - count, count);
+            blocksInBackpack.RemoveRange (blocksInBackpack.Count - count, count);
+            return ores.ConvertAll (ore => ore.transform).ToArray ();
         }
     }
 }

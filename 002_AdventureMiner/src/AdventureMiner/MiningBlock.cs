@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace AdventureMiner
 {
@@ -10,6 +11,15 @@ namespace AdventureMiner
     public class MiningBlock : GamePiece
     {
         public static Action<MiningBlock> OnBlockHit, OnBlockMined;
+
+        /// <summary>
+        /// The same event as OnBlockHit.
+        /// </summary>
+        public static Action<MiningBlock> OnAnyBlockHit
+        {
+            get => OnBlockHit;
+            set => OnBlockHit = value;
+        }
         public static bool DoubleOres = false;
         private static GameObject oresContainer;
         public static GameObject OresContainer => oresContainer;
@@ -27,6 +37,8 @@ namespace AdventureMiner
         [SerializeField] private Renderer blockRenderer;
         [SerializeField] private float topObjectHeight;
         [SerializeField] private TopObjectSettings[] randomTopObjs;
+        [SerializeField] private float tileSize = 1f;
+        public UnityEvent onDestroyedEvent = new UnityEvent();
 
         public float CurrentState { get; protected set; }
         public int OreWorth => oreWorth;
@@ -34,6 +46,7 @@ namespace AdventureMiner
         public Renderer TopObjRenderer => topObjRenderer;
         public Renderer BlockRenderer => blockRenderer;
         public double CurrentHP => currentHP;
+        public bool IsBroken => CurrentState >= 1f;
         protected double currentHP;
         protected bool initialized;
 
@@ -41,9 +54,11 @@ namespace AdventureMiner
         private Stack<CollectableOre> preloadedOres = new Stack<CollectableOre>();
 
         private bool ignoreHitEffect;
+        private GameObject objectOnTop;
 
         private void Awake()
         {
+            oreTable = OreTable.GetOreTable(oreName) ?? oreTable;
             if(oresContainer == null)
             {
                 oresContainer = new GameObject("Ores Container");
@@ -83,7 +98,7 @@ namespace AdventureMiner
 
             if (preloadedOres.Count == 0)
             {
-                ore = CollectableOre.GetOre(oreName, position + Vector3.up, oreWorth);
+                ore = CollectableOre.GetOre(oreName, position + Vector3.up, Quaternion.identity, false);
             }
             else
             {
@@ -105,6 +120,48 @@ namespace AdventureMiner
             {
                 preloadedOres.Push(SpitOre(transform.position));
             }
+        }
+
+        /// <summary>
+        /// Lands a spat ore at the given height, beside the block by up to half a tile.
+        /// </summary>
+        private void SpitForce(CollectableOre ore, Vector3 target)
+        {
+            Vector2 side = UnityEngine.Random.insideUnitCircle * tileSize * 0.5f;
+            ore.transform.position = target + new Vector3(side.x, 0f, side.y);
+        }
+
+        private void PutObjectOnTop(GameObject obj, Vector2 randomScale, Vector3 randomRotationAxis, float additionalHeight)
+        {
+            RemoveOldObjectOnTop();
+            Quaternion rotation = Quaternion.AngleAxis(UnityEngine.Random.Range(0f, 360f), randomRotationAxis);
+            objectOnTop = Instantiate(obj, topObject.position + Vector3.up * additionalHeight, rotation, transform);
+            objectOnTop.transform.localScale *= UnityEngine.Random.Range(randomScale.x, randomScale.y);
+        }
+
+        private void RemoveOldObjectOnTop()
+        {
+            if (objectOnTop != null)
+                Destroy(objectOnTop);
+        }
+
+        /// <summary>
+        /// Takes a hit of the miner's pickaxe; false when the block is already mined.
+        /// </summary>
+        public bool Hit(double damage)
+        {
+            if (IsBroken)
+                return false;
+            GetHit(damage, Vector3.up * 0.5f, Vector3.up);
+            return true;
+        }
+
+        /// <summary>
+        /// Whether mining has opened the block.
+        /// </summary>
+        public bool IsOpen()
+        {
+            return CurrentState > 0f;
         }
 
         public void SetIgnoreHitEffect()

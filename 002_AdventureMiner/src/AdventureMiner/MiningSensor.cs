@@ -11,6 +11,8 @@ namespace AdventureMiner
 
         public int numberOfCloseBlocks => closeBlocks.Count;
 
+        private LayerMask miningLayer;
+
         private void Awake()
         {
             closeBlocks = new List<MiningBlock>(32);
@@ -24,9 +26,26 @@ namespace AdventureMiner
             MiningBlock.OnBlockMined -= BlockMined;
         }
 
+        public void Initialize(LayerMask miningLayer)
+        {
+            this.miningLayer = miningLayer;
+            closeBlocks.Clear();
+            depletedBlocks.Clear();
+        }
+
+        /// <summary>
+        /// Drops the blocks that were mined or destroyed since they came close.
+        /// </summary>
+        public void Clear()
+        {
+            depletedBlocks.AddRange(closeBlocks.FindAll(b => b == null || b.IsBroken));
+            closeBlocks.RemoveAll(depletedBlocks.Contains);
+            depletedBlocks.Clear();
+        }
+
         private void OnTriggerEnter(Collider other)
         {
-            if (other.TryGetComponent(out MiningBlock block) && block.CurrentState < 1f)
+            if ((miningLayer & (1 << other.gameObject.layer)) != 0 && other.TryGetComponent(out MiningBlock block) && block.CurrentState < 1f)
             {
                 closeBlocks.Add(block);
             }

@@ -24,6 +24,10 @@ namespace AdventureMiner
 		[SerializeField] private GameObject hitVFX;
 		
 		private float hitTimer;
+
+		// Hits taken so far, and whether hits count
+		private int hits;
+		private bool isActive = true;
 		
 		// Store a reference to the collider of this mining structure
 		private Collider mineCollider;

@@ -387,7 +387,7 @@ namespace AdventureMiner
 	}
 
 	[Serializable]
-	public class RowToSavingText
+	public partial class RowToSavingText
 	{
 		public float worldPosition;
 		public List<BlockState> blockStates;

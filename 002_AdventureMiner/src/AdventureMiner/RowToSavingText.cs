@@ -3,8 +3,7 @@ using UnityEngine;
 
 namespace AdventureMiner
 {
-	[Serializable]
-	public class RowToSavingText
+	public partial class RowToSavingText
 	{
 		/// <summary>
 		/// row and column are plain ints with no range check here.

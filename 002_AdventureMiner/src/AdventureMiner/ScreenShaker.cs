@@ -51,6 +51,14 @@ namespace AdventureMiner
 		{
 			if (!block.IsBroken && hittingBlocks) return;
 
+			Shake();
+		}
+
+		/// <summary>
+		/// Shakes every camera for the set time
+		/// </summary>
+		public void Shake()
+		{
 			foreach (CinemachineBasicMultiChannelPerlin perlin in perlins)
 			{
 				perlin.m_AmplitudeGain = intensity;

@@ -23,6 +23,20 @@ namespace AdventureMiner
 		
 		Money = 32,
 		
-		Random = 64
+		Random = 64,
+
+		/// <summary>
+		/// Other names of the same effects.
+		/// </summary>
+		Damage = Strength,
+		StrengthBoost = Strength,
+		ReachBoost = Reach,
+		ExtraGold = DoubleOres,
+		DoubleOresBoost = DoubleOres,
+		Velocity = Speed,
+		SpeedBoost = Speed,
+		MagnetBoost = Magnet,
+		Coins = Money,
+		RandomBoost = Random
 	}
 }

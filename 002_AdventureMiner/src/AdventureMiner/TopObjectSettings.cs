@@ -14,5 +14,16 @@ namespace AdventureMiner
 		public Material material0;
 		
 		public Material material1;
+
+		public GameObject objToBeTop;
+
+		/// <summary>
+		/// Smallest and largest scale factor.
+		/// </summary>
+		public Vector2 randomScale = Vector2.one;
+
+		public Vector3 randomRotationAxis = Vector3.up;
+
+		public float additionalHeight;
 	}
 }

@@ -1,0 +1,33 @@
+using System;
+
+namespace AdventureMiner
+{
+    /// <summary>
+    /// The backpack: its capacity level (1 to 4) and the collectables put into it.
+    /// </summary>
+    public class BackpackMaster
+    {
+        public static BackpackMaster Instance { get; } = new BackpackMaster();
+
+        /// <summary>
+        /// Raised with the capacity level counted from 0.
+        /// </summary>
+        public static Action<int> OnCapacityChanged;
+
+        public static int CurrentCapacity { get; private set; } = 1;
+
+        public Collectable LastItem { get; set; }
+
+        public static void SetCapacity(int capacity)
+        {
+            CurrentCapacity = capacity;
+            OnCapacityChanged?.Invoke(capacity - 1);
+        }
+
+        public bool TryRegisterCollectable(Collectable collectable)
+        {
+            LastItem = collectable;
+            return true;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace AdventureMiner
+{
+    /// <summary>
+    /// The player's events.
+    /// </summary>
+    public static class PlayerEvents
+    {
+        /// <summary>
+        /// The same event as MiningBoost.OnBoostFillChange.
+        /// </summary>
+        public static Action<float> OnMiningBoostFillChange
+        {
+            get => MiningBoost.OnBoostFillChange;
+            set => MiningBoost.OnBoostFillChange = value;
+        }
+    }
+}

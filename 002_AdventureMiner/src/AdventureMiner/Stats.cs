@@ -1,0 +1,10 @@
+namespace AdventureMiner
+{
+    /// <summary>
+    /// Running totals of the game.
+    /// </summary>
+    public class Stats
+    {
+        public static double DamageDealt;
+    }
+}

@@ -1,0 +1,7 @@
+namespace AdventureMiner
+{
+    public static class Tags
+    {
+        public const string Ore = "Ore";
+    }
+}

@@ -1,0 +1,290 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AdventureMiner;
+using MoreMountains.NiceVibrations;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MiningTests : SceneTest
+    {
+        readonly OreTable table = MiningScene.OreTable();
+        readonly List<string> collected = new List<string>(), removed = new List<string>();
+        readonly Action<string> onCollected, onRemoved;
+        readonly Action<Vector3> onStack = size => { };
+
+        public MiningTests()
+        {
+            MiningScene.Pool(table);
+            onCollected = collected.Add;
+            onRemoved = removed.Add;
+            Miner.OnOreCollected += onCollected;
+            Miner.OnOreRemoved += onRemoved;
+            Miner.OnStackSizeChanged += onStack;
+            MiningBlock.DoubleOres = false;
+        }
+
+        public override void Dispose()
+        {
+            Miner.OnOreCollected -= onCollected;
+            Miner.OnOreRemoved -= onRemoved;
+            Miner.OnStackSizeChanged -= onStack;
+            base.Dispose();
+        }
+
+        static CollectableOre[] Ores() => UnityEngine.Object.FindObjectsOfType<CollectableOre>();
+
+        [Fact]
+        public void TheMiningAnimationEventHitsTheNearestBlockUntilItIsMined()
+        {
+            var stone = MiningScene.Block(table, "Stone", Vector3.zero);
+            var gold = MiningScene.Block(table, "Gold", new Vector3(0, 0, 3));
+            var miner = MiningScene.Miner(new Vector3(0, 0, -2));
+            var animationEvents = miner.GetComponentInChildren<MinerAnimationEvents>();
+            Host.Play();
+            Host.Step();
+
+            animationEvents.Mine();
+            Assert.Equal(0.5f, stone.CurrentState);
+            Assert.Equal(0f, gold.CurrentState);
+            Assert.Single(Ores());
+            Assert.Contains("Haptic LightImpact", MMVibrationManager.Played);
+
+            animationEvents.Mine();
+            Host.Step();
+            Assert.False(stone);
+            Assert.Equal(2, Ores().Length);
+            Assert.All(Ores(), ore => Assert.True(ore.CanBeCollected));
+            Assert.Empty(Host.Exceptions);
+
+            var made = MiningBlock.GetMiningBlock("Stone", new Vector3(4, 0, 0));
+            Assert.Equal("Stone", made.OreName);
+            Assert.Equal(new Vector3(4, 0, 0), made.transform.position);
+            Assert.Equal(2, made.CurrentHP);
+        }
+
+        [Fact]
+        public void BlocksGoThroughTheirStatesAndSpitNoMoreOresThanTheirWorth()
+        {
+            var gold = MiningScene.Block(table, "Gold", Vector3.zero);
+            Host.Play();
+            gold.GetHit(1, Vector3.zero, Vector3.up);
+            Assert.Equal(1f / 3f, gold.CurrentState, 3);
+            Assert.Same(table.definitionsDictionary["Gold"].rockInsideMaterial, gold.BlockRenderer.sharedMaterial);
+            Assert.False(gold.IsFullOfOres());
+
+            MiningBlock.DoubleOres = true;
+            gold.GetHit(1, Vector3.zero, Vector3.up);
+            Assert.Equal(1f, gold.CurrentState, 3);
+            Assert.True(gold.IsBroken);
+            Assert.Equal(2, Ores().Length);
+        }
+
+        [Fact]
+        public void TheSensorKeepsCloseBlocksAndPicksTheOneAhead()
+        {
+            var left = MiningScene.Block(table, "Stone", new Vector3(-1, 0, 0.5f));
+            var ahead = MiningScene.Block(table, "Stone", new Vector3(0, 0, 1));
+            var sensorObject = new GameObject("Sensor");
+            sensorObject.AddComponent<Rigidbody>().isKinematic = true;
+            var range = sensorObject.AddComponent<SphereCollider>();
+            range.radius = 1.2f;
+            range.isTrigger = true;
+            var sensor = sensorObject.AddComponent<MiningSensor>();
+            Host.Play();
+            sensor.Initialize(1 << MiningScene.BlockLayer);
+            Host.Run(0.1f);
+
+            Assert.Equal(2, sensor.numberOfCloseBlocks);
+            Assert.Same(ahead, sensor.GetClosestBlock(Vector3.zero, Vector3.forward));
+            ahead.GetHit(1, Vector3.zero, Vector3.up);
+            ahead.GetHit(1, Vector3.zero, Vector3.up);
+            Assert.Equal(new[] { left }, sensor.closeBlocks);
+        }
+
+        [Fact]
+        public void TouchedOresGoIntoTheBackpackAndComeOutByValue()
+        {
+            var stone = MiningScene.Block(table, "Stone", Vector3.zero);
+            var miner = MiningScene.Miner(new Vector3(0, 0, -2));
+            Host.Play();
+            stone.GetHit(1, Vector3.zero, Vector3.up);
+            var ore = Ores().Single();
+            miner.transform.position = ore.transform.position;
+            Host.Step();
+            Host.Step();
+
+            Assert.False(ore);
+            Assert.Equal(new[] { "Stone" }, collected);
+            Assert.Equal(new[] { "Stone" }, miner.blocksCollected);
+
+            miner.blocksCollected.Add("Gold");
+            miner.DecreaseOreQuantity(1);
+            Assert.Equal(new[] { "Gold" }, miner.blocksCollected);
+            miner.DecreaseOreQuantity(4);
+            Assert.Equal(new[] { "Stone", "Gold" }, removed);
+            Assert.Equal(new[] { "Stone" }, miner.blocksCollected);
+
+            var kept = PoolManager.Instance.Spawn(AppConfig.COLLECTABLE_ORE, "Backpack", Vector3.zero, Quaternion.identity).GetComponent<CollectableOre>();
+            miner.blocksInBackpack.Add(kept);
+            Assert.Equal(new[] { kept.transform }, miner.GetOres(3));
+            Assert.Empty(miner.blocksInBackpack);
+        }
+
+        [Fact]
+        public void TheMagnetPullsOresInAndTheBackpackFollowsItsCapacity()
+        {
+            var stone = MiningScene.Block(table, "Stone", Vector3.zero);
+            var miner = MiningScene.Miner(new Vector3(0, 0, -2));
+            Host.Play();
+            Host.Step();
+            Assert.False(miner.IsMagnetActive);
+            miner.ApplyMagnetBuffForTime(10);
+            Assert.True(miner.IsMagnetActive);
+            stone.GetHit(1, Vector3.zero, Vector3.up);
+            Host.Run(2f);
+            Assert.Equal(new[] { "Stone" }, collected);
+
+            BackpackMaster.SetCapacity(4);
+            Assert.True(miner.IsFullCapacity);
+            BackpackMaster.SetCapacity(1);
+            Assert.False(miner.IsFullCapacity);
+        }
+
+        [Fact]
+        public void MiningBoostFillsWithHitsActivatesAndDecays()
+        {
+            var boost = new GameObject("Boost").AddComponent<MiningBoost>();
+            Host.Set(boost, "numberOfHitsToActivate", 2);
+            Host.Set(boost, "decaySpeed", 1);
+            Host.Set(boost, "maxTimeBetweenHits", 0.5f);
+            Host.Set(boost, "boostTime", 1);
+            var ui = new GameObject("BoostUI").AddComponent<MiningBoostUI>();
+            var fill = new GameObject("Fill").AddComponent<Image>();
+            var active = new GameObject("Active");
+            Host.Set(ui, "fillBar", fill);
+            Host.Set(ui, "boostActiveObj", active);
+            var block = MiningScene.Block(table, "Gold", Vector3.zero);
+            Host.Play();
+
+            block.GetHit(1, Vector3.zero, Vector3.up);
+            Assert.Equal(0.5f, fill.fillAmount);
+            Host.Run(1.6f);
+            Assert.Equal(0f, fill.fillAmount);
+            for (int hit = 0; hit < 3; hit++)
+                MiningBlock.OnBlockHit(block);
+            Assert.Equal(1f, fill.fillAmount);
+            Assert.True(active.activeSelf);
+            Host.Run(1.2f);
+            Assert.False(active.activeSelf);
+        }
+
+        [Fact]
+        public void BoostBuildingsGiveTheirBoostsForTheirTime()
+        {
+            var miner = MiningScene.Miner(new Vector3(0, 0, -2));
+            var speed = new GameObject("Speed").AddComponent<Building_SpeedBoost>();
+            Host.Set(speed, "speedMultiplier", 2f);
+            Host.Set(speed, "buffTime", 3);
+            var doubleOres = new GameObject("Double").AddComponent<Building_DoubleOresBoost>();
+            Host.Set(doubleOres, "buffTime", 2);
+            var coins = new GameObject("Coins").AddComponent<Building_CoinBurst>();
+            Host.Set(coins, "coinReward", 40d);
+            Host.Set(coins, "coinBurstFX", coins.gameObject.AddComponent<ParticleSystem>());
+            var mystery = new GameObject("Mystery").AddComponent<Building_MysteryBoost>();
+            Host.Set(mystery, "data", new Building_Boost.BoostData { amount = 25 });
+            MinerData.isBoosted = 0;
+            MinerData.useClassicMoneyTrail = true;
+            var started = new List<int>();
+            var ended = new List<SpecialEffectType>();
+            Action<int> onStart = started.Add;
+            Action<SpecialEffectType> onEnd = ended.Add;
+            Miner.OnSpeedBoostStarted += onStart;
+            Miner.OnBuffEnded += onEnd;
+            try
+            {
+                Host.Play();
+                Host.Step();
+                started.Clear();
+                speed.GiveBoost();
+                doubleOres.GiveBoost();
+                coins.GiveBoost();
+                mystery.GiveBoost();
+                mystery.GiveBoost();
+                Assert.Equal(2f, Host.Get(miner, "speedMultiplier"));
+                Assert.True(MiningBlock.DoubleOres);
+                Assert.Equal(65d, CurrencyManager.Currency);
+
+                Host.Run(2.1f);
+                Assert.False(MiningBlock.DoubleOres);
+                Host.Run(1f);
+                Assert.Equal(1f, Host.Get(miner, "speedMultiplier"));
+                Assert.Equal(new[] { 3, 0 }, started);
+                Assert.Contains(SpecialEffectType.Speed, ended);
+            }
+            finally
+            {
+                Miner.OnSpeedBoostStarted -= onStart;
+                Miner.OnBuffEnded -= onEnd;
+            }
+        }
+
+        [Fact]
+        public void ABarrelExplodesAfterItsTimeOnTheBlocksInItsRadius()
+        {
+            var barrel = MiningScene.Block(table, "Stone", Vector3.zero, new GameObject("Barrel").AddComponent<Barrel>().gameObject) as Barrel;
+            Host.Set(barrel, "explodingLayer", (LayerMask)(1 << MiningScene.BlockLayer));
+            Host.Set(barrel, "radius", 1.5f);
+            Host.Set(barrel, "explodingTime", 1f);
+            var near = MiningScene.Block(table, "Gold", new Vector3(1, 0, 0));
+            var far = MiningScene.Block(table, "Gold", new Vector3(3, 0, 0));
+            Host.Play();
+
+            barrel.GetHit(1, Vector3.zero, Vector3.up);
+            Host.Run(0.5f);
+            Assert.Equal(0f, near.CurrentState);
+            Host.Run(0.6f);
+            Assert.False(barrel);
+            Assert.True(near.CurrentState > 0f);
+            Assert.Equal(0f, far.CurrentState);
+        }
+
+        [Fact]
+        public void AnObeliskBreaksItsPartsAndDespawnsAfterItsHits()
+        {
+            var obelisk = new GameObject("Obelisk").AddComponent<MiningStructure>();
+            var parts = new GameObject("Parts");
+            parts.transform.SetParent(obelisk.transform);
+            var bodies = Enumerable.Range(0, 4).Select(i =>
+            {
+                var part = new GameObject("Part" + i);
+                part.transform.SetParent(parts.transform);
+                part.transform.localPosition = Vector3.up * i;
+                var body = part.AddComponent<Rigidbody>();
+                body.isKinematic = true;
+                body.useGravity = false;
+                return body;
+            }).ToList();
+            Host.Set(obelisk, "partsParent", parts.transform);
+            Host.Set(obelisk, "hitsToBreak", 2);
+            Host.Set(obelisk, "timeAfterBreak", 1f);
+            Host.Play();
+            Selrenor.MobileMonetization.AdvertisingSystem.Shown.Clear();
+            double damageBefore = Stats.DamageDealt;
+
+            obelisk.GetHit(1, Vector3.zero, Vector3.up);
+            Assert.All(bodies, b => Assert.True(b.isKinematic));
+            obelisk.GetHit(1, Vector3.zero, Vector3.up);
+            Assert.False(bodies[0].isKinematic);
+            Assert.False(bodies[1].isKinematic);
+            Assert.True(bodies[2].isKinematic);
+            Assert.Equal(2, Selrenor.MobileMonetization.AdvertisingSystem.Shown.Count);
+            Host.Run(1.1f);
+            Assert.False(obelisk.gameObject.activeSelf);
+            Assert.Equal(2d, Stats.DamageDealt - damageBefore);
+        }
+    }
+}
