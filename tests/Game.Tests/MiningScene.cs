@@ -10,6 +10,9 @@ namespace Game.Tests
     {
         public const int BlockLayer = 8;
 
+        /// <summary>The miner announces its stack size without a null check; the HUD's overlay listens in the game.</summary>
+        static MiningScene() => AdventureMiner.Miner.OnStackSizeChanged += size => { };
+
         public static OreTable OreTable()
         {
             var table = ScriptableObject.CreateInstance<OreTable>();

@@ -14,7 +14,6 @@ namespace Game.Tests
         readonly OreTable table = MiningScene.OreTable();
         readonly List<string> collected = new List<string>(), removed = new List<string>();
         readonly Action<string> onCollected, onRemoved;
-        readonly Action<Vector3> onStack = size => { };
 
         public MiningTests()
         {
@@ -23,7 +22,6 @@ namespace Game.Tests
             onRemoved = removed.Add;
             Miner.OnOreCollected += onCollected;
             Miner.OnOreRemoved += onRemoved;
-            Miner.OnStackSizeChanged += onStack;
             MiningBlock.DoubleOres = false;
         }
 
@@ -31,7 +29,6 @@ namespace Game.Tests
         {
             Miner.OnOreCollected -= onCollected;
             Miner.OnOreRemoved -= onRemoved;
-            Miner.OnStackSizeChanged -= onStack;
             base.Dispose();
         }
 

@@ -20,7 +20,7 @@ namespace Game.Tests
         {
             var thrown = Host.Exceptions.ToArray();
             Host.Reset();
-            Assert.Empty(thrown);
+            Assert.True(thrown.Length == 0, string.Join("\n", System.Linq.Enumerable.Select(thrown, e => e.ToString())));
         }
 
         protected static GameObject Make(string name, Transform parent = null)

@@ -31,7 +31,7 @@ namespace AdventureMiner
         /// </summary>
         public static void WriteFile(string fileName, MiningTerrain terrain)
         {
-            WriteFile(fileName, string.Concat(terrain.Blocks.Select(block =>
+            WriteFile(fileName, string.Concat(terrain.MiningBlocks.Select(block =>
                 OreTable.GetOreTable(block.OreName).miningBlocks.FindIndex(prefab => prefab.OreName == block.OreName) + "|" + block.name.Split('|')[0] + "|")));
         }
 

@@ -38,6 +38,8 @@ namespace AdventureMiner
         private void Awake() {
             if (!SingletonAwake()) return;
 
+            Zone.OnPlayerEnteredZone += PlayerEnteredZone;
+
             if (LayerMask.NameToLayer("Ground") == -1) {
                 Debug.LogError("Please create a layer named Ground.");
             }
@@ -99,12 +101,14 @@ namespace AdventureMiner
         }
 
         private void OnDestroy() {
+            Zone.OnPlayerEnteredZone -= PlayerEnteredZone;
             PlayerPrefs.SetInt("CURRENT_ZONE", savedZone);
         }
         
         private void PlayerEnteredZone(int id, string zoneName) {
             zones[currentZone].gameObject.SetActive(false);
             currentZone = id;
+            savedZone = id;
             zones[currentZone].gameObject.SetActive(true);
             
             LevelPortal.SetNextPortal(zones.ContainsKey(currentZone + 1));

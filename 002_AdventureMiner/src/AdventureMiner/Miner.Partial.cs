@@ -5,12 +5,26 @@ namespace AdventureMiner {
     public partial class Miner {
         public static Miner Current => instance;
 
+        public Zone ZoneActive { get; set; }
+
+        private float walkedRow = float.NaN;
+
         private void OnEnable () {
             CollectableOre.OnBlockCollected += CollectBlock;
         }
 
         private void OnDisable () {
             CollectableOre.OnBlockCollected -= CollectBlock;
+        }
+
+        /// <summary>
+        /// Tells the rows at the loading distance ahead of and behind the miner when it reaches a new row.
+        /// </summary>
+        private void LateUpdate () {
+            float row = Mathf.Round (transform.position.z);
+            if (row == walkedRow) return;
+            walkedRow = row;
+            OnMinerWalk?.Invoke (row + loadingBlocksDistance, row - loadingBlocksDistance);
         }
 
         /// <summary>

@@ -39,6 +39,10 @@ namespace AdventureMiner
         [SerializeField] private TopObjectSettings[] randomTopObjs;
         [SerializeField] private float tileSize = 1f;
         public UnityEvent onDestroyedEvent = new UnityEvent();
+        public Action<int> onActive;
+        public Action<MiningBlock> onMine;
+        public Action onKeyCollected;
+        public Action<FossilDefinition> onFossilFound;
 
         public float CurrentState { get; protected set; }
         public int OreWorth => oreWorth;
@@ -47,6 +51,15 @@ namespace AdventureMiner
         public Renderer BlockRenderer => blockRenderer;
         public double CurrentHP => currentHP;
         public bool IsBroken => CurrentState >= 1f;
+        public string FossilID { get; set; } = "";
+
+        /// <summary>
+        /// The terrain the block lies in, else the scene's terrain.
+        /// </summary>
+        public MiningTerrain MiningTerrain => GetComponentInParent<MiningTerrain>() ?? FindObjectOfType<MiningTerrain>();
+
+        public BlockMeshData BlockMesh => blockMesh ??= new BlockMeshData(blockRenderer);
+        private BlockMeshData blockMesh;
         protected double currentHP;
         protected bool initialized;
 
@@ -164,6 +177,17 @@ namespace AdventureMiner
             return CurrentState > 0f;
         }
 
+        /// <summary>
+        /// Puts a new block into the terrain's container, in the place of the block it replaces.
+        /// </summary>
+        public void OnCreateBlockObject(MiningBlockData data, MiningBlockSettings settings, Vector3 localPosition)
+        {
+            transform.SetParent(data.container, false);
+            transform.localPosition = localPosition;
+            if (settings.TargetBlock != null)
+                transform.position = settings.TargetBlock.transform.position;
+        }
+
         public void SetIgnoreHitEffect()
         {
             ignoreHitEffect = true;
@@ -227,6 +251,8 @@ namespace AdventureMiner
             if (CurrentState >= 1f)
             {
                 OnBlockMined?.Invoke(this);
+                onMine?.Invoke(this);
+                onDestroyedEvent.Invoke();
             }
         }
 

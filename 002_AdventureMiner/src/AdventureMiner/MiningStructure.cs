@@ -28,6 +28,9 @@ namespace AdventureMiner
 		// Hits taken so far, and whether hits count
 		private int hits;
 		private bool isActive = true;
+
+		// Offset of the popup that points at this structure
+		[HideInInspector] public int AppearPopupOffset;
 		
 		// Store a reference to the collider of this mining structure
 		private Collider mineCollider;

@@ -13,6 +13,10 @@ namespace AdventureMiner
 		// Store a self reference to this class
 		public static Action<MiningTerrain> OnMiningTerrainCreated;
 		public static Action<MiningTerrain> OnMiningTerrainDestroyed;
+
+		// The same events under the names the block settings use
+		public static Action<MiningTerrain> OnRespawn { get => OnMiningTerrainCreated; set => OnMiningTerrainCreated = value; }
+		public static Action<MiningTerrain> OnRemove { get => OnMiningTerrainDestroyed; set => OnMiningTerrainDestroyed = value; }
 		
 		// This mining terrain image showcase all the existent blocks in this mining terrain
 		[SerializeField] private OreTable oreTable;
@@ -26,6 +30,13 @@ namespace AdventureMiner
 		// Store all blocks in this mining terrain
 		[SerializeField] private List<MiningBlock> blocks;
 		public List<MiningBlock> Blocks { get { return blocks;} }
+
+		// The blocks still standing
+		public IEnumerable<MiningBlock> MiningBlocks => blocks.FindAll(block => block != null && !block.IsBroken);
+
+		public MiningBlockData Data => new MiningBlockData { container = blocksContainer };
+
+		public MiningBlockSettings MiningBlockSettings => FindObjectOfType<MiningBlockSettings>();
 		
 		// Parent blocks transform
 		[SerializeField] private Transform blocksContainer;
@@ -56,6 +67,9 @@ namespace AdventureMiner
 				FileManager.VersionName = "";
 			
 			OnMiningTerrainCreated?.Invoke(this);
+			MiningBlockSettings.OnCreatedNewBlocks += GetNewBlocks;
+			MiningBlockSettings.OnRemovedOldBlocks += RemoveBlocks;
+			Miner.OnMinerWalk += MinerWalk;
 			blocks = new List<MiningBlock>();
 			// Cache a bunch of stuff
 			statesByZ = new Dictionary<float, List<BlockState>>();
@@ -73,6 +87,7 @@ namespace AdventureMiner
 						statesByZ[state.worldPosition.z] = new List<BlockState>();
 					
 					statesByZ[state.worldPosition.z].Add(state);
+					blockToState[state.blockObj] = state;
 					state.state = 0f;
 					// Deactivate block a start
 					DeactivateBlock(state);
@@ -122,11 +137,9 @@ namespace AdventureMiner
 			}
 			
 			OnStartingActiveBlocksDefined?.Invoke(NumberOfBlocks);
-			// Remove the unused variables
-			blockToState.Clear();
+			// Remove the unused variables; the rows stay for when the miner walks
 			visibleRows.Clear();
 			reference.Clear();
-			statesByZ.Clear();
 		}
 
 		private void OnDisable()
@@ -137,6 +150,9 @@ namespace AdventureMiner
 		{
 			SaveTXT();
 			OreHunter.onStorageLimitReachedEvent.RemoveListener(SaveTXT);
+			MiningBlockSettings.OnCreatedNewBlocks -= GetNewBlocks;
+			MiningBlockSettings.OnRemovedOldBlocks -= RemoveBlocks;
+			Miner.OnMinerWalk -= MinerWalk;
 		}
 
 		private void OnApplicationPause(bool pause)
@@ -295,6 +311,8 @@ namespace AdventureMiner
 				Debug.LogWarning("Save file system version untracked, forcing old saving system.");
 			}
 
+			// The saved blocks take the place of the ones the scene starts with
+			Blocks.ForEach(block => Destroy(block.gameObject));
 			Blocks.Clear();
 
 			string mineBlocks = FileManager.LoadFile("SaveMiningTerrain", true);
@@ -313,7 +331,6 @@ namespace AdventureMiner
 				int index = int.Parse(blockIndex);
 
 				MiningBlock newBlock = Instantiate(oreTable.miningBlocks[index], blocksContainer);
-				Destroyer.DestroyAfter(newBlock.gameObject, 5f);
                 newBlock.name = stringBlocks[i + 1];
 					
 				Blocks.Add(newBlock);
@@ -331,6 +348,20 @@ namespace AdventureMiner
 			var breadthDif = Math.Abs(eastLimit - westLimit);
 
 			numberOfBlocks = (int) (heightDif * breadthDif);
+		}
+
+		// Editor undo record; nothing to record outside the editor
+		public void RecordObjectBeforeChange(string undoName, string method, string group)
+		{
+		}
+
+		// Puts each block of the rows back where its row keeps it
+		public void PutMiningBlocksInPosition()
+		{
+			foreach (RowToSavingText row in savingTexts)
+				foreach (BlockState state in row.blockStates)
+					if (state.blockObj != null)
+						state.blockObj.transform.position = state.worldPosition;
 		}
 
 		public void SaveTXT()

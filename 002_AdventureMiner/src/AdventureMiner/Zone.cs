@@ -12,6 +12,21 @@ namespace AdventureMiner
             Current = this;
         }
 
+        /// <summary>
+        /// Loads the zone and starts counting its blocks, fossils and keys.
+        /// </summary>
+        public void LevelStart()
+        {
+            LoadGame();
+            foreach( MiningBlock block in SaveManager.Current.SaveZone.miningBlocks )
+            {
+                block.onActive += ActiveBlocksDefined;
+                block.onMine += BlockMined;
+                block.onKeyCollected += KeyCollected;
+                block.onFossilFound += FossilFound;
+            }
+        }
+
         private void OnTriggerEnter( Collider other )
         {
             if( other.CompareTag("Miner") )
@@ -142,14 +157,9 @@ namespace AdventureMiner
         {
             if (b && ZoneCompletionBinary >= 1) return;
             
-            Building[] newBuildings = obelisks;
-            
-            if (newBuildings.Length != buildings.Length)
+            foreach (Building b2 in buildings)
             {
-                foreach (Building b2 in buildings)
-                {
-                    b2.gameObject.SetActive(b);
-                }
+                b2.gameObject.SetActive(b);
             }
             
             foreach (MiningStructure m in obelisks)
@@ -165,6 +175,23 @@ namespace AdventureMiner
         #region Getters / Setters
 
         public int NumberOfBlocks { get => numberOfBlocks; }
+        public int ZoneID { get => id; }
+        public Transform Lobby { get => lobby; }
+
+        // The player's spawn point, kept at playerLocalSpawnPoint in the zone
+        public Transform SpawnPoint
+        {
+            get
+            {
+                if (spawnPoint == null)
+                {
+                    spawnPoint = new GameObject("SpawnPoint").transform;
+                    spawnPoint.SetParent(transform, false);
+                    spawnPoint.localPosition = playerLocalSpawnPoint;
+                }
+                return spawnPoint;
+            }
+        }
         public float ZoneCompletionBinary { get => numberOfBlocks == 0 ? 0f : (float) numberOfCollectables / numberOfBlocks; }
         public int ZoneCompletion { get => (int) (ZoneCompletionBinary * 100f); }
 
@@ -190,6 +217,8 @@ namespace AdventureMiner
         public Vector3 playerLocalSpawnPoint;
 
         public Building[] buildings;
+        [SerializeField] private Transform lobby;
+        private Transform spawnPoint;
         [SerializeField] private GameObject keyPrefab;
         [SerializeField] private int[] keyDropPercent;
         

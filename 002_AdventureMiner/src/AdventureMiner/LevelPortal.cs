@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace AdventureMiner
+{
+    /// <summary>
+    /// The portal to the next zone: shown only while a next zone exists.
+    /// </summary>
+    public class LevelPortal : MonoBehaviour
+    {
+        private static readonly List<LevelPortal> portals = new List<LevelPortal>();
+        private static bool hasNext = true;
+
+        private void Awake()
+        {
+            portals.Add(this);
+            gameObject.SetActive(hasNext);
+        }
+
+        private void OnDestroy()
+        {
+            portals.Remove(this);
+        }
+
+        public static void SetNextPortal(bool next)
+        {
+            hasNext = next;
+            foreach (LevelPortal portal in portals)
+                portal.gameObject.SetActive(next);
+        }
+    }
+}
