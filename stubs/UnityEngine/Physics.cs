@@ -247,7 +247,8 @@ namespace UnityEngine
             {
                 bool trigger = pair.Item1.isTrigger || pair.Item2.isTrigger;
                 bool stays = touching.Contains(pair);
-                if (trigger) Send(pair, stays ? "OnTriggerStay" : "OnTriggerEnter", c => c);
+                if (trigger && !stays) Send(pair, "OnTriggerEnter", c => c);
+                if (trigger) Send(pair, "OnTriggerStay", c => c);
                 else if (!stays) Send(pair, "OnCollisionEnter", c => new Collision { collider = c });
             }
             foreach (var pair in touching.Where(p => !now.Contains(p) && p.Item1.Live && p.Item2.Live))

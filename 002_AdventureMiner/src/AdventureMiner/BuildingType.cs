@@ -8,6 +8,14 @@ namespace AdventureMiner
         Undefined,
         IdleMiner,
         PickaxeUpgrader,
-        StackUpgrader
+        StackUpgrader,
+        ATTRACTION_TOWER,
+
+        /// <summary>
+        /// Other names of the same buildings.
+        /// </summary>
+        Generator = IdleMiner,
+        PickAxe = PickaxeUpgrader,
+        Stack = StackUpgrader
     }
 }

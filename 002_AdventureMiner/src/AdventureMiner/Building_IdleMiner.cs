@@ -9,6 +9,8 @@ namespace AdventureMiner
     {
         public string mineRate;
         public Sprite oreSprite;
+        public double price;
+        public double priceLevelUp;
         public void Set(int level, string mineRate, Sprite oreSprite){
             this.level = level;
             this.mineRate = mineRate;
@@ -23,6 +25,9 @@ namespace AdventureMiner
             private set;
         }
         
+        public static Building_IdleMiner Instance;
+        private const string SaveIdle = "IDLE_MINER_LEVEL";
+
         public static int sharedCurrentLevel;
         public static double sharedCurrentPrice;
         public static double sharedCurrentPriceFull;
@@ -44,6 +49,9 @@ namespace AdventureMiner
         [SerializeField] private TMP_Text upgradeText;
         [SerializeField] private string upgradeAdditionalText;
         [SerializeField] private string costAdditionalText;
+        [SerializeField] private TMP_Text rootText;
+        [SerializeField] private TMP_Text oreNameText;
+        [SerializeField] private TMP_Text priceText;
 
         // Internal variables.
         private static int numberOfOres;
@@ -55,6 +63,11 @@ namespace AdventureMiner
 
         // Local variables.
         private IdleMinerUpgradeData data = new IdleMinerUpgradeData();
+        private int oreIndex;
+        private double currentPrice;
+        private double levelUpPrice;
+
+        private int level => currentLevel;
 
         protected override void Awake(){
             base.Awake();
@@ -75,14 +88,44 @@ namespace AdventureMiner
             base.Update();
             if(level > 0)
                 oreTimer += Time.deltaTime;
+            // Each fill of the conveyor adds its ores, up to the capacity.
+            if(level > 0 && oreTimer >= timeToFillUp){
+                oreTimer = 0f;
+                MinerData.SetTotalIdleOre(Mathf.Min(maxCapacity, MinerData.idleOre + numberOfOres));
+                UpdateText();
+            }
         }
 
         private void OnTriggerEnter(Collider other){
+            if(other.CompareTag(AppConfig.PLAYER_TAG))
+                CollectAll();
+        }
+
+        // Ore, level and prices of the level reached.
+        private void Setup(int oreIndex, int level, double price, double levelUpPrice){
+            this.oreIndex = oreIndex;
+            this.currentPrice = price;
+            this.levelUpPrice = levelUpPrice;
+        }
+
+        private double GetCurrentPrice(){
+            return currentPrice;
+        }
+
+        private double GetLevelUpPrice(){
+            return levelUpPrice;
+        }
+
+        // The coins changed: the price text shows again whether the upgrade is affordable.
+        private void ShowShine(double oldValue, double newValue){
+            if(level > 0)
+                UpdateText();
         }
 
         // Getting data from local and save files.
         protected override void LoadGame(){
-            data.level = GameData.GetInt(SaveIdle);
+            data.level = SaveSystem.GetInt(SaveIdle);
+            currentLevel = data.level;
             if (data.level <= 0){
                 SetVariablesFromLevel();
                 MinerData.SetTotalIdleOre(numberOfOres);
@@ -93,7 +136,7 @@ namespace AdventureMiner
 
         // Setting up save data.
         protected override void SaveGame(){
-            GameData.SetInt(SaveIdle, data.level);
+            SaveSystem.SetInt(SaveIdle, data.level);
         }
 
         // Setting local variables from current level data.
@@ -236,7 +279,7 @@ namespace AdventureMiner
             while (rootVisualsPosition.childCount > 0)
             {
                 CollectableOre newOre = rootVisualsPosition.GetChild(0).GetComponent<CollectableOre>();
-                Bank.AddCoins(newOre.price);
+                Cash.AddCoins(newOre.price);
                 DestroyImmediate(rootVisualsPosition.GetChild(0).gameObject);
             }                
         }

@@ -33,6 +33,7 @@ namespace AdventureMiner
         }
 
         private void OnDestroy(){
+            OnExchangeOres -= GiveCash;
             interactable.onCursorEnter -= PlayerEnter;
             interactable.onCursorExit -= PlayerExit;
         }
@@ -65,6 +66,13 @@ namespace AdventureMiner
         }
 
         private void PlayerExit(){
+            animator.SetBool("Activated", false);
+        }
+
+        // The ores were exchanged: the player gets their cash, shown as coins flying from the buyer.
+        private void GiveCash(double currencyGained){
+            Cash.AddCoins(currencyGained);
+            CreateAndMoveCoins(transform);
         }
 
         private IEnumerator ExchangeOresCoroutine(string[] collected){
@@ -76,6 +84,7 @@ namespace AdventureMiner
 
         private void ActivateBase()
         {
+            animator.SetBool("Activated", true);
         }
 
         protected override void OnActivated()

@@ -25,6 +25,7 @@ namespace AdventureMiner {
 
         protected override void Awake () {
             base.Awake ();
+            Instances = FindObjectsOfType<Building_ToolUpgrade> ();
         }
         protected override void Start () {
             base.Start ();

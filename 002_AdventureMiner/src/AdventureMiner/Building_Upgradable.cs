@@ -29,13 +29,21 @@ namespace AdventureMiner {
 
         Interactable interactable;
         protected Miner playerMiner;
+        Transform footNode;
+        public Transform FootNode { get; private set; }
         bool isPaying;
         double currencyPerFrame;
         float coinTimer;
         float currentTimePerLevel;
         float payStartTime;
 
-        protected abstract void Upgrade ();
+        /// <summary>
+        /// One level up, saved.
+        /// </summary>
+        protected virtual void Upgrade () {
+            GetUpgradeData ().Set (++currentLevel);
+            SaveGame ();
+        }
         protected abstract void UpdateText ();
         protected abstract void LoadGame ();
         protected abstract void SaveGame ();
@@ -48,11 +56,21 @@ namespace AdventureMiner {
             currentTimePerLevel = timePerLevel * timePerLevelDecRate.Evaluate (currentLevel);
 
             interactable = gameObject.GetComponent<Interactable> ();
+            interactable.OnPlayerEnterRangeInstance += () => {
+                SideObject.playerIsIn = true;
+                PlayerEnter ();
+                StartPaying ();
+            };
+            interactable.OnPlayerExitRangeInstance += () => {
+                SideObject.playerIsIn = false;
+                PlayerExit ();
+            };
         }
 
         protected virtual void Start () {
             footNode = FootNode = transform.Find ("Node");
             playerMiner = Player.Instance.miner;
+            LoadGame ();
         }
 
         protected virtual void Update () {
@@ -96,6 +114,7 @@ namespace AdventureMiner {
 
         protected virtual void FreeIncreaseLevel (Building_Upgradable upgradable) {
             Upgrade ();
+            OnUpgrade?.Invoke (GetUpgradeData ());
         }
 
         protected virtual void PlayerEnter () {
@@ -151,6 +170,13 @@ namespace AdventureMiner {
     [Serializable]
     public class UpgradeData {
         public int level;
+
+        /// <summary>
+        /// The tables go on past their last row, so no level is the last.
+        /// </summary>
+        public int GetMaxLevel () => int.MaxValue;
+
+        public UpgradeType upgradeType => this is StackUpgradeData ? UpgradeType.Stack : this is PickaxeUpgradeData ? UpgradeType.Pickaxe : UpgradeType.IdleMiner;
 
         public virtual void Set (int level) {
             this.level = level;

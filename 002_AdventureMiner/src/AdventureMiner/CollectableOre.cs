@@ -33,6 +33,8 @@ namespace AdventureMiner
         private Collider col;
         private bool collected;
         private bool onGround;
+        // The ore this piece is; set on the prefab for pieces that are never spat.
+        [SerializeField]
         private string oreName;
 
         // Whether this ore can be collected by the player.

@@ -15,8 +15,12 @@ namespace AdventureMiner
 
         public bool IsAnimated => animateChange;
 
+        // Where the currency shows on screen.
+        public Vector3 CurrencyPosition => currencyText.transform.position;
+
         private void Awake()
         {
+            Initialize();
         }
 
         private void OnDestroy()

@@ -7,7 +7,11 @@ namespace AdventureMiner {
 
         public static double Currency {
             get => PlayerPrefsLib.GetDouble("CurrencyMoney");
-            set => PlayerPrefsLib.SetDouble("CurrencyMoney", value);
+            set {
+                double old = Currency;
+                PlayerPrefsLib.SetDouble("CurrencyMoney", value);
+                OnCurrencyUpdate?.Invoke(old, value);
+            }
         }
 
         [SerializeField] private double startingCurrency;

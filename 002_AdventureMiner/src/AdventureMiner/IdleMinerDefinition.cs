@@ -16,5 +16,14 @@ namespace AdventureMiner
 		public int maxCapacity;
 		
 		public float timeToFillUp;
+
+		// Ores mined each time the conveyor fills, and the price of the next level
+		public int numberOfOre;
+
+		public double levelUpPrice;
+
+		public string mineOre => miningOre;
+
+		public float time => timeToFillUp;
     }
 }

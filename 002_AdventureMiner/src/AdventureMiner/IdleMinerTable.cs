@@ -11,6 +11,8 @@ namespace AdventureMiner
     {
         #region Public Fields
         public List<IdleMinerDefinition> idleMinerDefinitions;
+
+        public IdleMinerDefinition[] data => idleMinerDefinitions.ToArray();
         #endregion
 
         #region Methods

@@ -1,4 +1,6 @@
+using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace AdventureMiner {
@@ -7,14 +9,32 @@ namespace AdventureMiner {
 
         public Zone ZoneActive { get; set; }
 
+        /// <summary>
+        /// Every ore piece in the backpack, by ore name.
+        /// </summary>
+        public readonly List<string> oresCollected = new List<string> ();
+        private Action<string> addOre, removeOre;
+
         private float walkedRow = float.NaN;
 
         private void OnEnable () {
+            addOre = oresCollected.Add;
+            removeOre = ore => oresCollected.Remove (ore);
             CollectableOre.OnBlockCollected += CollectBlock;
+            OnOreCollected += addOre;
+            OnOreRemoved += removeOre;
+            Building_ToolUpgrade.OnCurrentDamageChanged += SetCurrentDamage;
+            Building_ToolUpgrade.OnUpgradeAnimationStarted += UpgradeAnimationStarted;
+            Building_ToolUpgrade.OnUpgradeAnimationEnded += UpgradeAnimationEnded;
         }
 
         private void OnDisable () {
             CollectableOre.OnBlockCollected -= CollectBlock;
+            OnOreCollected -= addOre;
+            OnOreRemoved -= removeOre;
+            Building_ToolUpgrade.OnCurrentDamageChanged -= SetCurrentDamage;
+            Building_ToolUpgrade.OnUpgradeAnimationStarted -= UpgradeAnimationStarted;
+            Building_ToolUpgrade.OnUpgradeAnimationEnded -= UpgradeAnimationEnded;
         }
 
         /// <summary>

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace AdventureMiner
 {
     /// <summary>
@@ -14,5 +16,19 @@ namespace AdventureMiner
         /// Whether money shows as a trail of coins instead of the money effect.
         /// </summary>
         public static bool useClassicMoneyTrail;
+
+        public static double Cash => CurrencyManager.Currency;
+
+        public static int totalOreCollected => Miner.Current ? Miner.Current.oresCollected.Count : 0;
+
+        /// <summary>
+        /// Ores the idle miner has mined and not yet handed over, kept in PlayerPrefs.
+        /// </summary>
+        public static int idleOre => PlayerPrefs.GetInt("IDLE_ORE", 0);
+
+        public static void SetTotalIdleOre(int ores)
+        {
+            PlayerPrefs.SetInt("IDLE_ORE", ores);
+        }
     }
 }

@@ -10,6 +10,16 @@ namespace AdventureMiner
 		public float damageInfiniteMultiplier;
 		public List<PickaxeUpgradeDefinition> upgrades;
 
+		// The levels of the table; by level, the price to upgrade from it and its damage
+		public List<PickaxeUpgradeDefinition> lvls => upgrades;
+		public TableColumn<int> prices => new TableColumn<int>(upgrades.Count, level => (int)GetUpgradeCost(level));
+		public TableColumn<double> values => new TableColumn<double>(upgrades.Count, GetLevelDamage);
+
+		public double GetUpgradeCost(int currentLevel) => GetLevelPrice(currentLevel + 1);
+
+		// The price to upgrade from the level just reached
+		public double GetValue(int step, int currentLevel) => GetUpgradeCost(currentLevel);
+
 		public double GetLevelPrice(int currentLevel)
 		{
 			double price = currentLevel == 0 ? 0 : upgrades[Mathf.Min(currentLevel, upgrades.Count - 1)].price;

@@ -10,6 +10,8 @@ namespace AdventureMiner
         public static Player Instance { get; private set; }
 
         public Miner miner;
+        public PlayerInventory inventory = new PlayerInventory();
+        public PickaxeHand pickaxeHand = new PickaxeHand();
 
         /// <summary>
         /// The miner takes the player's buffs.

@@ -15,5 +15,14 @@ namespace AdventureMiner
             get => MiningBoost.OnBoostFillChange;
             set => MiningBoost.OnBoostFillChange = value;
         }
+
+        /// <summary>
+        /// The same event as CurrencyManager.OnCurrencyUpdate, with the old and new amounts.
+        /// </summary>
+        public static Action<double, double> OnCurrencyChanged
+        {
+            get => CurrencyManager.OnCurrencyUpdate;
+            set => CurrencyManager.OnCurrencyUpdate = value;
+        }
     }
 }

@@ -12,6 +12,16 @@ namespace AdventureMiner
 		public float inflationMultiplier;
 		public List<StackUpgradeDefinition> upgrades;
 
+		// By level, the price to upgrade from it and its capacity
+		public TableColumn<int> prices => new TableColumn<int>(upgrades.Count, level => (int)GetUpgradeCost(level));
+		public TableColumn<int> values => new TableColumn<int>(upgrades.Count, GetLevelCapacity);
+		public float inflationInUpgradeCost => inflationMultiplier;
+
+		public double GetUpgradeCost(int currentLevel) => GetLevelPrice(currentLevel + 1);
+
+		// The price to upgrade from the level just reached
+		public double GetValue(int step, int currentLevel) => GetUpgradeCost(currentLevel);
+
 		public double GetLevelPrice(int currentLevel)
 		{
 			double price = currentLevel == 0 ? 0 : upgrades[Mathf.Min(currentLevel, upgrades.Count - 1)].price;
