@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -11,6 +12,12 @@ public class GameController : MonoBehaviour
     public static Action onLevelSuccess;
     public static Action onLevelFailed;
     public static bool canTrigger = true;
+
+    /// <summary>
+    /// The special pickaxe skins the player has, and each skin's effect (as a SpecialEffectType number).
+    /// </summary>
+    public List<int> StackedPickaxeIndexList = new List<int>();
+    public List<int> PickaxeTypeShiftumbers = new List<int>();
 
     private void Awake()
     {

@@ -13,6 +13,19 @@ namespace Selrenor.MobileMonetization
 
         public static bool IsInterstitialLoaded(string adNetwork) => true;
 
+        /// <summary>Whether a rewarded video is there to show; a host or test may say no (not part of the real SDK).</summary>
+        public static bool RewardedAvailable = true;
+
+        public static bool IsRewardedLoaded(string adNetwork) => RewardedAvailable;
+
+        /// <summary>Shows nothing; the video counts as watched at once.</summary>
+        public static void ShowRewarded(string placement, Action<bool> onFinished)
+        {
+            Shown.Add("rewarded " + placement);
+            UnityEngine.Debug.Log("[Ads] rewarded " + placement);
+            onFinished(true);
+        }
+
         public static void ShowInterstitial(string placement)
         {
             Shown.Add(placement);

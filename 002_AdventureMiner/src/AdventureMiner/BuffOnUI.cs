@@ -226,6 +226,7 @@ namespace AdventureMiner
             BuffInfo newCallout = new BuffInfo
             {
                 buffType = buffType,
+                startTime = Time.time,
                 duration = time
             };
 
@@ -234,7 +235,13 @@ namespace AdventureMiner
             GameObject callout = ObjectPoolManager.Instance.Get(rvCalloutPrefab, centerPosition.anchoredPosition,
                 new Quaternion(0, 0, 0, 0), centerPosition.transform);
 
-            BuffIconHUD iconHUD = callout.GetComponent<RVCalloutUI>().buffIconHUD;
+            RVCalloutUI rvCallout = callout.GetComponent<RVCalloutUI>();
+            rvCallout.scaleMultiplier = scaleMultiplier;
+            rvCallout.Setup(buffType, GetIcon(buffType), time);
+            rvCallout.OnRVCalloutClicked += RVCalloutClicked;
+            newCallout.rvCalloutUI = rvCallout;
+
+            BuffIconHUD iconHUD = rvCallout.buffIconHUD;
 
             iconHUD.Setup(GetIcon(buffType), calloutsPosition.anchoredPosition, centerPosition.transform);
 

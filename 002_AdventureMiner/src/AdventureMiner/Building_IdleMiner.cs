@@ -5,8 +5,9 @@ using TMPro;
 
 namespace AdventureMiner
 {
-    public class IdleMinerUpgradeData : UpgradeData
+    public class IdleMinerUpgradeData : MineratorLevelData
     {
+        public override string MineRate => mineRate;
         public string mineRate;
         public Sprite oreSprite;
         public double price;

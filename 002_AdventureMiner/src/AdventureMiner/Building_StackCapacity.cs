@@ -102,8 +102,9 @@ namespace AdventureMiner {
     }
 
     [System.Serializable]
-    public class StackUpgradeData : UpgradeData {
+    public class StackUpgradeData : StackData {
         public int capacity;
+        public override int Capacity => capacity;
         public void Set (int level, int capacity) {
             this.level = level;
             Set (level);

@@ -109,8 +109,9 @@ namespace AdventureMiner {
     }
 
     [System.Serializable]
-    public class PickaxeUpgradeData : UpgradeData {
+    public class PickaxeUpgradeData : PickaxeLevelData {
         public double damage;
+        public override double BaseAttack => damage;
         public void Set (int level, double damage) {
             this.level = level;
             this.damage = damage;

@@ -27,6 +27,23 @@ namespace AdventureMiner {
         [HideInInspector] public double currentPrice;
         [HideInInspector] public double currentPriceFull;
 
+        /// <summary>
+        /// The level a free upgrade takes the building to.
+        /// </summary>
+        [HideInInspector] public int upgradeLevel;
+        public int Level => currentLevel;
+        public int LevelsToUpgrade => 1;
+
+        /// <summary>
+        /// The upgrade board's objects.
+        /// </summary>
+        [Serializable]
+        public class Board {
+            public GameObject ADUpgradeBtn;
+        }
+
+        public Board BoardTL = new Board ();
+
         Interactable interactable;
         protected Miner playerMiner;
         Transform footNode;
@@ -110,6 +127,14 @@ namespace AdventureMiner {
         }
 
         void OnApplicationPause (bool pause) {
+        }
+
+        /// <summary>
+        /// Upgrades at once, to the upgrade level if it is above the next one.
+        /// </summary>
+        public void UpgradeNow () {
+            do Upgrade (); while (currentLevel < upgradeLevel);
+            OnUpgrade?.Invoke (GetUpgradeData ());
         }
 
         protected virtual void FreeIncreaseLevel (Building_Upgradable upgradable) {

@@ -10,6 +10,12 @@ namespace AdventureMiner
         public static Action<string> OnEventFromListener;
         public static Action OnPickaxeApppear;
         public static Action OnPickaxeApppearComplete;
+        public static Action<bool> OnOptionsScreenActiveChanged;
+
+        public static void Send_OnOptionsScreenActiveChanged(bool active)
+        {
+            OnOptionsScreenActiveChanged?.Invoke(active);
+        }
 
         public static void SendEventFromListener(string eventName)
         {

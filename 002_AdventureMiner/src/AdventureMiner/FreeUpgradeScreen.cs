@@ -26,6 +26,10 @@ namespace AdventureMiner
         
         private void Awake()
         {
+            Building_Upgradable.OnMustShowScreen += ShowForType;
+            Building_Upgradable.OnMustShowFreeUpgradeScreen += ShowWithRV;
+            Building_Upgradable.OnMustHideFreeUpgradeScreen += HideOpenScreen;
+            Building_Upgradable.OnUpgradePctChange += UpgradePercentChange;
             if (!EnumAttributesMap.Exists<NorvoVikUnity.Scripts.AdsExtensions.CoreUnity.RewardedVideoAdPlacement>())
             {
                 referencePlacementIDs = new Dictionary<BuildingType, string>()
@@ -47,9 +51,20 @@ namespace AdventureMiner
 
         private void OnDestroy()
         {
+            Building_Upgradable.OnMustShowScreen -= ShowForType;
+            Building_Upgradable.OnMustShowFreeUpgradeScreen -= ShowWithRV;
+            Building_Upgradable.OnMustHideFreeUpgradeScreen -= HideOpenScreen;
+            Building_Upgradable.OnUpgradePctChange -= UpgradePercentChange;
             NorvoVikUnity.Scripts.AdsExtensions.CoreUnity.RewardedVideoAdPlacement.placements.Clear();
         }
         
+        // Each screen shows for the buildings of its type.
+        private void ShowForType(UpgradeData upgradeData, Building_Upgradable upgradable)
+        {
+            if (upgradable.type == type)
+                SimpleShow(upgradeData, upgradable);
+        }
+
         private void SimpleShow(UpgradeData upgradeData, Building_Upgradable upgradable)
         {
             this.upgradable = upgradable;

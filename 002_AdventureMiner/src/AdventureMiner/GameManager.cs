@@ -15,6 +15,50 @@ namespace AdventureMiner
 
         public float playedTime;
 
+        public Indicator ReachIndicator { get; } = new Indicator();
+        public Indicator StrenghtIndicator { get; } = new Indicator();
+        public Indicator SpeedIndicator { get; } = new Indicator();
+        public ProgressionState Progression { get; } = new ProgressionState();
+        public UIState UI { get; } = new UIState();
+        public ArriveTimeChecker arriveTimeChecker { get; } = new ArriveTimeChecker();
+
+        /// <summary>
+        /// A HUD sign of an active power-up.
+        /// </summary>
+        public class Indicator
+        {
+            public bool IsShown { get; private set; }
+            public void Show() => IsShown = true;
+            public void Hide() => IsShown = false;
+        }
+
+        public class ProgressionState
+        {
+            public int CurrentZone => Zone.Current ? Zone.Current.id : 0;
+        }
+
+        public class UIState
+        {
+            public MineOresState MineOres { get; } = new MineOresState();
+        }
+
+        /// <summary>
+        /// Whether mined ores count multiplied, as while the coins power-up runs.
+        /// </summary>
+        public class MineOresState
+        {
+            public bool MustMultiply;
+        }
+
+        /// <summary>
+        /// When the ship was last called.
+        /// </summary>
+        public class ArriveTimeChecker
+        {
+            public float CalledAt { get; private set; }
+            public void ResetChecker() => CalledAt = Time.time;
+        }
+
         /// <summary>
         /// Alien facilities by key: known once saved, complete when saved as 1.
         /// </summary>

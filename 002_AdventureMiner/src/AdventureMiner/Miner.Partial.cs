@@ -9,6 +9,8 @@ namespace AdventureMiner {
 
         public Zone ZoneActive { get; set; }
 
+        public Stats Stats { get; } = new Stats ();
+
         /// <summary>
         /// Every ore piece in the backpack, by ore name.
         /// </summary>

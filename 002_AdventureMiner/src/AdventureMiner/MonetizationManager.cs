@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using Easy.Common;
 using Random = UnityEngine.Random;
 
 namespace AdventureMiner
@@ -162,14 +163,25 @@ namespace AdventureMiner
             }
             
             currentSpecialType = specialEffectType;
+            this.WaitForSeconds(BuffTime(specialEffectType), () => BuffEnded(specialEffectType));
         }
         
         public void ReceiveSpecialPickaxe()
         {
+            ReceiveBuff(currentSpecialType);
+            SetNextSpecialPickaxeTime();
         }
 
+        /// <summary>
+        /// Removing ads is a purchase; once bought, the ads and their button go.
+        /// </summary>
         public void RemoveAds()
         {
+            EasyAds.Instance.RemoveAds(() =>
+            {
+                UseMonetization = false;
+                changeBanner = true;
+            });
         }
 
         private void Awake()
@@ -207,6 +219,7 @@ namespace AdventureMiner
 
         private void HandleSpecialGrabbed(bool isFree)
         {
+            PlayerPrefs.SetInt(Constants.SPECIAL_PICKAXE_SAW_KEY, 1);
         }
 
         private void Update()
@@ -233,6 +246,7 @@ namespace AdventureMiner
 
         private void DeactivateAdsButton()
         {
+            buttonads.SetActive(false);
         }
 
         public static Vector3 FindDestinationForDroppable()
@@ -249,8 +263,21 @@ namespace AdventureMiner
             return new Vector3(x: playerPosition.x, y: playerPosition.y + 3, z: playerPosition.z + .2f);
         }
         
+        /// <summary>
+        /// A special pickaxe of a random effect comes down where the player can reach it.
+        /// </summary>
         public static void SpawnSpecialPickaxe()
         {
+            EventManager.OnPickaxeApppear?.Invoke();
+            Vector3 destination = FindDestinationForDroppable();
+            GameObject spawned = Instantiate(instance.randomPowerUpPrefab, destination + Vector3.up * 10, Quaternion.identity);
+            SpecialPickaxe pickaxe = spawned.GetComponent<SpecialPickaxe>();
+            SpecialEffectType[] types = { SpecialEffectType.Strength, SpecialEffectType.Reach, SpecialEffectType.Speed, SpecialEffectType.Magnet, SpecialEffectType.Coins };
+            pickaxe.SetType(types[Random.Range(0, types.Length)]);
+            instance.currentSpecialType = pickaxe.Type;
+            instance.lastSpawnedPowerup = spawned;
+            pickaxe.Setup(destination);
+            OnNewPickaxeAppear?.Invoke();
         }
 
         private void BuffEnded(SpecialEffectType type)

@@ -16,6 +16,23 @@ namespace AdventureMiner
 
         protected bool waitingForReward = false;
 
+        /// <summary>
+        /// The screen whose rewarded video plays.
+        /// </summary>
+        public static MonetizationScreen RewardRequested;
+
+        public Action<bool> OnWatchedAd;
+        public Action OnWatchAdError;
+        /// <summary>
+        /// Whether this screen is the one that asks for the rewarded video.
+        /// </summary>
+        public bool ShowRewardedVideoAdRequest
+        {
+            get => RewardRequested == this;
+            set { if (value) RewardRequested = this; }
+        }
+        public bool ForceClosePanelAfterwards;
+
         protected void BaseShow()
         {
             Time.timeScale = 0;
@@ -26,11 +43,60 @@ namespace AdventureMiner
         {
             base.Show();
 
-            FindObjectOfType<DeliverZone>().gameObject.SetActive(false);
+            FindObjectOfType<DeliverZone>(true).gameObject.SetActive(false);
         }
         
+        /// <summary>
+        /// Shows the ad button as active while a rewarded video is ready.
+        /// </summary>
         public void TryToReloadAds()
         {
+            bool ready = RewardedVideoAdManager.IsReady();
+            if (activeButton != null)
+                activeButton.SetActive(ready);
+            if (inactiveButton != null)
+                inactiveButton.SetActive(!ready);
+        }
+
+        public void RefreshPanelDataStatus()
+        {
+            ShowRewardedVideoAdRequest = true;
+            TryToReloadAds();
+        }
+
+        protected override void Hide()
+        {
+            base.Hide();
+            RestoreTimeScale();
+        }
+
+        /// <summary>
+        /// Hides the open screen if one shows, else gives the game its time back; then goes on.
+        /// </summary>
+        protected void HideOpenScreenOrRevertTimeScale(Action then)
+        {
+            if (IsShowing)
+                Hide();
+            else
+                RestoreTimeScale();
+            then?.Invoke();
+        }
+
+        /// <summary>
+        /// The rewarded video ended: listeners hear how, else the screen rewards itself.
+        /// </summary>
+        public void AdFinished(bool watched)
+        {
+            waitingForReward = false;
+            if (!watched)
+            {
+                OnWatchAdError?.Invoke();
+                return;
+            }
+            if (OnWatchedAd != null)
+                OnWatchedAd(true);
+            else
+                GetReward(true);
         }
 
         public virtual void MissIt()
@@ -41,14 +107,31 @@ namespace AdventureMiner
 
         protected virtual void GetReward(bool succeeded)
         {
+            if (succeeded)
+                OnRewardedTaken?.Invoke(GetType().Name);
+            RewardEnded();
         }
 
+        /// <summary>
+        /// Plays a rewarded video for this screen; an ad that is not ready is an error.
+        /// </summary>
         public virtual void WatchAd()
         {
+            OnWatchAdButtonWindow?.Invoke(GetType().Name);
+            RewardRequested = this;
+            if (!RewardedVideoAdManager.IsReady())
+            {
+                OnWatchAdError?.Invoke();
+                return;
+            }
+            waitingForReward = true;
+            RewardedVideoAdManager.Display();
         }
 
         public virtual void WatchAd(Action action = null)
         {
+            WatchAd();
+            action?.Invoke();
         }
 
         private void RestoreTimeScale()
@@ -59,6 +142,7 @@ namespace AdventureMiner
 
         private void RewardEnded()
         {
+            RewardEnded(GetType().Name);
         }
 
         private void RewardEnded(string placement)

@@ -8,10 +8,12 @@ namespace AdventureMiner
 
         private void Awake()
         {
+            BuyableHeadquarters.OnMustHideShipCall += HideOpenScreen;
         }
 
         private void OnDestroy()
         {
+            BuyableHeadquarters.OnMustHideShipCall -= HideOpenScreen;
         }
 
         private void HideOpenScreen()
@@ -19,12 +21,20 @@ namespace AdventureMiner
             Hide();
         }
 
+        // A watched ad calls the ship to the headquarters.
         protected override void GetReward(bool succeeded)
         {
+            if (succeeded)
+            {
+                OnMustCallShip?.Invoke();
+                BuyableHeadquarters.OnMustShowShipCall?.Invoke();
+            }
+            base.GetReward(succeeded);
         }
         
         public override void WatchAd()
         {
+            base.WatchAd();
         }
 
         public override void MissIt()

@@ -12,5 +12,14 @@ namespace AdventureMiner
 		public SpecialEffectType SpecialEffectType;
 		
 		public GameObject ReferencedObject;
+
+		public GameObject IconObject => ReferencedObject;
+
+		/// <summary>
+		/// The pickaxe the entry shows is the entry itself, by its effect.
+		/// </summary>
+		public SpecialEffectAndObject Pickaxe => this;
+
+		public SpecialEffectType Type => SpecialEffectType;
 	}
 }

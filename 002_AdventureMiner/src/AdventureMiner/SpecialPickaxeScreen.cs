@@ -14,6 +14,8 @@ namespace AdventureMiner
 
         [SerializeField] private List<SpecialEffectAndObject> pickaxeImages;
         [SerializeField] private TMP_Text coinBuffTxt;
+        [SerializeField] private TMP_Text txtReward;
+        [SerializeField] private UnityEngine.UI.Button missButton;
 
         private bool isFreePowerup;
 
@@ -39,6 +41,20 @@ namespace AdventureMiner
             int rewardedScreen = PlayerPrefs.GetInt("RewardedTempurary");
             if(rewardedScreen > 0)
                 HideScreen();
+        }
+
+        /// <summary>
+        /// Missing a paid power-up first shows what it gives and a second miss button; missing again closes.
+        /// </summary>
+        private void TriggerChoice()
+        {
+            if (missButton.gameObject.activeSelf)
+            {
+                HideScreen();
+                return;
+            }
+            txtReward.gameObject.SetActive(true);
+            missButton.gameObject.SetActive(true);
         }
 
         #region MonetizationButtons
