@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +22,22 @@ namespace Game.Tests
             var thrown = Host.Exceptions.ToArray();
             Host.Reset();
             Assert.True(thrown.Length == 0, string.Join("\n", System.Linq.Enumerable.Select(thrown, e => e.ToString())));
+        }
+
+        /// <summary>Adds the script on a new object and gives each of its unset object fields a new object of its type.</summary>
+        protected static T Wired<T>(string name) where T : Component
+        {
+            var script = Make(name).AddComponent<T>();
+            for (var type = typeof(T); type != typeof(MonoBehaviour); type = type.BaseType)
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!(field.GetValue(script) is null) || !typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType)) continue;
+                    var holder = Make(field.Name, script.transform);
+                    if (field.FieldType == typeof(GameObject)) field.SetValue(script, holder);
+                    else if (field.FieldType == typeof(Transform)) field.SetValue(script, holder.transform);
+                    else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract) field.SetValue(script, holder.AddComponent(field.FieldType));
+                }
+            return script;
         }
 
         protected static GameObject Make(string name, Transform parent = null)

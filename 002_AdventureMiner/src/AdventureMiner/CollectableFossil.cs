@@ -1,5 +1,6 @@
 using DG.Tweening;
 using System;
+using System.Collections;
 using UnityEngine;
 
 namespace AdventureMiner
@@ -34,6 +35,10 @@ namespace AdventureMiner
         private bool canBeCollected;
 
         private bool reachedDestination;
+
+        // Whether the fossil takes the block it flies into with it
+        public bool DestroyBlock { get; set; }
+
         // Start is called before the first frame update
         void Start()
         {
@@ -171,8 +176,31 @@ namespace AdventureMiner
         {
             fossilDefinition.UnLock();
         }
+
+        // The fossil is its own public instance in the scene
+        private CollectableFossil CreatePublicInstance()
+        {
+            return this;
+        }
+
+        // Bursts at the given scale, takes the block with it if it must, and goes
+        private IEnumerator Exploding(float scale)
+        {
+            fossilVisual.localScale = Vector3.one * scale;
+            yield return new WaitForSeconds(0.5f);
+            if (DestroyBlock && block != null)
+                Destroy(block.gameObject);
+            gameObject.SetActive(false);
+        }
+
+        // Hitting the fossil's block makes the fossil appear at its spot
         public override void GetHit(double damage, Vector3 point, Vector3 normal)
         {
+            if (collected)
+                return;
+            collected = true;
+            Setup(transform.position);
+            OnFossilFound?.Invoke(fossilDefinition);
         }
     }
 }

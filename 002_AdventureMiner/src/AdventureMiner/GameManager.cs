@@ -21,6 +21,9 @@ namespace AdventureMiner
         public ProgressionState Progression { get; } = new ProgressionState();
         public UIState UI { get; } = new UIState();
         public ArriveTimeChecker arriveTimeChecker { get; } = new ArriveTimeChecker();
+        public QuestSaver QuestSaver { get; } = new QuestSaver();
+        public UIManager uiManager { get; } = new UIManager();
+        public UpgradesManager UpgradesManager { get; } = new UpgradesManager();
 
         /// <summary>
         /// A HUD sign of an active power-up.

@@ -16,7 +16,21 @@ namespace AdventureMiner
 
         public double EarningMultiplier = 1;
 
-        public static int CurrentZone => LevelManager.CurrentZone;
+        public static int CurrentZone => GameManager.Instance.Progression.CurrentZone;
+
+        /// <summary>
+        /// Levels count from 1, one a zone.
+        /// </summary>
+        public static int CurrentLevel => CurrentZone + 1;
+
+        /// <summary>
+        /// Tells again that the museum is open, once it is.
+        /// </summary>
+        public static void SetMuseumAsOpened()
+        {
+            if (AdventureMiner.SetMuseumAsOpened.IsOpened)
+                AdventureMiner.SetMuseumAsOpened.OnSetMuseumAsOpened?.Invoke();
+        }
 
         /// <summary>
         /// The same event as Zone.OnPlayerEnteredZone.

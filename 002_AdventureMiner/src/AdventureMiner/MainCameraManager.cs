@@ -1,3 +1,4 @@
+using Easy.Common;
 using UnityEngine;
 
 namespace AdventureMiner
@@ -14,6 +15,16 @@ namespace AdventureMiner
         private void Awake()
         {
             Instance = this;
+        }
+
+        /// <summary>
+        /// Shakes the camera a moment later; a heavy shake twice.
+        /// </summary>
+        public void ShakeTypeDelayed(CameraShakeType type)
+        {
+            this.WaitForSeconds(0.1f, mainCameraShake.Shake);
+            if (type == CameraShakeType.heavy)
+                this.WaitForSeconds(0.3f, mainCameraShake.Shake);
         }
     }
 }

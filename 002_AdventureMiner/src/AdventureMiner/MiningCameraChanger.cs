@@ -35,7 +35,7 @@ namespace AdventureMiner
 
         public static void OpenCameraSettings()
         {
-
+            instance.cameraSettingsMenu.SetActive(!instance.cameraSettingsMenu.activeSelf);
         }
 
         public void PassCameraValuesFields()

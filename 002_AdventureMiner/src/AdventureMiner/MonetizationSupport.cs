@@ -122,9 +122,11 @@ namespace AdventureMiner
     {
     }
 
-    public static class UIManager
+    public class UIManager
     {
         public static Action OnUpgradeMenuClosed;
+
+        public UIInventory uiInventory = new UIInventory();
     }
 
     /// <summary>

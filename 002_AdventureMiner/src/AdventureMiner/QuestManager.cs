@@ -17,6 +17,17 @@ namespace AdventureMiner
         /// </summary>
         public EventTrigger[] QuestGivers { get; private set; } = new EventTrigger[0];
 
+        public bool IntroFinished { get; private set; }
+
+        /// <summary>
+        /// The intro ends the frame after it is asked to.
+        /// </summary>
+        public IEnumerator FinishIntro()
+        {
+            yield return null;
+            IntroFinished = true;
+        }
+
         public void FindQuestGivers()
         {
             QuestGivers = Lobby != null ? Lobby.GetComponentsInChildren<EventTrigger>() : new EventTrigger[0];

@@ -15,5 +15,9 @@ namespace AdventureMiner
             get => MiningBoost.OnBoostChanged;
             set => MiningBoost.OnBoostChanged = value;
         }
+
+        // The magnet boost's start and the buffs' end, as the Miner tells them
+        public static Action<int> OnMagnetBuffStarted { get => Miner.OnMagnetBoostStarted; set => Miner.OnMagnetBoostStarted = value; }
+        public static Action<SpecialEffectType> OnMagnetBuffEnded { get => Miner.OnBuffEnded; set => Miner.OnBuffEnded = value; }
     }
 }

@@ -7,46 +7,86 @@ namespace AdventureMiner
 	{
 		private void Awake()
 		{
+			Miner.OnPickaxeMustChange += HandleMustChangePickaxe;
+			Miner.OnBuffMustChangeState += HandleMustChangeNonPickaxe;
+			Miner.OnBuffEnded += HandleMustChangeNonPickaxe;
+			Building_ToolUpgrade.OnLevelSet += SetPickaxeByLevel;
+			Miner.OnStackSizeChanged += ChangeStackSizeOverlay;
+			Miner.OnMaxCapacityReached += ActivateStackSizeObject;
+			Miner.OnMaxCapacityLiberated += DeactivateStackSizeObject;
+			SetPickaxeByLevel(0, false);
 		}
 
 		private void OnDestroy()
 		{
+			Miner.OnPickaxeMustChange -= HandleMustChangePickaxe;
+			Miner.OnBuffMustChangeState -= HandleMustChangeNonPickaxe;
+			Miner.OnBuffEnded -= HandleMustChangeNonPickaxe;
+			Building_ToolUpgrade.OnLevelSet -= SetPickaxeByLevel;
+			Miner.OnStackSizeChanged -= ChangeStackSizeOverlay;
+			Miner.OnMaxCapacityReached -= ActivateStackSizeObject;
+			Miner.OnMaxCapacityLiberated -= DeactivateStackSizeObject;
 		}
 
+		// An effect's own pickaxe takes the place of the level's one
 		private void HandleMustChangePickaxe(SpecialEffectType type)
 		{
+			DeactivateNormalPickaxe();
+			foreach (SpecialEffectAndObject pickaxe in pickaxeObjects)
+				pickaxe.ReferencedObject.SetActive(pickaxe.SpecialEffectType == type);
 		}
 
+		// An effect's other visuals turn on and off with it
 		private void HandleMustChangeNonPickaxe(SpecialEffectType type)
 		{
+			foreach (SpecialEffectAndObject buff in buffObjects)
+				if (buff.SpecialEffectType == type)
+					buff.ReferencedObject.SetActive(!buff.ReferencedObject.activeSelf);
 		}
 
 		private void SetPickaxeByLevel(UpgradeData data)
 		{
+			SetPickaxeByLevel(data.level);
 		}
 
 		private void SetPickaxeByLevel(int level)
 		{
+			SetPickaxeByLevel(level, true);
 		}
 
+		// Every levelsPerPickaxe levels the next pickaxe model shows
 		private void SetPickaxeByLevel(int level, bool canPlayLevelAnimation)
 		{
+			int index = Mathf.Min(level / levelsPerPickaxe, levelPickaxes.Length - 1);
+			for (int i = 0; i < levelPickaxes.Length; i++)
+				levelPickaxes[i].SetActive(i == index);
+			foreach (SpecialEffectAndObject pickaxe in pickaxeObjects)
+				pickaxe.ReferencedObject.SetActive(false);
+			if (canPlayLevelAnimation && index != currentLevel / levelsPerPickaxe)
+				animator.SetTrigger("LevelUp");
+			currentLevel = level;
 		}
 
 		private void DeactivateNormalPickaxe()
 		{
+			foreach (GameObject pickaxe in levelPickaxes)
+				pickaxe.SetActive(false);
 		}
 
+		// The overlay takes the stack's size, in stack cells
 		private void ChangeStackSizeOverlay(Vector3 size)
 		{
+			stackFullOverlay.localScale = Vector3.Scale(size, stackSizes);
 		}
 
 		private void DeactivateStackSizeObject()
 		{
+			stackFullOverlay.gameObject.SetActive(false);
 		}
 
 		private void ActivateStackSizeObject()
 		{
+			stackFullOverlay.gameObject.SetActive(true);
 		}
 
 		[SerializeField]
