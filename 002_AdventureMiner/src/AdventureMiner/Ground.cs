@@ -10,6 +10,7 @@ namespace AdventureMiner
 
 		private MeshRenderer renderer;
 		public MeshRenderer Renderer => renderer;
+		public MeshRenderer GroundMeshRenderer => renderer;
 
 		private void Awake()
 		{

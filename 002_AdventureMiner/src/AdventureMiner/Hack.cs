@@ -18,5 +18,13 @@ namespace AdventureMiner
         Lose = 4,
         
         StartTutorial = 5,
+
+        SpawnInfiniteKeys = 6,
+
+        SensitivityUp = 7,
+
+        TimeScale = 8,
+
+        Multiplier = 9,
     }
 }

@@ -13,5 +13,9 @@ namespace AdventureMiner
         public Hack Hack;
         
         public KeyCode InputKeyCode;
+
+        public KeyCode key => InputKeyCode;
+
+        public Hack hack => Hack;
     }
 }

@@ -20,26 +20,26 @@ namespace AdventureMiner
 
             if (Input.GetKeyDown(KeyCode.F11))
             {
-                OnMustHack?.Invoke(new Hack(HackLibrary.SCENE_KEY, HackCode.All));
+                OnMustHack?.Invoke(HackLibrary.SCENE_KEY);
             }
 
             if (Input.GetKeyDown(KeyCode.F10))
             {
-                OnMustHack?.Invoke(new Hack(HackLibrary.SPAWN_INFINITE_KEYS, HackCode.All));
-                OnMustHack?.Invoke(new Hack(HackLibrary.SENSITIVITY_UP, HackCode.All));
+                OnMustHack?.Invoke(HackLibrary.SPAWN_INFINITE_KEYS);
+                OnMustHack?.Invoke(HackLibrary.SENSITIVITY_UP);
             }
 
             if (Input.GetKeyDown(KeyCode.F9))
             {
-                OnMustHack?.Invoke(new Hack(HackLibrary.MONEY));
+                OnMustHack?.Invoke(HackLibrary.MONEY);
             }
             if (Input.GetKeyDown(KeyCode.F8))
             {
-                OnMustHack?.Invoke(new Hack(HackLibrary.TIME_SCALE));
+                OnMustHack?.Invoke(HackLibrary.TIME_SCALE);
             }
             if (Input.GetKeyDown(KeyCode.F7))
             {
-                OnMustHack?.Invoke(new Hack(HackLibrary.MULTIPLIER));
+                OnMustHack?.Invoke(HackLibrary.MULTIPLIER);
             }
 
             foreach (HackKeyMapping hackMapping in hackKeyMappings)

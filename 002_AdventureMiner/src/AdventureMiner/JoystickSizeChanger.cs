@@ -16,6 +16,7 @@ namespace AdventureMiner
 
         private void Awake()
         {
+            button.onClick.AddListener(ButtonPressed);
             if (PlayerPrefsManager.GetBigJoystickEnabled() == 1)
             {
                 ChangeSize();
@@ -30,7 +31,7 @@ namespace AdventureMiner
         {
             if (isChanged)
             {
-                if (lastTouch >= Timer.Time)
+                if (Timer.Time >= lastTouch)
                 {
                     joystick.Restart();
 

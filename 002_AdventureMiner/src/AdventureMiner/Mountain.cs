@@ -11,6 +11,12 @@ namespace AdventureMiner
         private MeshRenderer renderer;
         public MeshRenderer Renderer => renderer;
 
+        // The cliffs' renderers, whether it is a block or decoration, its look, and its mesh offset
+        public MeshRenderer[] Cliffs => GetComponentsInChildren<MeshRenderer>();
+        public bool IsBlockOrDx;
+        public GameObject MountainAppearance;
+        public Vector2 RandomPosMesh;
+
         private void Awake()
         {
             renderer = GetComponentInChildren<MeshRenderer>();

@@ -9,6 +9,7 @@ namespace AdventureMiner
 
         public void Click()
         {
+            Sound.Mute = !Sound.Mute;
             if(Sound.Mute)
             {
                 buttonOn.SetActive(false);
