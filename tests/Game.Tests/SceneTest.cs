@@ -31,7 +31,8 @@ namespace Game.Tests
             for (var type = typeof(T); type != typeof(MonoBehaviour); type = type.BaseType)
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!(field.GetValue(script) is null) || !typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType)) continue;
+                    if (!(field.GetValue(script) is null) || !typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType)
+                        || !(field.IsPublic || field.IsDefined(typeof(SerializeField)))) continue;
                     var holder = Make(field.Name, script.transform);
                     if (field.FieldType == typeof(GameObject)) field.SetValue(script, holder);
                     else if (field.FieldType == typeof(Transform)) field.SetValue(script, holder.transform);
