@@ -33,6 +33,13 @@ public class GUIControls : MonoBehaviour
     /// </summary>
     void OnGUI()
     {
- 
+        if (GUI.Button(new Rect(25, 25, 150, 30), "Reset Carry"))
+            ResetCarry();
+        carryItem = GUI.Toggle(new Rect(25, 65, 150, 30), carryToggle, "Carry Item");
+        if (carryItem != carryToggle)
+        {
+            carryToggle = carryItem;
+            crafterController.isCarrying = carryToggle;
+        }
     }
 }

@@ -27,5 +27,10 @@ public static class YcRendererExtensions {
     }
 
     public static void ChangeAllMaterial(this Renderer that, Material m) {
+        var materials = that.materials;
+        for (int i = 0; i < materials.Length; i++) {
+            materials[i] = m;
+        }
+        that.materials = materials;
     }
 }

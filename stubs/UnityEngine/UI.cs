@@ -1,11 +1,26 @@
 // Plain stand-in for the Unity engine's UI, events and scene modules (not the engine): UnityEvent,
 // pointer events, the uGUI controls as state holders whose setters raise their change events,
-// and a SceneManager that records what it is asked to load.
+// a SceneManager that records what it is asked to load, and an immediate-mode GUI whose controls
+// answer the mouse.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    /// <summary>Immediate-mode controls drawn in OnGUI, in screen points from the top left.</summary>
+    public static class GUI
+    {
+        static bool Clicked(Rect position) =>
+            Input.GetMouseButtonUp(0) && position.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
+
+        public static bool Button(Rect position, string text) => Clicked(position);
+
+        public static bool Toggle(Rect position, bool value, string text) => Clicked(position) ? !value : value;
+    }
+}
 
 namespace UnityEngine.Events
 {

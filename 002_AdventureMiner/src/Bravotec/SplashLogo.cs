@@ -5,13 +5,43 @@ namespace Bravotec
 {
 	public class SplashLogo : MonoBehaviour
 	{
+		/// <summary>
+		/// Fading in, holding and fading out.
+		/// </summary>
+		public float timeToShowInSeconds => fadeDuration * 2f + duration;
+
+		// Hidden until shown
 		private void Start()
 		{
+			canvas.alpha = 0f;
+		}
+
+		public void ShowSplash()
+		{
+			gameObject.SetActive(true);
+			StartCoroutine(Run());
+		}
+
+		public void HideSplash()
+		{
+			gameObject.SetActive(false);
 		}
 
 		public IEnumerator Run()
 		{
-			return null;
+			yield return Fade(0f, 1f);
+			yield return new WaitForSeconds(duration);
+			yield return Fade(1f, 0f);
+		}
+
+		private IEnumerator Fade(float from, float to)
+		{
+			for (float t = 0f; t < fadeDuration; t += Time.deltaTime)
+			{
+				canvas.alpha = Mathf.Lerp(from, to, t / fadeDuration);
+				yield return null;
+			}
+			canvas.alpha = to;
 		}
 
 		[SerializeField]

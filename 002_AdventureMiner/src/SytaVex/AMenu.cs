@@ -7,9 +7,11 @@ namespace SytaVex
         /// </summary>
         public virtual void Display()
         {
+            gameObject.SetActive(true);
         }
         public virtual void Hide()
         {
+            gameObject.SetActive(false);
         }
     }
 }

@@ -10,8 +10,14 @@ namespace SytaVex
         /// </summary>
         public Button bBack;
 
+        // Back returns to the home menu
         void Start()
         {
+            bBack.onClick.AddListener(() =>
+            {
+                Hide();
+                FindObjectOfType<MenuHome>(true).Display();
+            });
         }
     }
 }

@@ -16,8 +16,17 @@ namespace SytaVex
 
 		public Button bRemoveAds;
 
+		// Play opens the game menu; removing ads is a purchase, so its button goes only once bought
 		private void Start()
 		{
+			bPlay.onClick.AddListener(() =>
+			{
+				MMVibrationManager.Haptic(HapticTypes.Selection);
+				Hide();
+				FindObjectOfType<MenuGame>(true).Display();
+			});
+			bSetting.onClick.AddListener(() => MMVibrationManager.Haptic(HapticTypes.Selection));
+			bRemoveAds.onClick.AddListener(() => EasyAds.Instance.RemoveAds(() => bRemoveAds.gameObject.SetActive(false)));
 		}
 
 		public void Update()

@@ -11,8 +11,15 @@ namespace SytaVex
 		/// </summary>
 		public Button bRetry;
 
+		// Retry loads the level again
 		private void Start()
 		{
+			bRetry.onClick.AddListener(() =>
+			{
+				MMVibrationManager.Haptic(HapticTypes.Failure);
+				Hide();
+				UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+			});
 		}
 
 		public MenuLose()

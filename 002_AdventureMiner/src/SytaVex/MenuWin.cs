@@ -11,8 +11,15 @@ namespace SytaVex
 		/// </summary>
 		public Button bNext;
 
+		// Next loads the following level
 		private void Start()
 		{
+			bNext.onClick.AddListener(() =>
+			{
+				MMVibrationManager.Haptic(HapticTypes.Success);
+				Hide();
+				UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex + 1);
+			});
 		}
 
 		public MenuWin()

@@ -15,15 +15,27 @@ namespace SytaVex
 
 		private Map[] _maps;
 
+		private int _given;
+
 		public Map mapLast { get; set; }
 
+		// The maps are the manager's children
 		protected override void Awake()
 		{
+			_maps = GetComponentsInChildren<Map>(true);
 		}
 
+		/// <summary>
+		/// The forced map if set; else the first ignoreFirstMapRandom maps in order, then random ones.
+		/// </summary>
 		public Map GetMap()
 		{
-			return null;
+			Map map = forceMap != null ? forceMap
+				: _given < ignoreFirstMapRandom ? _maps[_given % _maps.Length]
+				: _maps[Random.Range(0, _maps.Length)];
+			_given++;
+			mapLast = map;
+			return map;
 		}
 
 		public ResourcesManager()

@@ -50,28 +50,75 @@ namespace ValtaRio.Demolition
         {
             get
             {
-                return 0f;
+                return demolitionableParts.Count == 0 ? 0f : 100f * destroyedParts.Count / demolitionableParts.Count;
             }
         }
 
         // Token: 0x06000369 RID: 873
         private void OnCrash(DemolitionablePart part)
         {
+            destroyedParts = demolitionableParts.FindAll(p => p == null || p.IsCrashed);
+            if (!useStability) return;
+            // Each layer stands on the ones below: its parts lose stability for the largest share of
+            // parts gone from any layer beneath them, and lower layers get the per-layer bonus.
+            float lostBelow = 0f;
+            for (int layer = 0; layer < quantityLayers; layer++)
+            {
+                int left = 0;
+                for (int i = 0; i < demolitionableParts.Count; i++)
+                {
+                    DemolitionablePart p = demolitionableParts[i];
+                    if (layerParts[i] != layer || p == null || p.IsCrashed) continue;
+                    p.Stability = partStability + stabilityPerLayerBonus * (quantityLayers - 1 - layer) - layerStability * lostBelow;
+                    left++;
+                }
+                if (debugStability) Debug.Log($"Layer {layer}: {left}/{originalParts[layer]} parts, {lostBelow:P0} lost below");
+                if (originalParts[layer] > 0) lostBelow = Mathf.Max(lostBelow, 1f - (float)left / originalParts[layer]);
+            }
         }
 
         // Token: 0x0600036A RID: 874
         private void Start()
         {
+            GenerateDemolitionableParts();
         }
 
         // Token: 0x0600036B RID: 875
         private void GenerateDemolitionableParts()
         {
+            demolitionableParts = new List<DemolitionablePart>(GetComponentsInChildren<DemolitionablePart>());
+            foreach (DemolitionablePart part in demolitionableParts)
+            {
+                part.PartAwake(partStability, rotationWhenStable, debugStability, useStability);
+                part.Crash += OnCrash;
+            }
+            FindDestPartsLayers(demolitionableParts);
+            OnCrash(null);
         }
 
         // Token: 0x0600036C RID: 876
+        /// <summary>
+        /// Splits the parts into quantityLayers layers by height, bottom first: layerParts holds the
+        /// layer of each part and originalParts the number of parts each layer starts with.
+        /// </summary>
         private void FindDestPartsLayers(List<DemolitionablePart> demolitionableParts)
         {
+            float minY = float.MaxValue, maxY = float.MinValue;
+            foreach (DemolitionablePart part in demolitionableParts)
+            {
+                minY = Mathf.Min(minY, part.transform.position.y);
+                maxY = Mathf.Max(maxY, part.transform.position.y);
+            }
+            quantityLayers = Mathf.Max(1, quantityLayers);
+            layerParts = new List<int>();
+            originalParts = new List<int>(new int[quantityLayers]);
+            foreach (DemolitionablePart part in demolitionableParts)
+            {
+                float height = maxY > minY ? (part.transform.position.y - minY) / (maxY - minY) : 0f;
+                int layer = Mathf.Min(quantityLayers - 1, Mathf.FloorToInt(height * quantityLayers));
+                layerParts.Add(layer);
+                originalParts[layer]++;
+            }
         }
     }
 }

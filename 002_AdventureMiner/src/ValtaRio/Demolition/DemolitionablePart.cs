@@ -41,7 +41,7 @@ namespace ValtaRio.Demolition
             {
                 DemolitionablePart demolPart = obj.GetComponent<DemolitionablePart>();
 
-                if (gameObject.layer == 8 && IsCrashed && demolPart.Layer == 8)
+                if (Layer == 8 && IsCrashed && demolPart.Layer == 8)
                 {
                     StartCoroutine(FadeOut());
                 }
