@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using AdventureMiner;
+using Example;
 using GoogleSheetsToUnity;
 using TMPro;
 using UnityEngine;
@@ -10,18 +11,18 @@ namespace Game.Tests
 {
     public class EconomyTests : SceneTest
     {
-        readonly OreTable table = MiningScene.OreTable();
+        readonly OreTable table = MinerScene.OreTable();
         Miner miner;
 
         public EconomyTests()
         {
-            MiningScene.Pool(table);
+            MinerScene.Pool(table);
             SideObject.playerIsIn = false;
         }
 
         Miner AddMiner()
         {
-            miner = MiningScene.Miner(new Vector3(0, 0, -20));
+            miner = MinerScene.Miner(new Vector3(0, 0, -20));
             return miner;
         }
 
@@ -33,47 +34,11 @@ namespace Game.Tests
 
         static TMP_Text Text(string name) => new GameObject(name).AddComponent<TextMeshProUGUI>();
 
-        /// <summary>An upgradable building with its interactable circle, animator, foot node and paying pace.</summary>
-        static T Upgrader<T>(Vector3 at) where T : Building_Upgradable
-        {
-            var go = new GameObject(typeof(T).Name);
-            go.transform.position = at;
-            go.AddComponent<BoxCollider>().isTrigger = true;
-            go.AddComponent<Interactable>();
-            new GameObject("Node").transform.SetParent(go.transform, false);
-            var building = go.AddComponent<T>();
-            Host.Set(building, "animator", go.AddComponent<Animator>());
-            Host.Set(building, "timePerLevel", 1f);
-            Host.Set(building, "timePerLevelDecRate", AnimationCurve.Constant(0, 10, 1));
-            Host.Set(building, "timeBetweenCoins", 0.25f);
-            Host.Set(building, "coinMoveTime", 0.1f);
-            return building;
-        }
-
-        static PickaxeTable Pickaxes()
-        {
-            var pickaxes = ScriptableObject.CreateInstance<PickaxeTable>();
-            pickaxes.priceInfiniteMultiplier = 2;
-            pickaxes.damageInfiniteMultiplier = 1.5f;
-            pickaxes.upgrades = new List<PickaxeUpgradeDefinition>
-            {
-                new PickaxeUpgradeDefinition { damage = 2, price = 0 },
-                new PickaxeUpgradeDefinition { damage = 4, price = 10 },
-                new PickaxeUpgradeDefinition { damage = 8, price = 40 },
-            };
-            return pickaxes;
-        }
-
         [Fact]
         public void ThePlayerSellsTheCollectedOresAtTheOreBuyer()
         {
             AddMiner();
-            var buyer = new GameObject("Buyer").AddComponent<Building_OreBuyer>();
-            Host.Set(buyer, "animator", buyer.gameObject.AddComponent<Animator>());
-            var circle = new GameObject("Circle");
-            circle.transform.SetParent(buyer.transform);
-            circle.AddComponent<BoxCollider>().isTrigger = true;
-            circle.AddComponent<Interactable>();
+            var buyer = MinerScene.OreBuyer(Vector3.zero);
             Host.Play();
             Host.Step();
             foreach (var ore in new[] { "Gold", "Gold", "Stone" }) Miner.OnOreCollected(ore);
@@ -94,9 +59,9 @@ namespace Game.Tests
         public void TheToolUpgraderTakesCoinsOverTimeThenLevelsThePickaxeAndKeepsTheLevel()
         {
             AddMiner();
-            var upgrader = Upgrader<Building_ToolUpgrade>(Vector3.zero);
+            var upgrader = MinerScene.Upgrader<Building_ToolUpgrade>(Vector3.zero);
             upgrader.type = BuildingType.PickAxe;
-            Host.Set(upgrader, "pickaxeTable", Pickaxes());
+            Host.Set(upgrader, "pickaxeTable", MinerScene.Pickaxes());
             var text = Text("UpgradeText");
             Host.Set(upgrader, "upgradeText", text);
             Host.Play();
@@ -120,9 +85,9 @@ namespace Game.Tests
 
             Host.Reset();
             AddMiner();
-            upgrader = Upgrader<Building_ToolUpgrade>(Vector3.zero);
+            upgrader = MinerScene.Upgrader<Building_ToolUpgrade>(Vector3.zero);
             upgrader.type = BuildingType.PickAxe;
-            Host.Set(upgrader, "pickaxeTable", Pickaxes());
+            Host.Set(upgrader, "pickaxeTable", MinerScene.Pickaxes());
             Host.Set(upgrader, "upgradeText", Text("UpgradeText"));
             Host.Play();
             Host.Step();
@@ -133,7 +98,7 @@ namespace Game.Tests
         [Fact]
         public void TablesAnswerEveryLevelPastTheirLastRow()
         {
-            var pickaxes = Pickaxes();
+            var pickaxes = MinerScene.Pickaxes();
             Assert.Equal(0d, pickaxes.GetLevelPrice(0));
             Assert.Equal(40d, pickaxes.GetLevelPrice(2));
             Assert.Equal(160d, pickaxes.GetLevelPrice(4));
@@ -163,7 +128,7 @@ namespace Game.Tests
             AddMiner();
             var stacks = ScriptableObject.CreateInstance<StackCapacityTable>();
             stacks.upgrades = new List<StackUpgradeDefinition> { new StackUpgradeDefinition { capacity = 7, price = 0 }, new StackUpgradeDefinition { capacity = 9, price = 30 } };
-            var upgrader = Upgrader<Building_StackCapacity>(Vector3.zero);
+            var upgrader = MinerScene.Upgrader<Building_StackCapacity>(Vector3.zero);
             upgrader.type = BuildingType.Stack;
             Host.Set(upgrader, "stackTable", stacks);
             Host.Set(upgrader, "secondaryStackTable", stacks);
@@ -191,7 +156,7 @@ namespace Game.Tests
             {
                 new IdleMinerDefinition { miningOre = "Gold", price = 50, levelUpPrice = 80, maxCapacity = 3, timeToFillUp = 1, numberOfOre = 2 },
             };
-            var idle = Upgrader<Building_IdleMiner>(new Vector3(10, 0, 0));
+            var idle = MinerScene.Upgrader<Building_IdleMiner>(new Vector3(10, 0, 0));
             idle.type = BuildingType.Generator;
             Host.Set(idle, "idleMinerTable", idleTable);
             Host.Set(idle, "rootVisualsPosition", new GameObject("Conveyor").transform);
@@ -233,12 +198,12 @@ namespace Game.Tests
             circle.transform.SetParent(secret.transform, false);
             circle.AddComponent<BoxCollider>().isTrigger = true;
             circle.AddComponent<Interactable>();
-            Host.Set(secret, "revealingMask", (LayerMask)(1 << MiningScene.BlockLayer));
+            Host.Set(secret, "revealingMask", (LayerMask)(1 << MinerScene.BlockLayer));
             Host.Set(secret, "blockPrice", 15);
             Host.Set(secret, "priceHud", Text("Price"));
             foreach (var o in new[] { "unfinishedObj", "finishedObj", "interactableCircle" }) Host.Set(secret, o, new GameObject(o));
             Host.Set(secret, "buildingFX", secret.gameObject.AddComponent<ParticleSystem>());
-            var cover = MiningScene.Block(table, "Stone", Vector3.zero);
+            var cover = MinerScene.Block(table, "Stone", Vector3.zero);
             Host.Play();
             CurrencyManager.Currency = 20;
             Host.Run(0.1f);

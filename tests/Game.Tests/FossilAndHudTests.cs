@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using AdventureMiner;
+using Example;
 using Cinemachine;
 using TMPro;
 using UnityEngine;
@@ -10,9 +11,9 @@ namespace Game.Tests
 {
     public class FossilAndHudTests : SceneTest
     {
-        readonly OreTable table = MiningScene.OreTable();
+        readonly OreTable table = MinerScene.OreTable();
 
-        public FossilAndHudTests() => MiningScene.Pool(table);
+        public FossilAndHudTests() => MinerScene.Pool(table);
 
         static Sprite Icon(string name)
         {
@@ -74,11 +75,11 @@ namespace Game.Tests
             var definition = ScriptableObject.CreateInstance<FossilDefinition>();
             definition.id = "F1";
             definition.collection = "Trilobite";
-            var fossil = (CollectableFossil)MiningScene.Block(table, "Stone", new Vector3(1, 0, 0), Make("Fossil").AddComponent<CollectableFossil>().gameObject);
+            var fossil = (CollectableFossil)MinerScene.Block(table, "Stone", new Vector3(1, 0, 0), Make("Fossil").AddComponent<CollectableFossil>().gameObject);
             fossil.gameObject.layer = 10;
             Host.Set(fossil, "fossilDefinition", definition);
             Host.Set(fossil, "fossilVisual", Make("Visual", fossil.transform).transform);
-            var block = MiningScene.Block(table, "Stone", Vector3.zero);
+            var block = MinerScene.Block(table, "Stone", Vector3.zero);
             block.gameObject.layer = 10;
             block.FossilID = "F1";
             PlayerPrefs.SetInt(AppConfig.TUT_FOSSIL, 1);
@@ -310,7 +311,7 @@ namespace Game.Tests
             follower.SetActive(false);
             Host.Set(follower.AddComponent<FollowOnEnable>(), "followed", far.transform);
             far.transform.position = new Vector3(1, 2, 3);
-            var block = MiningScene.Block(table, "Gold", Vector3.zero);
+            var block = MinerScene.Block(table, "Gold", Vector3.zero);
             Host.Play();
 
             MiningTerrainTrigger.OnPlayerExit();

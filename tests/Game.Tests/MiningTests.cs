@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AdventureMiner;
+using Example;
 using MoreMountains.NiceVibrations;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,13 +12,13 @@ namespace Game.Tests
 {
     public class MiningTests : SceneTest
     {
-        readonly OreTable table = MiningScene.OreTable();
+        readonly OreTable table = MinerScene.OreTable();
         readonly List<string> collected = new List<string>(), removed = new List<string>();
         readonly Action<string> onCollected, onRemoved;
 
         public MiningTests()
         {
-            MiningScene.Pool(table);
+            MinerScene.Pool(table);
             onCollected = collected.Add;
             onRemoved = removed.Add;
             Miner.OnOreCollected += onCollected;
@@ -37,9 +38,9 @@ namespace Game.Tests
         [Fact]
         public void TheMiningAnimationEventHitsTheNearestBlockUntilItIsMined()
         {
-            var stone = MiningScene.Block(table, "Stone", Vector3.zero);
-            var gold = MiningScene.Block(table, "Gold", new Vector3(0, 0, 3));
-            var miner = MiningScene.Miner(new Vector3(0, 0, -2));
+            var stone = MinerScene.Block(table, "Stone", Vector3.zero);
+            var gold = MinerScene.Block(table, "Gold", new Vector3(0, 0, 3));
+            var miner = MinerScene.Miner(new Vector3(0, 0, -2));
             var animationEvents = miner.GetComponentInChildren<MinerAnimationEvents>();
             Host.Play();
             Host.Step();
@@ -66,7 +67,7 @@ namespace Game.Tests
         [Fact]
         public void BlocksGoThroughTheirStatesAndSpitNoMoreOresThanTheirWorth()
         {
-            var gold = MiningScene.Block(table, "Gold", Vector3.zero);
+            var gold = MinerScene.Block(table, "Gold", Vector3.zero);
             Host.Play();
             gold.GetHit(1, Vector3.zero, Vector3.up);
             Assert.Equal(1f / 3f, gold.CurrentState, 3);
@@ -83,8 +84,8 @@ namespace Game.Tests
         [Fact]
         public void TheSensorKeepsCloseBlocksAndPicksTheOneAhead()
         {
-            var left = MiningScene.Block(table, "Stone", new Vector3(-1, 0, 0.5f));
-            var ahead = MiningScene.Block(table, "Stone", new Vector3(0, 0, 1));
+            var left = MinerScene.Block(table, "Stone", new Vector3(-1, 0, 0.5f));
+            var ahead = MinerScene.Block(table, "Stone", new Vector3(0, 0, 1));
             var sensorObject = new GameObject("Sensor");
             sensorObject.AddComponent<Rigidbody>().isKinematic = true;
             var range = sensorObject.AddComponent<SphereCollider>();
@@ -92,7 +93,7 @@ namespace Game.Tests
             range.isTrigger = true;
             var sensor = sensorObject.AddComponent<MiningSensor>();
             Host.Play();
-            sensor.Initialize(1 << MiningScene.BlockLayer);
+            sensor.Initialize(1 << MinerScene.BlockLayer);
             Host.Run(0.1f);
 
             Assert.Equal(2, sensor.numberOfCloseBlocks);
@@ -105,8 +106,8 @@ namespace Game.Tests
         [Fact]
         public void TouchedOresGoIntoTheBackpackAndComeOutByValue()
         {
-            var stone = MiningScene.Block(table, "Stone", Vector3.zero);
-            var miner = MiningScene.Miner(new Vector3(0, 0, -2));
+            var stone = MinerScene.Block(table, "Stone", Vector3.zero);
+            var miner = MinerScene.Miner(new Vector3(0, 0, -2));
             Host.Play();
             stone.GetHit(1, Vector3.zero, Vector3.up);
             var ore = Ores().Single();
@@ -134,8 +135,8 @@ namespace Game.Tests
         [Fact]
         public void TheMagnetPullsOresInAndTheBackpackFollowsItsCapacity()
         {
-            var stone = MiningScene.Block(table, "Stone", Vector3.zero);
-            var miner = MiningScene.Miner(new Vector3(0, 0, -2));
+            var stone = MinerScene.Block(table, "Stone", Vector3.zero);
+            var miner = MinerScene.Miner(new Vector3(0, 0, -2));
             Host.Play();
             Host.Step();
             Assert.False(miner.IsMagnetActive);
@@ -164,7 +165,7 @@ namespace Game.Tests
             var active = new GameObject("Active");
             Host.Set(ui, "fillBar", fill);
             Host.Set(ui, "boostActiveObj", active);
-            var block = MiningScene.Block(table, "Gold", Vector3.zero);
+            var block = MinerScene.Block(table, "Gold", Vector3.zero);
             Host.Play();
 
             block.GetHit(1, Vector3.zero, Vector3.up);
@@ -182,7 +183,7 @@ namespace Game.Tests
         [Fact]
         public void BoostBuildingsGiveTheirBoostsForTheirTime()
         {
-            var miner = MiningScene.Miner(new Vector3(0, 0, -2));
+            var miner = MinerScene.Miner(new Vector3(0, 0, -2));
             var speed = new GameObject("Speed").AddComponent<Building_SpeedBoost>();
             Host.Set(speed, "speedMultiplier", 2f);
             Host.Set(speed, "buffTime", 3);
@@ -232,12 +233,12 @@ namespace Game.Tests
         [Fact]
         public void ABarrelExplodesAfterItsTimeOnTheBlocksInItsRadius()
         {
-            var barrel = MiningScene.Block(table, "Stone", Vector3.zero, new GameObject("Barrel").AddComponent<Barrel>().gameObject) as Barrel;
-            Host.Set(barrel, "explodingLayer", (LayerMask)(1 << MiningScene.BlockLayer));
+            var barrel = MinerScene.Block(table, "Stone", Vector3.zero, new GameObject("Barrel").AddComponent<Barrel>().gameObject) as Barrel;
+            Host.Set(barrel, "explodingLayer", (LayerMask)(1 << MinerScene.BlockLayer));
             Host.Set(barrel, "radius", 1.5f);
             Host.Set(barrel, "explodingTime", 1f);
-            var near = MiningScene.Block(table, "Gold", new Vector3(1, 0, 0));
-            var far = MiningScene.Block(table, "Gold", new Vector3(3, 0, 0));
+            var near = MinerScene.Block(table, "Gold", new Vector3(1, 0, 0));
+            var far = MinerScene.Block(table, "Gold", new Vector3(3, 0, 0));
             Host.Play();
 
             barrel.GetHit(1, Vector3.zero, Vector3.up);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using AdventureMiner;
+using Example;
 using MoreMountains.NiceVibrations;
 using Selrenor.MobileMonetization;
 using TMPro;
@@ -15,8 +16,8 @@ namespace Game.Tests
 
         public MonetizationTests()
         {
-            MiningScene.Pool(MiningScene.OreTable());
-            miner = MiningScene.Miner(new Vector3(0, 0, -20));
+            MinerScene.Pool(MinerScene.OreTable());
+            miner = MinerScene.Miner(new Vector3(0, 0, -20));
             AdvertisingSystem.RewardedAvailable = true;
             AdvertisingSystem.Shown.Clear();
             MMVibrationManager.Played.Clear();

@@ -11,6 +11,9 @@ namespace Game.Tests
     /// <summary>Each test gets an empty scene and its own data folder; the engine stand-in's scene is global.</summary>
     public abstract class SceneTest : IDisposable
     {
+        /// <summary>The miner announces its stack size without a null check; the HUD's overlay listens in the game.</summary>
+        static SceneTest() => AdventureMiner.Miner.OnStackSizeChanged += size => { };
+
         protected SceneTest()
         {
             Host.Echo = false;

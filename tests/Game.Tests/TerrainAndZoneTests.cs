@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AdventureMiner;
+using Example;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,12 +20,12 @@ namespace Game.Tests
         /// <summary>A terrain of a stone and a gold block, listed by the block settings, with their prefabs in the ore table.</summary>
         void BuildTerrain(Transform zone = null)
         {
-            table = MiningScene.OreTable();
-            MiningScene.Pool(table);
+            table = MinerScene.OreTable();
+            MinerScene.Pool(table);
             table.miningBlocks = new List<MiningBlock>
             {
-                Host.Prefab(MiningScene.Block(table, "Stone", Vector3.zero).gameObject).GetComponent<MiningBlock>(),
-                Host.Prefab(MiningScene.Block(table, "Gold", Vector3.zero).gameObject).GetComponent<MiningBlock>(),
+                Host.Prefab(MinerScene.Block(table, "Stone", Vector3.zero).gameObject).GetComponent<MiningBlock>(),
+                Host.Prefab(MinerScene.Block(table, "Gold", Vector3.zero).gameObject).GetComponent<MiningBlock>(),
             };
             var terrainObject = Make("Terrain", zone);
             terrain = terrainObject.AddComponent<MiningTerrain>();
@@ -35,8 +36,8 @@ namespace Game.Tests
             Host.Set(terrain, "diagram", diagram);
             Host.Set(terrain, "oreTable", table);
             Host.Set(terrain, "blocksContainer", Make("Blocks", terrainObject.transform).transform);
-            stone = MiningScene.Block(table, "Stone", new Vector3(0, 0, 1));
-            gold = MiningScene.Block(table, "Gold", new Vector3(1, 0, 1));
+            stone = MinerScene.Block(table, "Stone", new Vector3(0, 0, 1));
+            gold = MinerScene.Block(table, "Gold", new Vector3(1, 0, 1));
             var row = new RowToSavingText(1);
             row.blockStates.Add(new BlockState { worldPosition = new Vector3(0, 0, 1), blockObj = stone });
             row.blockStates.Add(new BlockState { worldPosition = new Vector3(1, 0, 1), blockObj = gold });
@@ -102,7 +103,7 @@ namespace Game.Tests
             Zone first = null, second = null;
             void Build()
             {
-                var miner = MiningScene.Miner(new Vector3(0, 0, -20));
+                var miner = MinerScene.Miner(new Vector3(0, 0, -20));
                 var body = Make("Body", miner.transform);
                 body.tag = "Miner";
                 body.AddComponent<BoxCollider>();

@@ -3,15 +3,12 @@ using AdventureMiner;
 using RotaryHeart.Lib.SerializableDictionary;
 using UnityEngine;
 
-namespace Game.Tests
+namespace Example
 {
-    /// <summary>Builds the mining parts of a scene in code: ore table, ore prefab pool, blocks and the miner.</summary>
-    public static class MiningScene
+    /// <summary>Builds the mining parts of a scene in code: ore table, ore prefab pool, blocks, the miner and the buildings it visits.</summary>
+    public static class MinerScene
     {
         public const int BlockLayer = 8;
-
-        /// <summary>The miner announces its stack size without a null check; the HUD's overlay listens in the game.</summary>
-        static MiningScene() => AdventureMiner.Miner.OnStackSizeChanged += size => { };
 
         public static OreTable OreTable()
         {
@@ -112,6 +109,50 @@ namespace Game.Tests
             objects.Mining = model.transform;
             new GameObject("Player").AddComponent<AdventureMiner.Player>().miner = miner;
             return miner;
+        }
+
+        /// <summary>An upgradable building with its interactable circle, animator, foot node and paying pace.</summary>
+        public static T Upgrader<T>(Vector3 at) where T : Building_Upgradable
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.transform.position = at;
+            go.AddComponent<BoxCollider>().isTrigger = true;
+            go.AddComponent<Interactable>();
+            new GameObject("Node").transform.SetParent(go.transform, false);
+            var building = go.AddComponent<T>();
+            Host.Set(building, "animator", go.AddComponent<Animator>());
+            Host.Set(building, "timePerLevel", 1f);
+            Host.Set(building, "timePerLevelDecRate", AnimationCurve.Constant(0, 10, 1));
+            Host.Set(building, "timeBetweenCoins", 0.25f);
+            Host.Set(building, "coinMoveTime", 0.1f);
+            return building;
+        }
+
+        public static PickaxeTable Pickaxes()
+        {
+            var pickaxes = ScriptableObject.CreateInstance<PickaxeTable>();
+            pickaxes.priceInfiniteMultiplier = 2;
+            pickaxes.damageInfiniteMultiplier = 1.5f;
+            pickaxes.upgrades = new List<PickaxeUpgradeDefinition>
+            {
+                new PickaxeUpgradeDefinition { damage = 2, price = 0 },
+                new PickaxeUpgradeDefinition { damage = 4, price = 10 },
+                new PickaxeUpgradeDefinition { damage = 8, price = 40 },
+            };
+            return pickaxes;
+        }
+
+        /// <summary>The ore buyer with its animator and the interactable circle the player walks into.</summary>
+        public static Building_OreBuyer OreBuyer(Vector3 at)
+        {
+            var buyer = new GameObject("Buyer").AddComponent<Building_OreBuyer>();
+            buyer.transform.position = at;
+            Host.Set(buyer, "animator", buyer.gameObject.AddComponent<Animator>());
+            var circle = new GameObject("Circle");
+            circle.transform.SetParent(buyer.transform, false);
+            circle.AddComponent<BoxCollider>().isTrigger = true;
+            circle.AddComponent<Interactable>();
+            return buyer;
         }
 
         static GameObject Child(GameObject parent, string name, Vector3 local)
