@@ -153,29 +153,89 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MiningBoostFillsWithHitsActivatesAndDecays()
+        public void AFullStackLeavesOresOnTheGroundUntilSellingFreesIt()
+        {
+            var stacks = ScriptableObject.CreateInstance<StackCapacityTable>();
+            stacks.upgrades = new List<StackUpgradeDefinition> { new StackUpgradeDefinition { capacity = 2 }, new StackUpgradeDefinition { capacity = 4, price = 30 } };
+            var upgrader = MinerScene.Upgrader<Building_StackCapacity>(new Vector3(20, 0, 0));
+            upgrader.type = BuildingType.Stack;
+            Host.Set(upgrader, "stackTable", stacks);
+            Host.Set(upgrader, "secondaryStackTable", stacks);
+            Host.Set(upgrader, "upgradeText", new GameObject("UpgradeText").AddComponent<TMPro.TextMeshProUGUI>());
+            PlayerPrefs.SetInt("StackUpgrader_L", 1);
+            var gold = MinerScene.Block(table, "Gold", Vector3.zero);
+            var miner = MinerScene.Miner(new Vector3(0, 0, -2));
+            MinerScene.OreBuyer(new Vector3(-10, 0, 0));
+            int full = 0, storage = 0, freed = 0;
+            Action onFull = () => full++, onFreed = () => freed++;
+            UnityEngine.Events.UnityAction onStorage = () => storage++;
+            Miner.OnMaxCapacityReached += onFull;
+            Miner.OnMaxCapacityLiberated += onFreed;
+            OreHunter.onStorageLimitReachedEvent.AddListener(onStorage);
+            try
+            {
+                Host.Play();
+                Host.Step();
+                for (int hit = 0; hit < 3; hit++)
+                    gold.GetHit(1, Vector3.zero, Vector3.up);
+                foreach (var ore in Ores())
+                {
+                    miner.transform.position = ore.transform.position;
+                    Host.Step();
+                    Host.Step();
+                }
+                Assert.Equal(2, MinerData.totalOreCollected);
+                var left = Assert.Single(Ores());
+                Assert.Equal((1, 1, 0), (full, storage, freed));
+
+                miner.transform.position = new Vector3(-10, 0, 0);
+                Host.Run(0.5f);
+                Assert.Equal(0, MinerData.totalOreCollected);
+                Assert.Equal(1, freed);
+                miner.transform.position = left.transform.position;
+                Host.Step();
+                Host.Step();
+                Assert.False(left);
+                Assert.Equal(1, MinerData.totalOreCollected);
+            }
+            finally
+            {
+                Miner.OnMaxCapacityReached -= onFull;
+                Miner.OnMaxCapacityLiberated -= onFreed;
+                OreHunter.onStorageLimitReachedEvent.RemoveListener(onStorage);
+            }
+        }
+
+        [Fact]
+        public void MiningBoostFillsWithStrikesBoostsTheMinerAndDecays()
         {
             var boost = new GameObject("Boost").AddComponent<MiningBoost>();
             Host.Set(boost, "numberOfHitsToActivate", 2);
             Host.Set(boost, "decaySpeed", 1);
             Host.Set(boost, "maxTimeBetweenHits", 0.5f);
             Host.Set(boost, "boostTime", 1);
+            Host.Set(boost, "boostPowers", SpecialEffectType.Speed);
             var ui = new GameObject("BoostUI").AddComponent<MiningBoostUI>();
             var fill = new GameObject("Fill").AddComponent<Image>();
             var active = new GameObject("Active");
             Host.Set(ui, "fillBar", fill);
             Host.Set(ui, "boostActiveObj", active);
-            var block = MinerScene.Block(table, "Gold", Vector3.zero);
+            MinerScene.Block(table, "Gold", Vector3.zero);
+            MinerScene.Block(table, "Gold", new Vector3(0, 0, 1));
+            var miner = MinerScene.Miner(new Vector3(0, 0, -2));
+            var strikes = miner.GetComponentInChildren<MinerAnimationEvents>();
             Host.Play();
+            Host.Step();
 
-            block.GetHit(1, Vector3.zero, Vector3.up);
+            strikes.Mine();
             Assert.Equal(0.5f, fill.fillAmount);
             Host.Run(1.6f);
             Assert.Equal(0f, fill.fillAmount);
-            for (int hit = 0; hit < 3; hit++)
-                MiningBlock.OnBlockHit(block);
+            for (int strike = 0; strike < 3; strike++, Host.Step())
+                strikes.Mine();
             Assert.Equal(1f, fill.fillAmount);
             Assert.True(active.activeSelf);
+            Assert.Equal(SpecialEffectType.Speed, Host.Get(miner, "boostEffects"));
             Host.Run(1.2f);
             Assert.False(active.activeSelf);
         }
@@ -192,6 +252,10 @@ namespace Game.Tests
             var coins = new GameObject("Coins").AddComponent<Building_CoinBurst>();
             Host.Set(coins, "coinReward", 40d);
             Host.Set(coins, "coinBurstFX", coins.gameObject.AddComponent<ParticleSystem>());
+            var oreBurst = new GameObject("OreBurst").AddComponent<Building_OreBurst>();
+            oreBurst.transform.position = new Vector3(5, 0, 5);
+            Host.Set(oreBurst, "oreType", "Gold");
+            Host.Set(oreBurst, "quantity", 3d);
             var mystery = new GameObject("Mystery").AddComponent<Building_MysteryBoost>();
             Host.Set(mystery, "data", new Building_Boost.BoostData { amount = 25 });
             MinerData.isBoosted = 0;
@@ -210,11 +274,13 @@ namespace Game.Tests
                 speed.GiveBoost();
                 doubleOres.GiveBoost();
                 coins.GiveBoost();
+                oreBurst.GiveBoost();
                 mystery.GiveBoost();
                 mystery.GiveBoost();
                 Assert.Equal(2f, Host.Get(miner, "speedMultiplier"));
                 Assert.True(MiningBlock.DoubleOres);
                 Assert.Equal(65d, CurrencyManager.Currency);
+                Assert.Equal(3, Ores().Count(ore => ore.Ores == OreCalculator.ValueForOre("Gold") && Vector3.Distance(ore.transform.position, new Vector3(5, 2, 5)) < 0.1f));
 
                 Host.Run(2.1f);
                 Assert.False(MiningBlock.DoubleOres);
@@ -251,9 +317,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnObeliskBreaksItsPartsAndDespawnsAfterItsHits()
+        public void AnObeliskBreaksItsPartsAndDespawnsAfterItsHitsAndTakesNoMore()
         {
-            var obelisk = new GameObject("Obelisk").AddComponent<MiningStructure>();
+            var obelisk = new GameObject("Obelisk") { layer = MinerScene.BlockLayer }.AddComponent<MiningStructure>();
+            obelisk.gameObject.AddComponent<BoxCollider>();
+            var destroyed = new UnityEngine.Events.UnityEvent();
+            int destroyedEvents = 0;
+            destroyed.AddListener(() => destroyedEvents++);
+            Host.Set(obelisk, "onDestroyedEvent", destroyed);
+            var strikes = MinerScene.Miner(new Vector3(0, 0, -2)).GetComponentInChildren<MinerAnimationEvents>();
             var parts = new GameObject("Parts");
             parts.transform.SetParent(obelisk.transform);
             var bodies = Enumerable.Range(0, 4).Select(i =>
@@ -270,12 +342,14 @@ namespace Game.Tests
             Host.Set(obelisk, "hitsToBreak", 2);
             Host.Set(obelisk, "timeAfterBreak", 1f);
             Host.Play();
+            Host.Step();
             Selrenor.MobileMonetization.AdvertisingSystem.Shown.Clear();
             double damageBefore = Stats.DamageDealt;
 
-            obelisk.GetHit(1, Vector3.zero, Vector3.up);
+            strikes.Mine();
             Assert.All(bodies, b => Assert.True(b.isKinematic));
-            obelisk.GetHit(1, Vector3.zero, Vector3.up);
+            strikes.Mine();
+            strikes.Mine();
             Assert.False(bodies[0].isKinematic);
             Assert.False(bodies[1].isKinematic);
             Assert.True(bodies[2].isKinematic);
@@ -283,6 +357,12 @@ namespace Game.Tests
             Host.Run(1.1f);
             Assert.False(obelisk.gameObject.activeSelf);
             Assert.Equal(2d, Stats.DamageDealt - damageBefore);
+            Assert.Equal(1, destroyedEvents);
+
+            Host.Run(2f);
+            MMVibrationManager.Played.Clear();
+            strikes.Mine();
+            Assert.Empty(MMVibrationManager.Played);
         }
     }
 }

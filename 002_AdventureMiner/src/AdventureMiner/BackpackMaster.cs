@@ -24,8 +24,13 @@ namespace AdventureMiner
             OnCapacityChanged?.Invoke(capacity - 1);
         }
 
+        /// <summary>
+        /// False, and the collectable stays out, while the miner's stack is full.
+        /// </summary>
         public bool TryRegisterCollectable(Collectable collectable)
         {
+            if (Miner.Current && Miner.Current.CheckStackFull())
+                return false;
             LastItem = collectable;
             return true;
         }

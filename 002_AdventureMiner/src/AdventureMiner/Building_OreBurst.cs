@@ -10,7 +10,9 @@ namespace AdventureMiner
         public static Action OnBurst;
 
         public override void GiveBoost(){
-            OnBurst();
+            for (int i = 0; i < quantity; i++)
+                CollectableOre.GetOre(oreType, transform.position, Quaternion.identity, false);
+            OnBurst?.Invoke();
         }
     }
 }

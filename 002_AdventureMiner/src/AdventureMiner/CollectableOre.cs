@@ -117,7 +117,8 @@ namespace AdventureMiner
         // The player touched this ore's collectable.
         private void BeCollected(int value)
         {
-            BeCollected();
+            if (collectable.Controller.TryRegisterCollectable(collectable))
+                BeCollected();
         }
 
         // Waits until the ore may be picked up, then collects it at once when AutoCollect is on.

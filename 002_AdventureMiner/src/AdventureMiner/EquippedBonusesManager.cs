@@ -9,7 +9,14 @@ namespace AdventureMiner
     /// </summary>
     public static class EquippedBonusesManager
     {
-        public static Action<bool, SpecialEffectType> OnBoostChanged;
+        /// <summary>
+        /// The same event as MiningBoost.OnBoostChanged.
+        /// </summary>
+        public static Action<bool, SpecialEffectType> OnBoostChanged
+        {
+            get => MiningBoost.OnBoostChanged;
+            set => MiningBoost.OnBoostChanged = value;
+        }
 
         private static readonly Dictionary<SpecialEffectType, float> endTimes = new Dictionary<SpecialEffectType, float>();
 

@@ -18,10 +18,11 @@ namespace AdventureMiner {
         private Action<string> addOre, removeOre;
 
         private float walkedRow = float.NaN;
+        private bool maxCapacityReached;
 
         private void OnEnable () {
-            addOre = oresCollected.Add;
-            removeOre = ore => oresCollected.Remove (ore);
+            addOre = ore => { oresCollected.Add (ore); CheckStackFull (); };
+            removeOre = ore => { oresCollected.Remove (ore); CheckStackFull (); };
             CollectableOre.OnBlockCollected += CollectBlock;
             OnOreCollected += addOre;
             OnOreRemoved += removeOre;
@@ -54,6 +55,23 @@ namespace AdventureMiner {
         /// </summary>
         private void HitOreBlock () {
             OnStopMining?.Invoke ();
+        }
+
+        /// <summary>
+        /// Whether the stack holds the player's stack capacity of ores (none is set before the first stack upgrade);
+        /// tells when it fills up and when it has room again.
+        /// </summary>
+        public bool CheckStackFull () {
+            int capacity = Player.Instance ? Player.Instance.inventory.StackCapacity : 0;
+            bool full = capacity > 0 && oresCollected.Count >= capacity;
+            if (full && !maxCapacityReached) {
+                OnMaxCapacityReached?.Invoke ();
+                OreHunter.onStorageLimitReachedEvent.Invoke ();
+            } else if (!full && maxCapacityReached) {
+                OnMaxCapacityLiberated?.Invoke ();
+            }
+            maxCapacityReached = full;
+            return full;
         }
 
         private IEnumerator WaitAndSave () {

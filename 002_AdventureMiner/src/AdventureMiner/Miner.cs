@@ -603,7 +603,7 @@ namespace AdventureMiner {
             MiningBlock nearestBlock = null;
             var lowestDistance = Mathf.Infinity;
 
-            foreach (var hit in hitInfo) {
+            foreach (var hit in new ArraySegment<RaycastHit> (hitInfo, 0, count)) {
                 if (hit.collider == null)
                     continue;
                 var hitBlock = hit.collider.GetComponent<MiningBlock> ();

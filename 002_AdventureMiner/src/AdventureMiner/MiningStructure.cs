@@ -129,6 +129,7 @@ namespace AdventureMiner
 				EventManager.SendEventFromListener("First_hit_in_obelisk");
 			if (hits >= hitsToBreak)
 			{
+				isActive = false;
 				if(isObelisk)
 					MiningTerrain.OnMiningTerrainDestroyed?.Invoke(null);
 				
