@@ -70,34 +70,42 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ACollectableFossilAppearsFliesIntoAMinedBlockAndUnlocksItsDefinition()
+        public void MiningTheBlockThatHoldsAFossilRevealsItAndItFliesInUnlocksAndCloses()
         {
             var definition = ScriptableObject.CreateInstance<FossilDefinition>();
             definition.id = "F1";
             definition.collection = "Trilobite";
-            var fossil = (CollectableFossil)MinerScene.Block(table, "Stone", new Vector3(1, 0, 0), Make("Fossil").AddComponent<CollectableFossil>().gameObject);
+            definition.fossilIcon = Icon("trilobite");
+            var fossil = (CollectableFossil)MinerScene.Block(table, "Stone", new Vector3(1, 0, 1), Make("Fossil").AddComponent<CollectableFossil>().gameObject);
             fossil.gameObject.layer = 10;
             Host.Set(fossil, "fossilDefinition", definition);
             Host.Set(fossil, "fossilVisual", Make("Visual", fossil.transform).transform);
-            var block = MinerScene.Block(table, "Stone", Vector3.zero);
+            var block = MinerScene.Block(table, "Stone", new Vector3(0, 0, 1));
             block.gameObject.layer = 10;
-            block.FossilID = "F1";
+            Host.Set(block, "fossilID", "F1");
+            var miner = MinerScene.Miner(new Vector3(0, 0, -1));
+            Host.Set(miner, "miningLayer", (LayerMask)(1 << 10));
+            var strikes = miner.GetComponentInChildren<MinerAnimationEvents>();
+            var screen = Wired<FossilCollectedUI>("FossilUI");
             PlayerPrefs.SetInt(AppConfig.TUT_FOSSIL, 1);
             Host.Play();
             Host.Step();
             Assert.False(fossil.gameObject.activeSelf);
 
-            fossil.GetHit(1, Vector3.zero, Vector3.up);
+            strikes.Mine();
+            Host.Step();
+            strikes.Mine();
             Assert.True(fossil.gameObject.activeSelf);
-            Host.Run(0.5f);
-            block.GetHit(1, Vector3.zero, Vector3.up);
-            block.GetHit(1, Vector3.zero, Vector3.up);
             Host.Run(1f);
             Assert.True(definition.IsUnlocked);
             Assert.True(SetMuseumAsOpened.IsOpened);
-            Assert.True(GameManager.Instance.uiManager.uiInventory.IsOpen);
-            GameManager.Instance.uiManager.uiInventory.Close();
+            Assert.True(screen.gameObject.activeSelf);
+            Assert.Equal("trilobite", ((Image)Host.Get(screen, "fossilIcon")).sprite.name);
+
+            ((Button)Host.Get(screen, "closeButton")).onClick.Invoke();
             Host.Run(1f);
+            Assert.False(screen.gameObject.activeSelf);
+            Assert.False(GameManager.Instance.uiManager.uiInventory.IsOpen);
             Assert.False(fossil.gameObject.activeSelf);
         }
 

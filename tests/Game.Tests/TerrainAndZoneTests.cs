@@ -15,9 +15,9 @@ namespace Game.Tests
         OreTable table;
         MiningTerrain terrain;
         MiningBlockSettings settings;
-        MiningBlock stone, gold;
+        MiningBlock[] blocks;
 
-        /// <summary>A terrain of a stone and a gold block, listed by the block settings, with their prefabs in the ore table.</summary>
+        /// <summary>A row of four blocks at z = 1 (stone, gold, gold, stone at x = 0..3) listed by the block settings, with their prefabs in the ore table.</summary>
         void BuildTerrain(Transform zone = null)
         {
             table = MinerScene.OreTable();
@@ -36,41 +36,53 @@ namespace Game.Tests
             Host.Set(terrain, "diagram", diagram);
             Host.Set(terrain, "oreTable", table);
             Host.Set(terrain, "blocksContainer", Make("Blocks", terrainObject.transform).transform);
-            stone = MinerScene.Block(table, "Stone", new Vector3(0, 0, 1));
-            gold = MinerScene.Block(table, "Gold", new Vector3(1, 0, 1));
+            blocks = new[] { "Stone", "Gold", "Gold", "Stone" }.Select((ore, x) => MinerScene.Block(table, ore, new Vector3(x, 0, 1))).ToArray();
             var row = new RowToSavingText(1);
-            row.blockStates.Add(new BlockState { worldPosition = new Vector3(0, 0, 1), blockObj = stone });
-            row.blockStates.Add(new BlockState { worldPosition = new Vector3(1, 0, 1), blockObj = gold });
+            foreach (var block in blocks)
+                row.blockStates.Add(new BlockState { worldPosition = block.transform.position, blockObj = block });
             Host.Set(terrain, "savingTexts", new List<RowToSavingText> { row });
             settings = Make("BlockSettings").AddComponent<MiningBlockSettings>();
-            Host.Set(settings, "miningblocks", new List<MiningBlock> { stone, gold });
+            Host.Set(settings, "miningblocks", blocks.ToList());
             Host.Set(settings, "blocksPrefabs", table.miningBlocks.ToArray());
             Host.Set(settings, "targetBlockDropdown", Make("Target").AddComponent<TMP_Dropdown>());
             Host.Set(settings, "newBlockDropdown", Make("New").AddComponent<TMP_Dropdown>());
             Host.Set(settings, "blockChangedText", Make("Changed").AddComponent<TextMeshProUGUI>());
         }
 
+        /// <summary>The miner, facing +z at x, strikes through its animation event until nothing breaks.</summary>
+        static void Strike(Miner miner, float x, int strikes)
+        {
+            miner.transform.position = new Vector3(x, 0, -1);
+            Host.Run(2f);
+            for (int i = 0; i < strikes; i++, Host.Step())
+                miner.GetComponentInChildren<MinerAnimationEvents>().Mine();
+        }
+
         [Fact]
-        public void TheTerrainSavesItsStandingBlocksAndLoadsThemOnTheNextStart()
+        public void TheTerrainSavesItsStandingBlocksAndLoadsThemInPlaceOnTheNextStart()
         {
             BuildTerrain();
+            var miner = MinerScene.Miner(new Vector3(0, 0, -1));
             Host.Play();
             Host.Step();
-            Assert.Equal(new[] { stone, gold }, terrain.MiningBlocks);
-            Assert.Same(terrain, stone.MiningTerrain);
-            stone.GetHit(1, Vector3.zero, Vector3.up);
-            stone.GetHit(1, Vector3.zero, Vector3.up);
-            Host.Step();
+            Assert.Equal(blocks, terrain.MiningBlocks);
+            Assert.Same(terrain, blocks[0].MiningTerrain);
+            Strike(miner, 0, 2);
+            Strike(miner, 1, 3);
+            Assert.False(blocks[0]);
+            Assert.False(blocks[1]);
 
             Host.Reset();
             BuildTerrain();
+            miner = MinerScene.Miner(new Vector3(0, 0, -1));
             Host.Play();
             Host.Step();
             var loaded = terrain.MiningBlocks.ToList();
-            Assert.Single(loaded);
-            Assert.Equal("Gold", loaded[0].OreName);
-            Assert.False(stone);
-            Assert.False(gold);
+            Assert.Equal(new[] { "Gold", "Stone" }, loaded.Select(block => block.OreName));
+            Assert.Equal(new[] { new Vector3(2, 0, 1), new Vector3(3, 0, 1) }, loaded.Select(block => block.transform.position));
+            Assert.All(blocks, block => Assert.False(block));
+            Strike(miner, 2, 1);
+            Assert.True(loaded[0].CurrentState > 0f);
         }
 
         [Fact]
@@ -84,21 +96,22 @@ namespace Game.Tests
             settings.ChangeBlocks();
             Assert.Equal("There is no block selected to be changed!", text.text);
             settings.HandleTargetBlockDropdownChange();
-            Host.Set(settings, "newBlock", stone);
+            Host.Set(settings, "newBlock", blocks[0]);
             settings.ChangeBlocks();
             Assert.Equal("Both blocks are the same!", text.text);
 
             ((TMP_Dropdown)Host.Get(settings, "newBlockDropdown")).value = 1;
             settings.HandleNewBlockDropdownChange();
             settings.ChangeBlocks();
-            Assert.False(stone);
+            Assert.False(blocks[0]);
             var replacement = settings.Miningblocks[0];
             Assert.Equal("Gold", replacement.OreName);
             Assert.Equal(new Vector3(0, 0, 1), replacement.transform.position);
+            Assert.Equal(blocks.Skip(1).Append(replacement), terrain.Blocks);
         }
 
         [Fact]
-        public void LevelManagerRestoresTheSavedZoneAndMovesOnWhenThePlayerEntersTheNext()
+        public void LevelManagerRestoresTheSavedZoneAndThePortalTakesThePlayerIntoTheNext()
         {
             Zone first = null, second = null;
             void Build()
@@ -113,6 +126,10 @@ namespace Game.Tests
                 first = Zone(0, new Vector3(0, 0, 0));
                 second = Zone(1, new Vector3(0, 0, 30));
                 Make("LevelManager").AddComponent<LevelManager>();
+                var portal = Make("Portal");
+                portal.transform.position = new Vector3(0, 0, 10);
+                portal.AddComponent<BoxCollider>().isTrigger = true;
+                portal.AddComponent<LevelPortal>();
             }
             Zone Zone(int id, Vector3 at)
             {
@@ -139,12 +156,13 @@ namespace Game.Tests
                 Assert.Equal(new Vector3(0, 0, 5), Miner.Current.transform.position);
                 Assert.Same(first.Lobby, QuestManager.Instance.Lobby);
 
-                second.gameObject.SetActive(true);
-                Miner.Current.transform.position = new Vector3(0, 0, 30);
+                Miner.Current.transform.position = new Vector3(0, 0, 10);
                 Host.Run(0.1f);
                 Assert.Equal(1, LevelManager.CurrentZone);
                 Assert.False(first.gameObject.activeSelf);
+                Assert.True(second.gameObject.activeSelf);
                 Assert.Same(second, Miner.Current.ZoneActive);
+                Assert.Equal(new Vector3(0, 0, 35), Miner.Current.transform.position);
 
                 Host.Reset();
                 Build();
@@ -160,45 +178,69 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AZoneCountsItsMinedBlocksFossilsAndKeysAndSavesItsCompletion()
+        public void AZoneDropsKeysAsItIsMinedAndCountsTheKeyAndFossilFoundAndSavesItsCompletion()
         {
             var zoneObject = Make("Zone");
             var zone = zoneObject.AddComponent<Zone>();
-            zone.id = 3;
+            zone.playerLocalSpawnPoint = new Vector3(0, 0, -1);
+            Host.Set(zone, "lobby", Make("Lobby", zoneObject.transform).transform);
+            zone.buildings = new[] { Make("Shop", zoneObject.transform).AddComponent<Building>() };
+            zone.buildings[0].gameObject.SetActive(false);
+            var key = Host.Prefab(Make("Key"));
+            key.AddComponent<BoxCollider>().isTrigger = true;
+            key.AddComponent<Key>();
+            Host.Set(zone, "keyPrefab", key);
+            Host.Set(zone, "keyDropPercent", new[] { 50 });
             BuildTerrain(zoneObject.transform);
+            var definition = ScriptableObject.CreateInstance<FossilDefinition>();
+            definition.id = "F1";
+            var fossil = (CollectableFossil)MinerScene.Block(table, "Stone", new Vector3(4, 0, 1), Make("Fossil", zoneObject.transform).AddComponent<CollectableFossil>().gameObject);
+            fossil.gameObject.layer = 10;
+            Host.Set(fossil, "fossilDefinition", definition);
+            Host.Set(fossil, "fossilVisual", Make("Visual", fossil.transform).transform);
+            settings.Miningblocks.Add(fossil);
+            blocks[3].gameObject.layer = 10;
+            Host.Set(blocks[3], "fossilID", "F1");
+            var miner = MinerScene.Miner(Vector3.zero);
+            Host.Set(miner, "miningLayer", (LayerMask)((1 << MinerScene.BlockLayer) | (1 << 10)));
             var hud = Make("Hud").AddComponent<UIMinerHud>();
             Host.Set(hud, "barrelButton", Make("BarrelButton"));
             Host.Set(hud, "obeliskButton", Make("ObeliskButton"));
-            var completion = new List<float>();
-            int keys = 0;
-            Action<float> onPct = completion.Add;
-            Action<int, int> onKeys = (count, zoneIndex) => keys = count;
-            Zone.OnPctOfBlocksChanged += onPct;
+            Make("LevelManager").AddComponent<LevelManager>();
+            int keys = 0, fossils = 0, dropped = 0;
+            Action<int, int> onKeys = (count, zoneIndex) => keys = count, onFossils = (count, zoneIndex) => fossils = count;
+            Action onDropped = () => dropped++;
             Zone.OnZoneKeyCountChanged += onKeys;
+            Zone.OnZoneFossilCountChanged += onFossils;
+            Zone.OnKeyDropped += onDropped;
             try
             {
                 Host.Play();
                 Host.Step();
-                zone.LevelStart();
-                Assert.Equal(2, zone.NumberOfBlocks);
+                Assert.Equal(5, zone.NumberOfBlocks);
 
-                gold.GetHit(1, Vector3.zero, Vector3.up);
-                gold.GetHit(1, Vector3.zero, Vector3.up);
-                gold.GetHit(1, Vector3.zero, Vector3.up);
-                Host.Step();
-                stone.onKeyCollected();
-                Assert.Equal(0.5f, zone.ZoneCompletionBinary);
-                Assert.Equal(new[] { 0.5f }, completion);
+                Strike(miner, 0, 2);
+                Assert.True(zone.buildings[0].gameObject.activeSelf);
+                Assert.Equal((40, 0), (zone.ZoneCompletion, dropped));
+                Strike(miner, 1, 3);
+                Assert.Equal((60, 1), (zone.ZoneCompletion, dropped));
+                Assert.Equal(new Vector3(1, 0, 1), UnityEngine.Object.FindObjectOfType<Key>().transform.position);
+                miner.transform.position = new Vector3(1, 0, 1);
+                Host.Run(0.1f);
                 Assert.Equal(1, keys);
+                Assert.Null(UnityEngine.Object.FindObjectOfType<Key>());
 
+                Strike(miner, 3, 2);
+                Assert.Equal(1, fossils);
                 UnityEngine.Object.Destroy(zoneObject);
                 Host.Step();
-                Assert.Equal(0.5f, PlayerPrefs.GetFloat("ZONE_3_COMPLETION"));
+                Assert.Equal(0.6f, PlayerPrefs.GetFloat("ZONE_0_COMPLETION"), 3);
             }
             finally
             {
-                Zone.OnPctOfBlocksChanged -= onPct;
                 Zone.OnZoneKeyCountChanged -= onKeys;
+                Zone.OnZoneFossilCountChanged -= onFossils;
+                Zone.OnKeyDropped -= onDropped;
             }
         }
 

@@ -44,6 +44,7 @@ namespace AdventureMiner
         {
             minedWhenInactive = true;
             reachedDestination = false;
+            MiningInteractable.OnBlockMined += Reveal;
 
             fossilVisual.localScale = Vector3.zero;
             gameObject.SetActive(false);
@@ -52,6 +53,7 @@ namespace AdventureMiner
         void OnDestroy()
         {
             MiningInteractable.OnBlockMined -= BlockMined;
+            MiningInteractable.OnBlockMined -= Reveal;
         }
 
         public void Setup(Vector3 destination)
@@ -158,6 +160,7 @@ namespace AdventureMiner
                        {
                            GameManager.Instance.uiManager.uiInventory.AddQuestCompletionAction(HandleComplete);
                            GameManager.Instance.uiManager.uiInventory.Open();
+                           OnFossilCollected?.Invoke(fossilDefinition, fossilVisual);
                        }
                        else
                        {
@@ -193,14 +196,24 @@ namespace AdventureMiner
             gameObject.SetActive(false);
         }
 
-        // Hitting the fossil's block makes the fossil appear at its spot
+        // Mining the block that holds this fossil makes the fossil appear, and it flies into that block
+        private void Reveal(MiningBlock blockMined)
+        {
+            if (collected || blockMined.FossilID != fossilDefinition.id)
+                return;
+            GetHit(0, transform.position, Vector3.up);
+            BlockMined(blockMined);
+        }
+
+        // The fossil appears at its spot once
         public override void GetHit(double damage, Vector3 point, Vector3 normal)
         {
             if (collected)
                 return;
             collected = true;
-            Setup(transform.position);
+            gameObject.SetActive(true);
             OnFossilFound?.Invoke(fossilDefinition);
+            onFossilFound?.Invoke(fossilDefinition);
         }
     }
 }

@@ -17,11 +17,20 @@ namespace AdventureMiner
         private void Awake()
         {
             GoldenOre.OnFossilCollected += GroundFossilCollected;
+            CollectableFossil.OnFossilCollected += CollectableFossilCollected;
+            closeButton.onClick.AddListener(CloseScreen);
         }
 
         private void OnDestroy()
         {
             GoldenOre.OnFossilCollected -= GroundFossilCollected;
+            CollectableFossil.OnFossilCollected -= CollectableFossilCollected;
+        }
+
+        // A fossil mined out of its block shows the same way
+        private void CollectableFossilCollected(FossilDefinition fossil, Transform visual)
+        {
+            GroundFossilCollected(fossil.collection, fossil.fossilIcon, visual);
         }
 
         private void GroundFossilCollected(string collectionName, Sprite icon, Transform fossil)
@@ -62,8 +71,10 @@ namespace AdventureMiner
             }
         }
 
+        // Closing the screen also closes the inventory, which completes the fossil's quest
         public void CloseScreen()
         {
+            GameManager.Instance.uiManager.uiInventory.Close();
             gameObject.SetActive(false);
 
             collectedFossil.gameObject.SetActive(false);

@@ -7,6 +7,9 @@ namespace AdventureMiner
     {
         public static Action OnKeyCollected;
 
+        // What collecting this key tells besides the static event
+        public Action onCollected;
+
         private bool reachedDestination;
 
         private void OnEnable()
@@ -14,9 +17,13 @@ namespace AdventureMiner
             reachedDestination = false;
         }
 
+        // The player collects the key once
         private void OnTriggerEnter(Collider other)
         {
+            if (!other.CompareTag(AppConfig.PLAYER_TAG)) return;
             OnKeyCollected?.Invoke();
+            onCollected?.Invoke();
+            gameObject.SetActive(false);
         }
     }
 }

@@ -10,6 +10,7 @@ namespace AdventureMiner
         public static OreTable OreTable => instance.oreTable;
         public static int CurrentZone => instance.currentZone;
         public static Miner PlayerMiner => instance.playerMiner;
+        public static Zone NextZone => instance.zones.TryGetValue(instance.currentZone + 1, out Zone zone) ? zone : null;
         
         public static Action<int> OnLevelStarted;
         public static Action OnNewZoneDiscovered;

@@ -22,6 +22,17 @@ namespace AdventureMiner
             portals.Remove(this);
         }
 
+        // The miner who walks in enters the next zone, at its spawn point
+        private void OnTriggerEnter(Collider other)
+        {
+            Zone next = LevelManager.NextZone;
+            if (next == null || !other.CompareTag("Miner")) return;
+            Miner.Current.ZoneActive = next;
+            Zone.OnPlayerEnteredZone?.Invoke(next.id, next.zoneName);
+            Miner.Current.transform.position = next.SpawnPoint.position;
+            Miner.Current.transform.rotation = next.SpawnPoint.rotation;
+        }
+
         public static void SetNextPortal(bool next)
         {
             hasNext = next;

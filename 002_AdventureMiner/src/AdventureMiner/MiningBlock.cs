@@ -29,6 +29,7 @@ namespace AdventureMiner
         [SerializeField] private double startingHP;
         [SerializeField] private int oreWorth;
         [SerializeField, Space] private string oreName = "";
+        [SerializeField] private string fossilID = "";
         [SerializeField] protected string hitEffectName;
         [SerializeField, Space] private Transform blockObject;
         [SerializeField] private Transform topObject;
@@ -51,7 +52,7 @@ namespace AdventureMiner
         public Renderer BlockRenderer => blockRenderer;
         public double CurrentHP => currentHP;
         public bool IsBroken => CurrentState >= 1f;
-        public string FossilID { get; set; } = "";
+        public string FossilID => fossilID;
 
         /// <summary>
         /// The terrain the block lies in, else the scene's terrain.

@@ -129,6 +129,8 @@ namespace AdventureMiner
                 ReplaceBlocksReferences(miningTerrain.MiningBlockSettings);
             }
 
+            GetBlocksReference();
+            OnRemovedOldBlocks?.Invoke(new List<MiningBlock> { targetBlock });
             if(targetBlock != null) DestroyImmediate(targetBlock.gameObject);
         }
 

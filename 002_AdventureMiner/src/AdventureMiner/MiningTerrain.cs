@@ -332,10 +332,11 @@ namespace AdventureMiner
 
 				MiningBlock newBlock = Instantiate(oreTable.miningBlocks[index], blocksContainer);
                 newBlock.name = stringBlocks[i + 1];
+				newBlock.transform.position = FileManager.ReadPosition(stringBlocks, i + 2);
 					
 				Blocks.Add(newBlock);
 
-				i += 1;
+				i += 4;
 			}
 		}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Easy.Common;
 using UnityEngine;
 
 namespace AdventureMiner
@@ -75,7 +76,12 @@ namespace AdventureMiner
 
         private void BlockMined( MiningBlock block )
         {
+            int completionBefore = ZoneCompletion;
             UpdateNumberOfCollectables();
+            if (keyPrefab == null || !keyDropPercent.Any(pct => completionBefore < pct && ZoneCompletion >= pct)) return;
+            // A key drops at the block just mined; collecting it tells the block
+            Instantiate(keyPrefab, block.transform.position, Quaternion.identity).GetComponent<Key>().onCollected = () => block.onKeyCollected?.Invoke();
+            OnKeyDropped?.Invoke();
         }
 
         private void FossilFound(FossilDefinition fossilDef)
@@ -114,7 +120,7 @@ namespace AdventureMiner
                 block.MiningTerrain.PutMiningBlocksInPosition();
             }
             
-            Invoke("SetBuildingsActive",0.1f);
+            this.WaitForSeconds(0.1f, () => SetBuildingsActive(true));
         }
         
         public void UpdateNumberOfBlocks()
