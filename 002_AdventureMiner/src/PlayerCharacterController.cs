@@ -99,6 +99,12 @@ public class PlayerCharacterController : MonoBehaviour
         SetCanWalk(true);
         onCharacterReset?.Invoke();
     }
+    // The interact button calls this: the player interacts with what he stands at
+    public void Interact()
+    {
+        AdventureMiner.InputManager.OnInteract?.Invoke();
+    }
+
     /// <summary>
     /// Sets the state of the character
     /// </summary>

@@ -35,13 +35,19 @@ namespace Game.Tests
         static TMP_Text Text(string name) => new GameObject(name).AddComponent<TextMeshProUGUI>();
 
         [Fact]
-        public void ThePlayerSellsTheCollectedOresAtTheOreBuyer()
+        public void ThePlayerSellsTheCollectedOresAtTheOreBuyerHeStandsAt()
         {
             AddMiner();
             var buyer = MinerScene.OreBuyer(Vector3.zero);
+            MinerScene.OreBuyer(new Vector3(10, 0, 0));
+            var gold = MinerScene.Block(table, "Gold", new Vector3(0, 0, 5));
             Host.Play();
             Host.Step();
-            foreach (var ore in new[] { "Gold", "Gold", "Stone" }) Miner.OnOreCollected(ore);
+            for (int hit = 0; hit < 3; hit++)
+                gold.GetHit(1, Vector3.zero, Vector3.up);
+            foreach (var ore in UnityEngine.Object.FindObjectsOfType<CollectableOre>())
+                Walk(ore.transform.position);
+            Assert.Equal(3, MinerData.totalOreCollected);
             Building_OreBuyer.SetShowAdsOnOreSelling(true);
             Selrenor.MobileMonetization.AdvertisingSystem.Shown.Clear();
 
@@ -49,14 +55,14 @@ namespace Game.Tests
             Host.Run(0.5f);
             Building_OreBuyer.SetShowAdsOnOreSelling(false);
 
-            Assert.Equal(21d, CurrencyManager.Currency);
+            Assert.Equal(30d, CurrencyManager.Currency);
             Assert.Equal(0, MinerData.totalOreCollected);
             Assert.Equal(new[] { "Interstitial" }, Selrenor.MobileMonetization.AdvertisingSystem.Shown);
             Assert.True(buyer.GetComponent<Animator>().GetBool("Activated"));
         }
 
         [Fact]
-        public void TheToolUpgraderTakesCoinsOverTimeThenLevelsThePickaxeAndKeepsTheLevel()
+        public void TheToolUpgraderTakesItsPriceLevelsThePickaxeAndKeepsTheLevelAndTheMiner()
         {
             AddMiner();
             var upgrader = MinerScene.Upgrader<Building_ToolUpgrade>(Vector3.zero);
@@ -70,20 +76,24 @@ namespace Game.Tests
             Assert.Equal(10d, upgrader.currentPrice);
 
             Walk(Vector3.zero);
-            Host.Run(1.1f);
-            Assert.Equal(5d, CurrencyManager.Currency);
-            Host.Run(0.5f);
+            Host.Run(1.6f);
+            Assert.Equal(20d, CurrencyManager.Currency);
             Assert.Equal(1, upgrader.currentLevel);
             Assert.Equal(2d, Host.Get(miner, "damage"));
             Assert.Equal(" 40\n 4 -> 8", text.text);
             Assert.Equal(1, PlayerPrefs.GetInt("PickaxeUpgrader_L"));
+            Walk(new Vector3(0, 0, -20));
+            Walk(Vector3.zero);
+            Host.Run(1.6f);
+            Assert.Equal((1, 20d), (upgrader.currentLevel, CurrencyManager.Currency));
 
             Building_ToolUpgrade.IncreaseDamageStatic();
             Assert.Equal(4d, Player.Instance.pickaxeHand.CurrentPickaxe.data.damage);
             Building_ToolUpgrade.DecreaseDamageStatic();
             Assert.Equal(2d, Player.Instance.pickaxeHand.CurrentPickaxe.data.damage);
 
-            Host.Reset();
+            Host.Reset(Host.DataPath);
+            Assert.Equal(2d, JsonUtility.FromJson<SavedGame>(PlayerPrefs.GetString("SavedGame")).minerPower);
             AddMiner();
             upgrader = MinerScene.Upgrader<Building_ToolUpgrade>(Vector3.zero);
             upgrader.type = BuildingType.PickAxe;
@@ -137,24 +147,26 @@ namespace Game.Tests
             Host.Set(new GameObject("ArrowHolder").AddComponent<StackUpgradeArrow>(), "arrow", arrow);
             Host.Play();
             Host.Step();
+            Host.Set(miner, "damage", 3d);
+            CurrencyManager.Currency = 30;
 
             Walk(Vector3.zero);
             Host.Run(1.5f);
-            Assert.Equal(1, upgrader.currentLevel);
+            Assert.Equal((1, 0d), (upgrader.currentLevel, CurrencyManager.Currency));
             Assert.Equal(7, Player.Instance.inventory.StackCapacity);
-            Assert.Equal(1, BackpackMaster.CurrentCapacity);
+            Assert.Equal(2, BackpackMaster.CurrentCapacity);
+            Assert.Equal(3d, Host.Get(miner, "damage"));
             Assert.False(arrow.activeSelf);
-            BackpackMaster.SetCapacity(1);
         }
 
         [Fact]
-        public void TheIdleMinerLevelsUpFillsItsConveyorAndPaysForWhatItHolds()
+        public void TheIdleMinerLevelsUpFillsItsConveyorPaysForWhatItHoldsAndChargesItsPrice()
         {
             AddMiner();
             var idleTable = ScriptableObject.CreateInstance<IdleMinerTable>();
             idleTable.idleMinerDefinitions = new List<IdleMinerDefinition>
             {
-                new IdleMinerDefinition { miningOre = "Gold", price = 50, levelUpPrice = 80, maxCapacity = 3, timeToFillUp = 1, numberOfOre = 2 },
+                new IdleMinerDefinition { miningOre = "Gold", price = 50, levelUpPrice = 80, maxCapacity = 6, timeToFillUp = 1, numberOfOre = 2 },
             };
             var idle = MinerScene.Upgrader<Building_IdleMiner>(new Vector3(10, 0, 0));
             idle.type = BuildingType.Generator;
@@ -177,14 +189,17 @@ namespace Game.Tests
             Assert.Equal(100d, Building_IdleMiner.sharedCurrentPrice);
             var conveyor = (Transform)Host.Get(idle, "rootVisualsPosition");
             Assert.Equal(2, conveyor.childCount);
-            Host.Run(2.1f);
-            Assert.Equal(3, MinerData.idleOre);
-            Assert.Equal("Capacity: 3/3", ((TMP_Text)Host.Get(idle, "capacityText")).text.Trim());
-
             Walk(new Vector3(0, 0, -20));
+            Host.Run(3.2f);
+            Assert.Equal(6, MinerData.idleOre);
+            Assert.Equal("Capacity: 6/6", ((TMP_Text)Host.Get(idle, "capacityText")).text.Trim());
+
+            CurrencyManager.Currency = 150;
             Walk(new Vector3(10, 0, 0));
-            Assert.Equal(0, conveyor.childCount);
-            Assert.Equal(20d, CurrencyManager.Currency);
+            Assert.Equal((0, 0), (conveyor.childCount, MinerData.idleOre));
+            Assert.Equal(210d, CurrencyManager.Currency);
+            Host.Run(1.5f);
+            Assert.Equal((2, 110d), (idle.currentLevel, CurrencyManager.Currency));
         }
 
         [Fact]
@@ -241,12 +256,14 @@ namespace Game.Tests
             buildings[2].SetActive(false);
             Host.Set(hq, "headquartersBuildings", buildings);
             Host.Set(hq, "interactionCircle", new GameObject("Circle"));
+            var interact = new GameObject("Interact").AddComponent<Button>();
+            interact.onClick.AddListener(miner.GetComponent<PlayerCharacterController>().Interact);
             Host.Play();
             Assert.Equal(new[] { false, true, false }, System.Array.ConvertAll(buildings, b => b.activeSelf));
 
             Walk(Vector3.zero);
             Assert.True(boat.gameObject.activeSelf);
-            InputManager.OnInteract();
+            interact.onClick.Invoke();
             Assert.True(screen.gameObject.activeSelf);
             Assert.Same(hq, screen.Headquarters);
             BuyableHeadquarters.OnMustShowShipCall();
@@ -278,7 +295,7 @@ namespace Game.Tests
             Assert.False(hudObject.activeSelf);
             SaveSystem.SetInt("kept", 7);
 
-            Host.Reset();
+            Host.Reset(Host.DataPath);
             Assert.Equal(1500d, CurrencyManager.Currency);
             Assert.Equal(7, SaveSystem.GetInt("kept"));
             Assert.Equal(3, SaveSystem.GetInt("missing", 3));

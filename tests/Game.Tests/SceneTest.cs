@@ -18,6 +18,7 @@ namespace Game.Tests
         {
             Host.Echo = false;
             Host.Reset(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+            AdventureMiner.BackpackMaster.SetCapacity(1);
         }
 
         public virtual void Dispose()

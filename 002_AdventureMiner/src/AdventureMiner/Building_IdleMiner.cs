@@ -65,7 +65,6 @@ namespace AdventureMiner
         // Local variables.
         private IdleMinerUpgradeData data = new IdleMinerUpgradeData();
         private int oreIndex;
-        private double currentPrice;
         private double levelUpPrice;
 
         private int level => currentLevel;
@@ -93,6 +92,7 @@ namespace AdventureMiner
             if(level > 0 && oreTimer >= timeToFillUp){
                 oreTimer = 0f;
                 MinerData.SetTotalIdleOre(Mathf.Min(maxCapacity, MinerData.idleOre + numberOfOres));
+                SetupNumberOfVisualOres();
                 UpdateText();
             }
         }
@@ -275,12 +275,13 @@ namespace AdventureMiner
             }                
         }
      
-        // Collecting all visual ores on the conveyor.
+        // Collecting all ores the conveyor holds, paid at the mined ore's price, and its visual ores.
         private void CollectAll(){
+            if(level > 0)
+                Cash.AddCoins(MinerData.idleOre * OreTable.GetOreTable(miningOre).definitionsDictionary[miningOre].price);
+            MinerData.SetTotalIdleOre(0);
             while (rootVisualsPosition.childCount > 0)
             {
-                CollectableOre newOre = rootVisualsPosition.GetChild(0).GetComponent<CollectableOre>();
-                Cash.AddCoins(newOre.price);
                 DestroyImmediate(rootVisualsPosition.GetChild(0).gameObject);
             }                
         }

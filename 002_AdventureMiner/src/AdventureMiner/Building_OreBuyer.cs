@@ -20,6 +20,8 @@ namespace AdventureMiner
 
         // Local variables.
         private Miner playerMiner;
+        // Whether the ores being exchanged are sold here
+        private bool exchanging;
 
         protected override void Awake(){
             base.Awake();
@@ -71,11 +73,14 @@ namespace AdventureMiner
 
         // The ores were exchanged: the player gets their cash, shown as coins flying from the buyer.
         private void GiveCash(double currencyGained){
+            if(!exchanging) return;
+            exchanging = false;
             Cash.AddCoins(currencyGained);
             CreateAndMoveCoins(transform);
         }
 
         private IEnumerator ExchangeOresCoroutine(string[] collected){
+            exchanging = true;
             var enume = OreUtils.ExchangeOres(collected, false);
             while(enume.MoveNext()) yield return enume.Current;
             

@@ -101,6 +101,13 @@ namespace AdventureMiner {
             SaveGame ();
         }
 
+        // The level paid for plays the upgrade animation
+        protected override void FreeIncreaseLevel (Building_Upgradable upgradable) {
+            OnUpgradeAnimationStarted?.Invoke ();
+            base.FreeIncreaseLevel (upgradable);
+            OnUpgradeAnimationEnded?.Invoke ();
+        }
+
         public static int LevelPrice () {
             var price = Instances[0].pickaxeTable.prices[sharedCurrentLevel];
             foreach (var prefab in Instances) price = Math.Min (price, prefab.pickaxeTable.prices[sharedCurrentLevel]);

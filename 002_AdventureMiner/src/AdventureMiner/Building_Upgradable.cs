@@ -100,18 +100,21 @@ namespace AdventureMiner {
             coinTimer -= Time.deltaTime;
             if (coinTimer > 0f) return;
 
-            if (Player.Instance.inventory.currentCoins < currencyPerFrame || currentPrice == 0) {
+            // Each coin pays up to what is left of the price; the level comes once it is all paid
+            double payment = Math.Min (currencyPerFrame, currentPrice);
+            if (Player.Instance.inventory.currentCoins < payment || currentPrice == 0) {
 
                 animator.SetBool ("Payed", true);
                 animator.SetBool ("Pay", false);
                 EndPaying ();
 
-                FreeIncreaseLevel (this);
+                if (currentPrice == 0) FreeIncreaseLevel (this);
 
             } else {
                 var newCoin = CoinSpawner.Instance.GetCoin ();
                 newCoin.position = playerMiner.transform.position;
-                Player.Instance.inventory.AddCoins (-currencyPerFrame);
+                Player.Instance.inventory.AddCoins (-payment);
+                currentPrice -= payment;
 
                 newCoin.gameObject.SetActive (true);
                 newCoin.DOMove (transform.position + Vector3.up * .25f, coinMoveTime).onComplete = () => {

@@ -15,12 +15,13 @@ namespace AdventureMiner
         }
 
         /// <summary>
-        /// The stack takes the upgrade's capacity and the backpack grows with its level, up to 4.
+        /// The stack takes the upgrade's capacity and the backpack grows with the level reached (the data's
+        /// level is the one being left), up to 4.
         /// </summary>
         public void ChangeStackCapacity(StackUpgradeData data)
         {
             StackCapacity = data.capacity;
-            BackpackMaster.SetCapacity(System.Math.Min(data.level + 1, 4));
+            BackpackMaster.SetCapacity(System.Math.Min(data.level + 2, 4));
         }
 
         /// <summary>
