@@ -13,10 +13,11 @@ namespace Game.Tests
     public class MonetizationTests : SceneTest
     {
         Miner miner;
+        readonly OreTable table = MinerScene.OreTable();
 
         public MonetizationTests()
         {
-            MinerScene.Pool(MinerScene.OreTable());
+            MinerScene.Pool(table);
             miner = MinerScene.Miner(new Vector3(0, 0, -20));
             AdvertisingSystem.RewardedAvailable = true;
             AdvertisingSystem.Shown.Clear();
@@ -43,8 +44,26 @@ namespace Game.Tests
             Host.Set(manager, "minTimeBetweenInterstitials", 10f);
             Host.Set(manager, "reachBuff", 1.5f);
             Host.Set(manager, "reachBuffTime", 2);
+            Host.Set(manager, "coinMultiplier", 2f);
+            Host.Set(manager, "doubleOresBuffTime", 2);
             Make("Game").AddComponent<GameController>();
             return manager;
+        }
+
+        /// <summary>The gold block gives three ores, which the miner collects and sells at the buyer.</summary>
+        void MineAndSell(MiningBlock gold)
+        {
+            for (int hit = 0; hit < 3; hit++)
+                gold.GetHit(1, Vector3.zero, Vector3.up);
+            foreach (var ore in Object.FindObjectsOfType<CollectableOre>())
+            {
+                miner.transform.position = ore.transform.position;
+                Host.Run(0.1f);
+            }
+            miner.transform.position = new Vector3(0, 0, 5);
+            Host.Run(0.5f);
+            miner.transform.position = new Vector3(0, 0, -20);
+            Host.Run(0.1f);
         }
 
         GameObject PowerUpPrefab()
@@ -56,42 +75,52 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheManagerSpawnsTheSpecialPickaxeCountsTheInterstitialTimerAndTimesPowerUps()
+        public void TheManagerSpawnsTheSpecialPickaxeAndShowsAnInterstitialOnceItsTimerRunsOut()
         {
-            var manager = Manager(PowerUpPrefab());
-            Host.Play();
-            Host.Run(1f);
+            Manager(PowerUpPrefab());
+            var shown = new List<string>();
+            System.Action<string> onShown = shown.Add;
+            MonetizationManager.OnInterstitialShowed += onShown;
+            try
+            {
+                Host.Play();
+                Host.Run(1f);
 
-            var pickaxe = Object.FindObjectOfType<SpecialPickaxe>();
-            Assert.NotNull(pickaxe);
-            Assert.Equal(MonetizationManager.CurrentSpecialType, pickaxe.Type);
-            Assert.InRange(ES3.Load("InterstitialSecondsLeft", 0f), 8.9f, 9.1f);
+                var pickaxe = Object.FindObjectOfType<SpecialPickaxe>();
+                Assert.NotNull(pickaxe);
+                Assert.Equal(MonetizationManager.CurrentSpecialType, pickaxe.Type);
+                Assert.InRange(ES3.Load("InterstitialSecondsLeft", 0f), 8.9f, 9.1f);
 
-            manager.ReceiveBuff(SpecialEffectType.Reach);
-            Assert.Equal(1.5f, PickAxe.ReachMultiplier);
-            Assert.True(GameManager.Instance.ReachIndicator.IsShown);
-            Host.Run(2.1f);
-            Assert.Equal(1f, PickAxe.ReachMultiplier);
-            Assert.False(GameManager.Instance.ReachIndicator.IsShown);
+                MonetizationManager.ResetInterstitialTimer();
+                Host.Run(10.1f);
+                MonetizationManager.CallInterstitialDeliver();
+                Assert.Equal(new[] { "Deliver" }, shown);
+            }
+            finally
+            {
+                MonetizationManager.OnInterstitialShowed -= onShown;
+            }
         }
 
         [Fact]
-        public void TouchingTheSpecialPickaxeOpensItsScreenWhoseAdGivesThePowerUp()
+        public void TouchingTheSpecialPickaxeOpensItsScreenWhoseAdGivesThePowerUpForItsTime()
         {
             var manager = Manager(PowerUpPrefab());
+            MinerScene.OreBuyer(new Vector3(0, 0, 5));
+            var golds = new[] { MinerScene.Block(table, "Gold", new Vector3(0, 0, -10)), MinerScene.Block(table, "Gold", new Vector3(3, 0, -10)) };
             var screen = Screen<SpecialPickaxeScreen>("PickaxeScreen");
             Host.Set(screen, "txtReward", (TMP_Text)Make("Reward").AddComponent<TextMeshProUGUI>());
             Host.Set(screen, "missButton", Make("Miss").AddComponent<Button>());
             var icon = Make("Icon");
-            Host.Set(screen, "pickaxeImages", new List<SpecialEffectAndObject> { new SpecialEffectAndObject { SpecialEffectType = SpecialEffectType.Reach, ReferencedObject = icon } });
+            Host.Set(screen, "pickaxeImages", new List<SpecialEffectAndObject> { new SpecialEffectAndObject { SpecialEffectType = SpecialEffectType.Coins, ReferencedObject = icon } });
             GameController.Instance?.StackedPickaxeIndexList.Clear();
             miner.tag = "Tag Character";
             Host.Play();
             GameController.Instance.StackedPickaxeIndexList.Add(0);
-            GameController.Instance.PickaxeTypeShiftumbers.Add((int)SpecialEffectType.Reach);
+            GameController.Instance.PickaxeTypeShiftumbers.Add((int)SpecialEffectType.Coins);
             Host.Run(1.2f);
             var pickaxe = Object.FindObjectOfType<SpecialPickaxe>();
-            Host.Set(manager, "currentSpecialType", SpecialEffectType.Reach);
+            Host.Set(manager, "currentSpecialType", SpecialEffectType.Coins);
 
             miner.transform.position = pickaxe.transform.position;
             Host.Run(0.1f);
@@ -104,41 +133,53 @@ namespace Game.Tests
             Assert.True(screen.IsShowing);
             screen.WatchAd();
             Assert.Contains("Haptic Success", MMVibrationManager.Played);
-            Assert.Equal(1.5f, PickAxe.ReachMultiplier);
             Assert.False(screen.IsShowing);
             Assert.Equal(1f, Time.timeScale);
+            miner.tag = "Player";
+            MineAndSell(golds[0]);
+            Assert.Equal(60d, CurrencyManager.Currency);
+            Host.Run(2f);
+            MineAndSell(golds[1]);
+            Assert.Equal(90d, CurrencyManager.Currency);
         }
 
-        [Fact]
-        public void TheFreeUpgradeScreenShowsTheLevelAndUpgradesOnAWatchedAdButNotOnAnUnreadyOne()
+        T FreeScreen<T>(BuildingType type, string valueText) where T : FreeUpgradeScreen
         {
-            var pickaxes = ScriptableObject.CreateInstance<PickaxeTable>();
-            pickaxes.upgrades = new List<PickaxeUpgradeDefinition> { new PickaxeUpgradeDefinition { damage = 2 }, new PickaxeUpgradeDefinition { damage = 5, price = 100 } };
-            var upgrader = Make("Tool").AddComponent<BoxCollider>().gameObject;
-            upgrader.GetComponent<BoxCollider>().isTrigger = true;
-            upgrader.AddComponent<Interactable>();
-            Make("Node", upgrader.transform);
-            var tool = upgrader.AddComponent<Building_ToolUpgrade>();
-            tool.type = BuildingType.PickAxe;
-            Host.Set(tool, "pickaxeTable", pickaxes);
-            Host.Set(tool, "upgradeText", (TMP_Text)Make("Text").AddComponent<TextMeshProUGUI>());
-            Host.Set(tool, "animator", upgrader.AddComponent<Animator>());
-            Host.Set(tool, "timePerLevelDecRate", AnimationCurve.Constant(0, 1, 1));
-            tool.BoardTL.ADUpgradeBtn = Make("AdButton");
-            var screen = Screen<FreePickaxeUpgradeScreen>("FreePickaxe");
-            screen.type = BuildingType.PickAxe;
+            var screen = Screen<T>(typeof(T).Name);
+            screen.type = type;
             Host.Set(screen, "rvButtons", Make("RV"));
             Host.Set(screen, "upgradeProgressFillImg", Make("Fill").AddComponent<Image>());
-            var level = (TextMeshProUGUI)Make("Level").AddComponent<TextMeshProUGUI>();
-            Host.Set(screen, "currentLevelText", level);
-            Host.Set(screen, "attackPlusText", Make("Attack").AddComponent<TextMeshProUGUI>());
+            Host.Set(screen, "currentLevelText", Make("Level").AddComponent<TextMeshProUGUI>());
+            Host.Set(screen, valueText, Make(valueText).AddComponent<TextMeshProUGUI>());
+            return screen;
+        }
+
+        static string Text(Object screen, string field) => ((TMP_Text)Host.Get(screen, field)).text;
+
+        [Fact]
+        public void FreeUpgradeScreensShowTheNextLevelAndUpgradeAndCloseOnAWatchedAdButNotOnAnUnreadyOne()
+        {
+            var tool = MinerScene.Upgrader<Building_ToolUpgrade>(Vector3.zero);
+            tool.type = BuildingType.PickAxe;
+            Host.Set(tool, "pickaxeTable", MinerScene.Pickaxes());
+            Host.Set(tool, "upgradeText", (TMP_Text)Make("Text").AddComponent<TextMeshProUGUI>());
+            tool.BoardTL.ADUpgradeBtn = Make("AdButton");
+            var stacks = ScriptableObject.CreateInstance<StackCapacityTable>();
+            stacks.upgrades = new List<StackUpgradeDefinition> { new StackUpgradeDefinition { capacity = 7 }, new StackUpgradeDefinition { capacity = 9, price = 30 } };
+            var stack = MinerScene.Upgrader<Building_StackCapacity>(new Vector3(10, 0, 0));
+            stack.type = BuildingType.Stack;
+            Host.Set(stack, "stackTable", stacks);
+            Host.Set(stack, "secondaryStackTable", stacks);
+            Host.Set(stack, "upgradeText", (TMP_Text)Make("StackText").AddComponent<TextMeshProUGUI>());
+            var screen = FreeScreen<FreePickaxeUpgradeScreen>(BuildingType.PickAxe, "attackPlusText");
+            var stackScreen = FreeScreen<FreeStackUpgradeScreen>(BuildingType.Stack, "newCapacityText");
             Host.Play();
             Host.Step();
 
-            miner.transform.position = upgrader.transform.position;
+            miner.transform.position = tool.transform.position;
             Host.Run(0.1f);
             Assert.True(screen.IsShowing);
-            Assert.Equal("Pickaxe Level 1", level.text);
+            Assert.Equal(("Pickaxe Level 1", "Mining Strength: 2"), (Text(screen, "currentLevelText"), Text(screen, "attackPlusText")));
 
             AdvertisingSystem.RewardedAvailable = false;
             screen.WatchAd();
@@ -146,10 +187,18 @@ namespace Game.Tests
             Assert.Equal(0, tool.currentLevel);
 
             AdvertisingSystem.RewardedAvailable = true;
-            screen.Show();
+            miner.transform.position = new Vector3(0, 0, -20);
+            Host.Run(0.1f);
+            miner.transform.position = tool.transform.position;
+            Host.Run(0.1f);
             screen.WatchAd();
             Assert.Equal(1, tool.currentLevel);
-            Assert.False(tool.BoardTL.ADUpgradeBtn.activeSelf);
+            Assert.False(screen.IsShowing);
+
+            miner.transform.position = stack.transform.position;
+            Host.Run(0.1f);
+            Assert.True(stackScreen.IsShowing);
+            Assert.Equal(("Stack Level 1", "Max Capacity: 7"), (Text(stackScreen, "currentLevelText"), Text(stackScreen, "newCapacityText")));
         }
 
         [Fact]
@@ -219,8 +268,11 @@ namespace Game.Tests
         public void ABoostShowsItsIconWithATimerThatEndsOnTime()
         {
             BuffHud();
+            var speed = Make("Speed").AddComponent<Building_SpeedBoost>();
+            Host.Set(speed, "speedMultiplier", 2f);
+            Host.Set(speed, "buffTime", 3);
             Host.Play();
-            Miner.OnSpeedBoostStarted(3);
+            speed.GiveBoost();
             var icon = Object.FindObjectOfType<BuffIconHUD>();
             Assert.Equal("00:03", icon.timerText.text);
             Host.Run(1.5f);
@@ -232,22 +284,35 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AMutatedBuffBecomesACalloutWhoseAdStartsTheBuff()
+        public void AMutatedBuffBecomesACalloutWhoseWatchedAdBuffsTheMinerAndWhoseUnreadyAdLeavesTheHudOn()
         {
             var hud = BuffHud();
+            Manager(PowerUpPrefab());
+            var boost = Make("ReachBoost").AddComponent<Building_ReachBoost>();
+            Host.Set(boost, "reachMultiplier", 1.2f);
+            Host.Set(boost, "buffTime", 60);
             Shop.Instance.buffsShopReference.reachBuff.data.IsMutated = true;
             try
             {
                 Host.Play();
-                Miner.OnReachBoostStarted(60);
+                Host.Step();
+                boost.GiveBoost();
                 var callout = Object.FindObjectOfType<RVCalloutUI>();
                 Assert.Equal(SpecialEffectType.Reach, callout.buffType);
-                Assert.Empty((List<BuffInfo>)Host.Get(hud, "activeBuffs"));
-
-                callout.ButtonClicked();
                 var buffs = (List<BuffInfo>)Host.Get(hud, "activeBuffs");
-                Assert.Single(buffs);
-                Assert.Equal(300, buffs[0].duration);
+
+                AdvertisingSystem.RewardedAvailable = false;
+                var button = (Button)Host.Get(callout, "rvButton");
+                button.onClick.Invoke();
+                Host.Run(1f);
+                Assert.True(hud.gameObject.activeSelf);
+                Assert.DoesNotContain(buffs, buff => buff.buffType == SpecialEffectType.Reach);
+                Assert.Equal(1.2f, Host.Get(miner, "reachMultiplier"));
+
+                AdvertisingSystem.RewardedAvailable = true;
+                button.onClick.Invoke();
+                Assert.Equal(1.5f, Host.Get(miner, "reachMultiplier"));
+                Assert.Equal(300, Assert.Single(buffs, buff => buff.buffType == SpecialEffectType.Reach).duration);
                 Host.Run(1f);
                 Assert.Equal(AudioFX_Solo.Fx.Rv_Ready, AudioFX_Solo.Instance.Playing);
             }

@@ -47,7 +47,7 @@ namespace AdventureMiner
         private void Start()
         {
             OnWatchedAd += GetReward;
-            OnWatchAdError += delegate { screenManager.CloseScreen(this); };
+            OnWatchAdError += delegate { HideOpenScreenOrRevertTimeScale(null); };
         }
 
         private void Update()
@@ -270,8 +270,6 @@ namespace AdventureMiner
 
                 AudioFX_Solo.Instance.StopAllSoloSounds();
                 AudioFX_Solo.Instance.PlaySoloSound(AudioFX_Solo.Fx.Rv_Ready);
-
-                OnMustGetBuffFromRVCallout?.Invoke(currentAdReward);
             });
         }
 
@@ -283,6 +281,8 @@ namespace AdventureMiner
             }
 
             SpecialEffectType buffType = currentAdReward;
+            // The watched ad gives the callout's buff
+            OnMustGetBuffFromRVCallout?.Invoke(buffType);
 
             if (activeBuffs.Count != 0)
             {

@@ -207,6 +207,9 @@ namespace AdventureMiner
 
         protected override void PlayerEnter()
         {
+            // The upgrade screen shows the next level's mining rate, from the table
+            IdleMinerDefinition next = idleMinerTable.data[Mathf.Min(currentLevel, idleMinerTable.data.Length - 1)];
+            data.Set(currentLevel, $"{next.numberOfOre} {next.miningOre} / {next.timeToFillUp}s", null);
             base.PlayerEnter();
             if(data.level <= 0){
                 UpdateText();

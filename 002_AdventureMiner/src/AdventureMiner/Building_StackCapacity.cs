@@ -72,6 +72,13 @@ namespace AdventureMiner {
         }
 
         protected override UpgradeData GetUpgradeData () => data;
+
+        // The upgrade screen shows the next level's capacity, from the table
+        protected override void PlayerEnter () {
+            data.Set (currentLevel, stackTable.values[currentLevel]);
+            base.PlayerEnter ();
+        }
+
         public static void SetInitialStackValues (int capacity, int price) {
             var mine = Instances[0];
             mine.currentPrice = Instances[0].stackTable.GetValue (0, 0);

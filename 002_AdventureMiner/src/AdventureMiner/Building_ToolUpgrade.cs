@@ -101,6 +101,12 @@ namespace AdventureMiner {
             SaveGame ();
         }
 
+        // The upgrade screen shows the next level's damage, from the table
+        protected override void PlayerEnter () {
+            data.Set (currentLevel, pickaxeTable.values[currentLevel]);
+            base.PlayerEnter ();
+        }
+
         // The level paid for plays the upgrade animation
         protected override void FreeIncreaseLevel (Building_Upgradable upgradable) {
             OnUpgradeAnimationStarted?.Invoke ();

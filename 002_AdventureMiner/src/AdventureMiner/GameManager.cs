@@ -46,7 +46,7 @@ namespace AdventureMiner
         }
 
         /// <summary>
-        /// Whether mined ores count multiplied, as while the coins power-up runs.
+        /// Whether the ores sold pay multiplied, as while the coins power-up runs.
         /// </summary>
         public class MineOresState
         {

@@ -11,6 +11,10 @@ namespace AdventureMiner {
 
         public Stats Stats { get; } = new Stats ();
 
+        public float ReachMultiplier { get => reachMultiplier; set => reachMultiplier = value; }
+        public float StrengthMultiplier { get => strengthMultiplier; set => strengthMultiplier = value; }
+        public float SpeedMultiplier { get => speedMultiplier; set => speedMultiplier = value; }
+
         /// <summary>
         /// Every ore piece in the backpack, by ore name.
         /// </summary>

@@ -4,8 +4,11 @@ namespace AdventureMiner
 {
     public partial class MonetizationManager
     {
+        public static float CoinMultiplier => instance.coinMultiplier;
+
         private void OnEnable()
         {
+            BuffOnUI.OnMustGetBuffFromRVCallout += ReceiveBuff;
             GameController.onLevelStarted += StartCountingTime;
             GameController.onLevelSuccess += StopCountingTime;
             GameController.onLevelFailed += StopCountingTime;
@@ -15,6 +18,7 @@ namespace AdventureMiner
 
         private void OnDisable()
         {
+            BuffOnUI.OnMustGetBuffFromRVCallout -= ReceiveBuff;
             GameController.onLevelStarted -= StartCountingTime;
             GameController.onLevelSuccess -= StopCountingTime;
             GameController.onLevelFailed -= StopCountingTime;

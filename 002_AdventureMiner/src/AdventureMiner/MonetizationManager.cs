@@ -98,6 +98,7 @@ namespace AdventureMiner
             if (instance.interstitialTimer <= 0 && (Selrenor.MobileMonetization.AdvertisingSystem.IsInterstitialLoaded(GameSession.SelectedAdNetwork) || force))
             {
                 Debug.Log("Interstitial showed");
+                OnInterstitialShowed?.Invoke(interstitialPlacementID);
             }
             else
             {

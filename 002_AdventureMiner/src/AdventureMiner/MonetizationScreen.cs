@@ -97,6 +97,8 @@ namespace AdventureMiner
                 OnWatchedAd(true);
             else
                 GetReward(true);
+            if (ForceClosePanelAfterwards && IsShowing)
+                Hide();
         }
 
         public virtual void MissIt()

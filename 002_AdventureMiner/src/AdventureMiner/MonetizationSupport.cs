@@ -68,11 +68,13 @@ namespace AdventureMiner
     }
 
     /// <summary>
-    /// The pickaxe's power-up multipliers.
+    /// The pickaxe's power-up multipliers, which are the player's miner's.
     /// </summary>
     public class PickAxe : MonoBehaviour
     {
-        public static float ReachMultiplier = 1, StrenghtMultiplier = 1, SpeedMultiplier = 1;
+        public static float ReachMultiplier { get => Miner.Current.ReachMultiplier; set => Miner.Current.ReachMultiplier = value; }
+        public static float StrenghtMultiplier { get => Miner.Current.StrengthMultiplier; set => Miner.Current.StrengthMultiplier = value; }
+        public static float SpeedMultiplier { get => Miner.Current.SpeedMultiplier; set => Miner.Current.SpeedMultiplier = value; }
     }
 
     /// <summary>

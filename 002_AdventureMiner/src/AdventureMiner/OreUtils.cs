@@ -24,7 +24,7 @@ namespace AdventureMiner
 
         /// <summary>
         /// Takes each ore out of the miner's backpack for its price, one a moment unless instant,
-        /// then pays the total through Building_OreBuyer.OnExchangeOres.
+        /// then pays the total, multiplied while the coins power-up runs, through Building_OreBuyer.OnExchangeOres.
         /// </summary>
         public static IEnumerator ExchangeOres(string[] ores, bool instant)
         {
@@ -38,6 +38,8 @@ namespace AdventureMiner
             }
             if (Miner.Current)
                 Miner.Current.blocksCollected.Clear();
+            if (GameManager.Instance.UI.MineOres.MustMultiply)
+                total *= MonetizationManager.CoinMultiplier;
             Building_OreBuyer.OnExchangeOres?.Invoke(total);
         }
     }

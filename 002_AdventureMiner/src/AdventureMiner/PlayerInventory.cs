@@ -56,11 +56,12 @@ namespace AdventureMiner
         public Pickaxe CurrentPickaxe { get; } = new Pickaxe();
 
         /// <summary>
-        /// Takes the upgrade's level and damage, and tells the miner the new damage.
+        /// Takes a copy of the upgrade's level and damage, and tells the miner the new damage.
         /// </summary>
         public void ChangePickaxe(PickaxeUpgradeData data)
         {
-            CurrentPickaxe.data = data;
+            CurrentPickaxe.data = new PickaxeUpgradeData();
+            CurrentPickaxe.data.Set(data.level, data.damage);
             CurrentPickaxe.currentLevel = data.level;
             Building_ToolUpgrade.OnCurrentDamageChanged?.Invoke(data.damage);
         }
