@@ -13,8 +13,14 @@ namespace MoreMountains.NiceVibrations
         /// <summary>What the motor was asked to play, in order (not part of the real package).</summary>
         public static readonly List<string> Played = new List<string>();
 
+        static bool hapticsActive = true;
+
+        /// <summary>The global switch: while off, nothing plays.</summary>
+        public static void SetHapticsActive(bool status) => hapticsActive = status;
+
         static void Play(string what)
         {
+            if (!hapticsActive) return;
             Played.Add(what);
             Debug.Log("[Haptics] " + what);
         }

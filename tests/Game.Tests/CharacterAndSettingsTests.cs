@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using AdventureMiner;
+using Example;
 using GameAnalyticsSDK;
 using HSVPicker;
+using MoreMountains.NiceVibrations;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -179,8 +181,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HacksNeedDebugAndButtonsToggleTheirState()
+        public void HacksNeedDebugAndTheSoundAndHapticsButtonsSwitchThemOff()
         {
+            var table = MinerScene.OreTable();
+            MinerScene.Pool(table);
+            var stone = MinerScene.Block(table, "Stone", Vector3.zero);
+            var strikes = MinerScene.Miner(new Vector3(0, 0, -2)).GetComponentInChildren<MinerAnimationEvents>();
             var helper = Make("Hacks").AddComponent<HackerHelper>();
             Host.Set(helper, "hackKeyMappings", new[] { new HackKeyMapping { Hack = Hack.Win, InputKeyCode = KeyCode.W } });
             var sound = Wired<SoundButton>("Sound");
@@ -221,12 +227,18 @@ namespace Game.Tests
                 DebugUtils.debugActive = false;
             }
 
-            bool muted = Sound.Mute;
             sound.Click();
-            Assert.NotEqual(muted, Sound.Mute);
-            Assert.Equal(Sound.Mute, ((GameObject)Host.Get(sound, "buttonOff")).activeSelf);
+            Assert.True(((GameObject)Host.Get(sound, "buttonOff")).activeSelf);
+            AudioManager.PlaySFX("muted");
+            Assert.NotEqual("muted", AudioManager.LastSfx);
             haptics.Click();
             Assert.True(((GameObject)Host.Get(haptics, "buttonOn")).activeSelf);
+            haptics.Click();
+            Assert.True(((GameObject)Host.Get(haptics, "buttonOff")).activeSelf);
+            MMVibrationManager.Played.Clear();
+            strikes.Mine();
+            Assert.Equal(0.5f, stone.CurrentState);
+            Assert.Empty(MMVibrationManager.Played);
         }
 
         [Fact]

@@ -23,8 +23,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AGroundFossilIsRevealedAnnouncedAndSavedAsCollectedOnce()
+        public void AGroundFossilIsRevealedAnnouncedSavedOnceAndLightsUpAndOpensTheMuseum()
         {
+            var trilobite = Icon("trilobite");
             void Build()
             {
                 var movements = Wired<Movements>("Movements");
@@ -35,10 +36,17 @@ namespace Game.Tests
                 Wired<TutorialManager>("Tutorial");
                 var fossil = Make("Fossil").AddComponent<GroundFossil>();
                 Host.Set(fossil, "collection", "Trilobite");
-                Host.Set(fossil, "fossilIcon", Icon("trilobite"));
+                Host.Set(fossil, "fossilIcon", trilobite);
             }
             Build();
             var ui = Wired<FossilCollectedUI>("FossilUI");
+            var canvas = Wired<CanvasManager>("Canvas");
+            var museum = Wired<MuseumUI>("Museum");
+            Host.Set(canvas, "museum", museum);
+            var definition = ScriptableObject.CreateInstance<FossilDefinition>();
+            (definition.id, definition.collection, definition.fossilIcon) = ("T1", "Trilobite", trilobite);
+            var piece = new MuseumPiece { fossilReference = definition, objRenderers = new Renderer[] { Renderer("T1", Make("Trilobite", (RectTransform)Host.Get(museum, "interactionRoot")).transform) }, activeMaterial = new Material((Shader)null) };
+            Host.Set(museum, "museumPieces", new[] { piece });
             string announced = null;
             System.Action<string, Sprite, Transform> onRevealed = (c, s, t) => announced = c;
             GroundFossil.OnFossilRevealed += onRevealed;
@@ -54,6 +62,9 @@ namespace Game.Tests
                 Assert.Equal("trilobite", ((Image)Host.Get(ui, "fossilIcon")).sprite.name);
                 ui.CloseScreen();
                 Assert.False(ui.gameObject.activeSelf);
+                Assert.True(((Button)Host.Get(canvas, "museumButton")).gameObject.activeSelf);
+                museum.Show();
+                Assert.Same(piece.activeMaterial, piece.objRenderers[0].sharedMaterial);
 
                 Host.Reset();
                 announced = null;
@@ -165,7 +176,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheCanvasReactsToCapacityKeysMagnetZoneCompletionPickaxeAndMuseum()
+        public void TheCanvasReactsToCapacityKeysMagnetZoneCompletionAndPickaxe()
         {
             var canvas = Wired<CanvasManager>("Canvas");
             var museum = (MuseumUI)Host.Get(canvas, "museum");
@@ -188,13 +199,10 @@ namespace Game.Tests
             Assert.Equal(0.25f, ((Image)Host.Get(canvas, "zoneCompletionFillImg")).fillAmount, 3);
             Building_ToolUpgrade.OnLevelSet?.Invoke(2);
             Assert.Equal("NV. 002", ((TMP_Text)Host.Get(canvas, "pickaxeLevelTxt")).text);
-            SetMuseumAsOpened.Open();
-            Assert.True(((Button)Host.Get(canvas, "museumButton")).gameObject.activeSelf);
-            Assert.True(museum.ShowDirectionArrow);
         }
 
         [Fact]
-        public void OreCountsVisualsLoaderTapAndLetterFollowTheGame()
+        public void OreCountsVisualsBuffVisualLoaderAndTapToPlayFollowTheGame()
         {
             var counts = Wired<OreCollectedOnUI>("Counts");
             Host.Set(counts, "oreTable", table);
@@ -211,6 +219,15 @@ namespace Game.Tests
             Host.Set(visuals, "levelPickaxes", pickaxes);
             Host.Set(visuals, "levelsPerPickaxe", 2);
             Host.Set(visuals, "stackSizes", new Vector3(0.5f, 0.5f, 0.5f));
+            var speedFx = Make("SpeedFx");
+            speedFx.SetActive(false);
+            Host.Set(visuals, "buffObjects", new List<SpecialEffectAndObject> { new SpecialEffectAndObject { SpecialEffectType = SpecialEffectType.Speed, ReferencedObject = speedFx } });
+            MinerScene.Miner(new Vector3(0, 0, -20));
+            var speed = Make("Speed").AddComponent<Building_SpeedBoost>();
+            Host.Set(speed, "speedMultiplier", 2f);
+            Host.Set(speed, "buffTime", 2);
+            var stick = Wired<FloatingJoystick>("Stick");
+            Host.Set(Make("Input").AddComponent<JoystickInputManager>(), "joystick", stick);
             var loader = Wired<ScreenLoader>("Loader");
             ((Slider)Host.Get(loader, "slider")).value = 1;
             Host.Set(loader, "speed", 0.5f);
@@ -233,14 +250,18 @@ namespace Game.Tests
             Host.Run(0.6f);
             Assert.False(loader.gameObject.activeSelf);
 
+            speed.GiveBoost();
+            Assert.True(speedFx.activeSelf);
+            Host.Run(2.1f);
+            Assert.False(speedFx.activeSelf);
+
             bool tapped = false;
             System.Action onTap = () => tapped = true;
             TapToPlay.OnTapped += onTap;
-            tap.Show();
-            JoystickInputManager.onPointerDown?.Invoke();
+            stick.OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
             TapToPlay.OnTapped -= onTap;
             Assert.True(tapped);
-            Assert.False(tap.IsShowing);
+            Assert.False(tap.gameObject.activeSelf);
         }
 
         [Fact]
@@ -269,29 +290,59 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheTutorialWalksThroughMiningSellingAndUpgradingOnce()
+        public void TheTutorialFollowsMiningSellingAndUpgradingShowsItsPlacesAndKeepsItsLastPanelOnce()
         {
             var tutorial = Wired<TutorialManager>("Tutorial");
             Host.Set(tutorial, "easyOresName", "Stone");
             Host.Set(tutorial, "easyOresQty", 2);
             Host.Set(tutorial, "hardOresName", "Gold");
             Host.Set(tutorial, "hardOresQty", 1);
+            Host.Set(tutorial, "timeShowingOreBuyer", 1f);
+            Host.Set(tutorial, "timeShowingToolUpgrader", 1f);
             GameObject Step(string name) => (GameObject)Host.Get(tutorial, name);
+            var buyerCamera = (CinemachineVirtualCamera)Host.Get(tutorial, "oreBuyerCamera");
+            var upgraderCamera = (CinemachineVirtualCamera)Host.Get(tutorial, "toolUpgraderCamera");
+            Wired<MiningCameraChanger>("Cameras");
+            var blocks = new[] { MinerScene.Block(table, "Stone", new Vector3(0, 0, 1)), MinerScene.Block(table, "Gold", new Vector3(2, 0, 1)) };
+            var miner = MinerScene.Miner(new Vector3(0, 0, -1));
+            MinerScene.OreBuyer(new Vector3(10, 0, -10));
+            var upgrader = MinerScene.Upgrader<Building_ToolUpgrade>(new Vector3(20, 0, -10));
+            upgrader.type = BuildingType.PickAxe;
+            Host.Set(upgrader, "pickaxeTable", MinerScene.Pickaxes());
+            Host.Set(upgrader, "upgradeText", Make("UpgradeText").AddComponent<TextMeshProUGUI>());
+            void Go(Vector3 to)
+            {
+                miner.transform.position = to;
+                Host.Run(0.1f);
+            }
             Host.Play();
+            Host.Step();
             Assert.True(Step("easyOresObj").activeSelf);
 
-            Miner.OnOreCollected("Stone");
-            Miner.OnOreCollected("Gold");
-            Miner.OnOreCollected("Stone");
-            Assert.True(Step("hardOresObj").activeSelf);
-            Miner.OnOreCollected("Gold");
-            Host.Run(0.1f);
+            foreach (var block in blocks)
+            {
+                Go(block.transform.position - new Vector3(0, 0, 2));
+                for (int strike = 0; strike < 3; strike++, Host.Step())
+                    miner.GetComponentInChildren<MinerAnimationEvents>().Mine();
+                foreach (var ore in Object.FindObjectsOfType<CollectableOre>())
+                    Go(ore.transform.position);
+            }
             Assert.True(Step("tutorial3Obj").activeSelf);
-            Miner.OnOreRemoved("Gold");
-            Host.Run(0.1f);
+            Assert.Equal(11, buyerCamera.Priority);
+            Host.Run(1f);
+            Assert.Equal(0, buyerCamera.Priority);
+
+            Go(new Vector3(10, 0, -10));
+            Host.Run(0.5f);
             Assert.True(Step("tutorial4Obj").activeSelf);
-            Building_ToolUpgrade.OnCurrentDamageChanged(2);
+            Assert.Equal(11, upgraderCamera.Priority);
+            Go(new Vector3(20, 0, -10));
+            Host.Run(2f);
+            Assert.Equal(1, upgrader.currentLevel);
             Assert.True(TutorialManager.TutorialIsFinished);
+            Assert.True(Step("tutorial5Obj").activeSelf);
+            tutorial.CompleteOnboarding();
+            Assert.False(Step("tutorial5Obj").activeSelf);
 
             Host.Reset();
             tutorial = Wired<TutorialManager>("Tutorial");

@@ -19,6 +19,8 @@ namespace Game.Tests
             Host.Echo = false;
             Host.Reset(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
             AdventureMiner.BackpackMaster.SetCapacity(1);
+            AdventureMiner.Sound.Mute = false;
+            MoreMountains.NiceVibrations.MMVibrationManager.SetHapticsActive(true);
         }
 
         public virtual void Dispose()

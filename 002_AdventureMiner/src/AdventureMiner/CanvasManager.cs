@@ -79,6 +79,7 @@ namespace AdventureMiner
             FossilStorageUI.OnFossilCollected += AddFossilToCollect;
             FossilBurnUI.OnFossilBurned += AddFossilToCollect;
             GoldenOre.OnAddFossilToMuseum += AddFossilToCollect;
+            GoldenOre.OnFossilCollected += museum.UnlockFossil;
             TutorialMasterManager.OnActive2Stage += DeactivateTutorial2;
             PickaxeUIBar.OnPickaxeLevelChanged += PickaxeLevelChanged;
             PlayerEvents.OnCollectedFirstOreOfSouthZone += ShowMuseumButton;
@@ -102,6 +103,7 @@ namespace AdventureMiner
             FossilStorageUI.OnFossilCollected -= AddFossilToCollect;
             FossilBurnUI.OnFossilBurned -= AddFossilToCollect;
             GoldenOre.OnAddFossilToMuseum -= AddFossilToCollect;
+            GoldenOre.OnFossilCollected -= museum.UnlockFossil;
             TutorialMasterManager.OnActive2Stage -= DeactivateTutorial2;
             PickaxeUIBar.OnPickaxeLevelChanged -= PickaxeLevelChanged;
             PlayerEvents.OnCollectedFirstOreOfSouthZone -= ShowMuseumButton;

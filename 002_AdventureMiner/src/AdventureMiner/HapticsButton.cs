@@ -5,7 +5,8 @@ namespace AdventureMiner
 {
     public class HapticsButton : MonoBehaviour
     {
-        public static Action<bool> ChangeHapticsState;
+        // NiceVibrations' own switch hears the button
+        public static Action<bool> ChangeHapticsState = MoreMountains.NiceVibrations.MMVibrationManager.SetHapticsActive;
 
         [SerializeField] private GameObject buttonOn;
         [SerializeField] private GameObject buttonOff;

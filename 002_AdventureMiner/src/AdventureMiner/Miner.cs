@@ -507,6 +507,7 @@ namespace AdventureMiner {
                 EquippedBonusesManager.ActualValueFor (SpecialEffectType.Reach) <= 0;
         }
         private void PlayFX (SpecialEffectType type) {
+            OnBuffMustChangeState?.Invoke (type);
             if (type == SpecialEffectType.Magnet) {
                 OnPickaxeMustChange?.Invoke (SpecialEffectType.Magnet);
             } else if (type == SpecialEffectType.ExtraGold) {

@@ -1,4 +1,5 @@
 using Cinemachine;
+using Easy.Common;
 using UnityEngine;
 
 namespace AdventureMiner
@@ -10,6 +11,8 @@ namespace AdventureMiner
             ConfinerBoundingChanger.OnPlayerEnter += PlayerEnterConfinerBoundingChanger;
             ConfinerDisabler.OnPlayerEnter += PlayerEnterConfinerDisabler;
             ConfinerDisabler.OnPlayerExit += PlayerExitConfinerDisabler;
+            TutorialManager.OnCameraChangeToOreBuyer += ShowCameraForTime;
+            TutorialManager.OnCameraChangeToToolUpgrader += ShowCameraForTime;
         }
 
         private void OnDisable()
@@ -17,6 +20,17 @@ namespace AdventureMiner
             ConfinerBoundingChanger.OnPlayerEnter -= PlayerEnterConfinerBoundingChanger;
             ConfinerDisabler.OnPlayerEnter -= PlayerEnterConfinerDisabler;
             ConfinerDisabler.OnPlayerExit -= PlayerExitConfinerDisabler;
+            TutorialManager.OnCameraChangeToOreBuyer -= ShowCameraForTime;
+            TutorialManager.OnCameraChangeToToolUpgrader -= ShowCameraForTime;
+        }
+
+        /// <summary>
+        /// The tutorial's camera takes the priority over the current one for its time.
+        /// </summary>
+        private void ShowCameraForTime(CinemachineVirtualCamera camera, float time)
+        {
+            camera.Priority = 11;
+            this.WaitForSeconds(time, () => camera.Priority = 0);
         }
 
         /// <summary>

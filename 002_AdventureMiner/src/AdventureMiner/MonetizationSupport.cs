@@ -48,7 +48,11 @@ namespace AdventureMiner
         public static string LastSfx { get; private set; }
         public bool MusicPausedForAds { get; private set; }
 
-        public static void PlaySFX(string sound) => LastSfx = sound;
+        public static void PlaySFX(string sound)
+        {
+            if (!Sound.Mute)
+                LastSfx = sound;
+        }
         public void StopMusicCommittedForAds() => MusicPausedForAds = true;
         public void ResumeMusicAfterAds() => MusicPausedForAds = false;
     }

@@ -102,6 +102,14 @@ namespace AdventureMiner
 			}
 		}
 
+		// A dug fossil unlocks the pieces of its collection that show its icon, which opens the museum
+		public void UnlockFossil(string collection, Sprite icon, Transform fossil)
+		{
+			foreach (MuseumPiece piece in museumPieces)
+				if (piece.fossilReference.collection == collection && piece.fossilReference.fossilIcon == icon)
+					piece.fossilReference.UnLock();
+		}
+
 		private void CloseMuseum()
 		{
 			Hide();

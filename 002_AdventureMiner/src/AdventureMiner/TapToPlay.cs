@@ -37,6 +37,7 @@ namespace AdventureMiner
 
 		public static Action OnTapped;
 
-		private bool waitingForTap;
+		// The overlay shown at start waits for the first touch
+		private bool waitingForTap = true;
 	}
 }

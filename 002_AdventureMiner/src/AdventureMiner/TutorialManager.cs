@@ -154,7 +154,6 @@ namespace AdventureMiner
 		{
 			PlayerPrefs.SetInt("TUTORIAL_FINISHED", 1);
 			PlayerPrefs.Save();
-			CompleteOnboarding();
 		}
 
 	}

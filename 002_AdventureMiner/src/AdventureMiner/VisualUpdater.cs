@@ -9,7 +9,7 @@ namespace AdventureMiner
 		{
 			Miner.OnPickaxeMustChange += HandleMustChangePickaxe;
 			Miner.OnBuffMustChangeState += HandleMustChangeNonPickaxe;
-			Miner.OnBuffEnded += HandleMustChangeNonPickaxe;
+			Miner.OnBuffEnded += HandleBuffEnded;
 			Building_ToolUpgrade.OnLevelSet += SetPickaxeByLevel;
 			Miner.OnStackSizeChanged += ChangeStackSizeOverlay;
 			Miner.OnMaxCapacityReached += ActivateStackSizeObject;
@@ -21,7 +21,7 @@ namespace AdventureMiner
 		{
 			Miner.OnPickaxeMustChange -= HandleMustChangePickaxe;
 			Miner.OnBuffMustChangeState -= HandleMustChangeNonPickaxe;
-			Miner.OnBuffEnded -= HandleMustChangeNonPickaxe;
+			Miner.OnBuffEnded -= HandleBuffEnded;
 			Building_ToolUpgrade.OnLevelSet -= SetPickaxeByLevel;
 			Miner.OnStackSizeChanged -= ChangeStackSizeOverlay;
 			Miner.OnMaxCapacityReached -= ActivateStackSizeObject;
@@ -36,12 +36,22 @@ namespace AdventureMiner
 				pickaxe.ReferencedObject.SetActive(pickaxe.SpecialEffectType == type);
 		}
 
-		// An effect's other visuals turn on and off with it
+		// An effect's other visuals turn on when it starts and off when it ends
 		private void HandleMustChangeNonPickaxe(SpecialEffectType type)
+		{
+			SetBuffObjects(type, true);
+		}
+
+		private void HandleBuffEnded(SpecialEffectType type)
+		{
+			SetBuffObjects(type, false);
+		}
+
+		private void SetBuffObjects(SpecialEffectType type, bool active)
 		{
 			foreach (SpecialEffectAndObject buff in buffObjects)
 				if (buff.SpecialEffectType == type)
-					buff.ReferencedObject.SetActive(!buff.ReferencedObject.activeSelf);
+					buff.ReferencedObject.SetActive(active);
 		}
 
 		private void SetPickaxeByLevel(UpgradeData data)
