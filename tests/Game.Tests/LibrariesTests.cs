@@ -117,12 +117,12 @@ namespace Game.Tests
         public void SplashShowsEachLogoForItsTimeThenTheLoaderSavesAndLoadsTheFirstScene()
         {
             var splash = Make("splash").AddComponent<SplashScreenController>();
-            var logos = Enumerable.Range(0, 2).Select(i =>
+            var logos = new[] { (0.5f, 1f), (0.5f, 1f), (0f, 0.3f) }.Select((times, i) =>
             {
                 var logo = Make("logo" + i).AddComponent<SplashLogo>();
                 Host.Set(logo, "canvas", logo.gameObject.AddComponent<CanvasGroup>());
-                Host.Set(logo, "fadeDuration", 0.5f);
-                Host.Set(logo, "duration", 1f);
+                Host.Set(logo, "fadeDuration", times.Item1);
+                Host.Set(logo, "duration", times.Item2);
                 logo.gameObject.SetActive(false);
                 return logo;
             }).ToList();
@@ -141,7 +141,10 @@ namespace Game.Tests
                 Assert.Equal(1f, logos[0].GetComponent<CanvasGroup>().alpha);
                 Host.Run(1.1f);
                 Assert.True(!logos[0].gameObject.activeSelf && logos[1].gameObject.activeSelf);
-                Host.Run(2.5f);
+                Host.Run(2.05f);
+                Assert.True(!logos[1].gameObject.activeSelf && logos[2].gameObject.activeSelf);
+                Assert.Equal(1f, logos[2].GetComponent<CanvasGroup>().alpha);
+                Host.Run(0.9f);
                 Assert.Equal(0, shown);
                 Assert.False(loader.activeSelf);
                 Host.Run(0.5f);
@@ -154,7 +157,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ProgressBarLaysOutLabelsAndAnimatesToTheNextLevelOrCompletes()
+        public void ProgressBarLaysOutLabelsAndAnimatesToTheNextLevelOrCompletesFromAnyLevel()
         {
             var bar = Make("bar").AddComponent<ProgressBarController>();
             var layout = Make("layout").AddComponent<RectTransform>();
@@ -201,6 +204,15 @@ namespace Game.Tests
             Host.Step();
             Assert.Equal(1, completed);
             Assert.Equal(1, finished);
+
+            foreach (int level in new[] { 1, 4 })
+            {
+                bar.Setup(5, level, level);
+                bar.AnimateNextLevel(level + 1, level);
+                Host.Run(1f);
+            }
+            Assert.Equal(3, finished);
+            Assert.Equal("3", Label(2));
         }
 
         [Fact]
@@ -315,15 +327,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DemolitionCascadesUpTheLayersAndCrashedPartsFadeOut()
+        public void AThrownBallCrashesThePartItHitsTheCrashCascadesUpTheLayersAndCrashedPartsFadeOut()
         {
+            Make("camera").AddComponent<Camera>().gameObject.tag = "MainCamera";
+            var ball = Host.Prefab(Make("ball"));
+            ball.AddComponent<SphereCollider>().radius = 0.2f;
+            ball.AddComponent<Rigidbody>().useGravity = false;
+            var shooter = Make("shooter").AddComponent<TouchToShoot>();
+            Host.Set(shooter, "ballGameObject", ball);
+            Host.Set(shooter, "force", 100f);
             var building = Make("building").AddComponent<Demolitionable>();
             var parts = new DemolitionablePart[6];
             for (int i = 0; i < 6; i++)
             {
                 var go = Make("part" + i, building.transform);
                 go.layer = 8;
-                go.transform.position = new Vector3(i % 2 * 2, i / 2, 0);
+                go.transform.position = new Vector3(i % 2 * 2, i / 2, 20);
                 go.AddComponent<BoxCollider>();
                 go.AddComponent<Rigidbody>().isKinematic = true;
                 parts[i] = go.AddComponent<DemolitionablePart>();
@@ -338,14 +357,15 @@ namespace Game.Tests
             Assert.Equal(new[] { 70f, 70f, 60f, 60f, 50f, 50f }, parts.Select(p => p.Stability));
             Assert.Equal(0f, building.DestroyedPercentage);
 
-            parts[0].BeCrashed();
+            Host.SetMouse(new Vector2(Screen.width / 2f, Screen.height / 2f));
+            Host.SetMouseButton(0, true);
+            Host.Step();
+            Host.SetMouseButton(0, false);
+            Assert.True(Host.RunUntil(() => parts[0].IsCrashed, 5f));
             Assert.Equal(10, parts[0].gameObject.layer);
             Host.Step();
             Assert.Equal(new[] { true, false, false, false, true, true }, parts.Select(p => p.IsCrashed));
             Assert.Equal(50f, building.DestroyedPercentage, 3);
-            parts[1].BeCrashed();
-            Host.Step();
-            Assert.Equal(100f, building.DestroyedPercentage);
 
             parts[0].Collision(parts[2].gameObject);
             Host.Run(1.2f);

@@ -10,14 +10,16 @@ namespace Bravotec
 		/// </summary>
 		public float timeToShowInSeconds => fadeDuration * 2f + duration;
 
-		// Hidden until shown
+		// Hidden until shown; a logo already being shown keeps what its fade set
 		private void Start()
 		{
-			canvas.alpha = 0f;
+			if (!showing)
+				canvas.alpha = 0f;
 		}
 
 		public void ShowSplash()
 		{
+			showing = true;
 			gameObject.SetActive(true);
 			StartCoroutine(Run());
 		}
@@ -52,5 +54,7 @@ namespace Bravotec
 
 		[SerializeField]
 		private float duration;
+
+		private bool showing;
 	}
 }

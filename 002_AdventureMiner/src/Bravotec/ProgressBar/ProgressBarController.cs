@@ -104,7 +104,7 @@ namespace Bravotec.ProgressBar
 
         /// <summary>
         /// Returns 7 or 6 whatever the icon count. Otherwise the result can go negative: fakeLevel
-        /// 0 with firstLabelIcon 1 gives -2.
+        /// 0 with firstLabelIcon 1 gives -2, and the icon indexed by it is then held at 0.
         /// </summary>
         private int GetIndexIcon(int fakeLevel, int firstLabelIcon) => fakeLevel >= progressionIcons.Count ? 7 : ((fakeLevel == progressionIcons.Count - 1) ? 6 : fakeLevel - firstLabelIcon - 1);
 
@@ -130,7 +130,7 @@ namespace Bravotec.ProgressBar
                 }
                 if(indexIcon < icons)
                 {
-                    progressionIcons[indexIcon].gameObject.SetActive(false);
+                    progressionIcons[indexIcon >= 0 ? indexIcon : 0].gameObject.SetActive(false);
                     var iconToEnable = progressionIcons[indexIcon >= 0 ? indexIcon : 0];
                     iconToEnable.gameObject.SetActive(true);
                     iconToEnable.SetAsCurrent();
@@ -169,11 +169,11 @@ namespace Bravotec.ProgressBar
             // The wrap below then picks 5 + 1 - 6 = 0.
             var currentIndex = (indexIcon - 1) + (levelTimesExceeded > 0 ? (levelsAmount + 1) * levelTimesExceeded : 0);
             var indexFakeLevel = currentIndex < progressionIcons.Count ? 0 : 1;
-            progressionIcons[currentIndex < progressionIcons.Count ? currentIndex : levelsAmount + 1 - (indexIcon % progressionIcons.Count)].SetAsCompleted();
+            progressionIcons[currentIndex < progressionIcons.Count ? Mathf.Max(currentIndex, 0) : levelsAmount + 1 - (indexIcon % progressionIcons.Count)].SetAsCompleted();
             if(indexIcon < progressionIcons.Count)
             {
                 // Requires indexIcon + 1 + indexFakeLevel to be below the icon count.
-                progressionIcons[indexIcon + indexFakeLevel].SetAsCurrent();
+                progressionIcons[Mathf.Max(indexIcon + indexFakeLevel, 0)].SetAsCurrent();
                 progressionIcons[indexIcon + 1 + indexFakeLevel].SetAsNormal();
                 progressionIcons[indexIcon + 1 + indexFakeLevel].ActivateLabel();
             }
@@ -204,7 +204,9 @@ namespace Bravotec.ProgressBar
 
         private void SetLabelTexts(int i)
         {
-            // Writes number i onto icon i - 1, so i must lie between 1 and the icon count.
+            // Writes number i onto icon i - 1; a number outside 1..icon count has no icon and is not written.
+            if (i < 1 || i > progressionIcons.Count)
+                return;
             if (i == 1)
                 progressionIcons[0].SetLabelNumber(i);
             else

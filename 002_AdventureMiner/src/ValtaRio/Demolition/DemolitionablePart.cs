@@ -46,6 +46,11 @@ namespace ValtaRio.Demolition
                     StartCoroutine(FadeOut());
                 }
             }
+            // A body that is not a part, such as a thrown ball, crashes the part it strikes
+            else if (obj.GetComponent<Rigidbody>() != null)
+            {
+                BeCrashed();
+            }
         }
 
         public void PartAwake(float partStability, float rotationWhenStable, bool debugStability, bool useStability)
