@@ -66,7 +66,7 @@ namespace Game.Tests
                 museum.Show();
                 Assert.Same(piece.activeMaterial, piece.objRenderers[0].sharedMaterial);
 
-                Host.Reset();
+                Host.Reset(Host.DataPath);
                 announced = null;
                 Build();
                 Host.Play();
@@ -344,7 +344,7 @@ namespace Game.Tests
             tutorial.CompleteOnboarding();
             Assert.False(Step("tutorial5Obj").activeSelf);
 
-            Host.Reset();
+            Host.Reset(Host.DataPath);
             tutorial = Wired<TutorialManager>("Tutorial");
             Host.Play();
             Assert.False(((GameObject)Host.Get(tutorial, "easyOresObj")).activeSelf);

@@ -72,7 +72,7 @@ namespace Game.Tests
             Assert.False(blocks[0]);
             Assert.False(blocks[1]);
 
-            Host.Reset();
+            Host.Reset(Host.DataPath);
             BuildTerrain();
             miner = MinerScene.Miner(new Vector3(0, 0, -1));
             Host.Play();
@@ -164,7 +164,7 @@ namespace Game.Tests
                 Assert.Same(second, Miner.Current.ZoneActive);
                 Assert.Equal(new Vector3(0, 0, 35), Miner.Current.transform.position);
 
-                Host.Reset();
+                Host.Reset(Host.DataPath);
                 Build();
                 Host.Play();
                 Host.Step();
