@@ -92,7 +92,9 @@ namespace AdventureMiner
             if(level > 0 && oreTimer >= timeToFillUp){
                 oreTimer = 0f;
                 MinerData.SetTotalIdleOre(Mathf.Min(maxCapacity, MinerData.idleOre + numberOfOres));
-                SetupNumberOfVisualOres();
+                // A conveyor emptied by a visit shows its ores again
+                if(rootVisualsPosition.childCount == 0)
+                    SetupNumberOfVisualOres();
                 UpdateText();
             }
         }
