@@ -45,8 +45,7 @@ namespace Game.Tests
             Host.Step();
             for (int hit = 0; hit < 3; hit++)
                 gold.GetHit(1, Vector3.zero, Vector3.up);
-            foreach (var ore in UnityEngine.Object.FindObjectsOfType<CollectableOre>())
-                Walk(ore.transform.position);
+            WalkOverOres(miner);
             Assert.Equal(3, MinerData.totalOreCollected);
             Building_OreBuyer.SetShowAdsOnOreSelling(true);
             Selrenor.MobileMonetization.AdvertisingSystem.Shown.Clear();

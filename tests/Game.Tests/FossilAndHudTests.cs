@@ -324,8 +324,7 @@ namespace Game.Tests
                 Go(block.transform.position - new Vector3(0, 0, 2));
                 for (int strike = 0; strike < 3; strike++, Host.Step())
                     miner.GetComponentInChildren<MinerAnimationEvents>().Mine();
-                foreach (var ore in Object.FindObjectsOfType<CollectableOre>())
-                    Go(ore.transform.position);
+                WalkOverOres(miner);
             }
             Assert.True(Step("tutorial3Obj").activeSelf);
             Assert.Equal(11, buyerCamera.Priority);

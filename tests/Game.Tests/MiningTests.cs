@@ -178,12 +178,7 @@ namespace Game.Tests
                 Host.Step();
                 for (int hit = 0; hit < 3; hit++)
                     gold.GetHit(1, Vector3.zero, Vector3.up);
-                foreach (var ore in Ores())
-                {
-                    miner.transform.position = ore.transform.position;
-                    Host.Step();
-                    Host.Step();
-                }
+                WalkOverOres(miner);
                 Assert.Equal(2, MinerData.totalOreCollected);
                 var left = Assert.Single(Ores());
                 Assert.Equal((1, 1, 0), (full, storage, freed));

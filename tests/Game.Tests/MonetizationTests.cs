@@ -55,11 +55,7 @@ namespace Game.Tests
         {
             for (int hit = 0; hit < 3; hit++)
                 gold.GetHit(1, Vector3.zero, Vector3.up);
-            foreach (var ore in Object.FindObjectsOfType<CollectableOre>())
-            {
-                miner.transform.position = ore.transform.position;
-                Host.Run(0.1f);
-            }
+            WalkOverOres(miner);
             miner.transform.position = new Vector3(0, 0, 5);
             Host.Run(0.5f);
             miner.transform.position = new Vector3(0, 0, -20);

@@ -47,6 +47,16 @@ namespace Game.Tests
             return script;
         }
 
+        /// <summary>The miner walks over each ore on the ground, a tenth of a second at each.</summary>
+        protected static void WalkOverOres(AdventureMiner.Miner miner)
+        {
+            foreach (var ore in UnityEngine.Object.FindObjectsOfType<AdventureMiner.CollectableOre>())
+            {
+                miner.transform.position = ore.transform.position;
+                Host.Run(0.1f);
+            }
+        }
+
         protected static GameObject Make(string name, Transform parent = null)
         {
             var go = new GameObject(name);
