@@ -31,7 +31,7 @@ namespace Game.Tests
             Debug.LogError("boom");
             console.ChangeAlpha();
             Debug.LogWarning("careful");
-            Assert.Equal("> hello</color>\n<color=#FF9B9B>> boom</color>\n<color=yellow>> careful</color>\n", logText.text);
+            Assert.Equal("> hello\n<color=#FF9B9B>> boom</color>\n<color=yellow>> careful</color>\n", logText.text);
 
             console.ToggleConsole();
             Assert.False(toggleable.activeSelf);
@@ -124,6 +124,9 @@ namespace Game.Tests
                 Host.SetMouseButton(0, true);
                 Host.Step();
                 Host.Run(0.5f);
+                var mouseMoves = moves;
+                Assert.True(mouseMoves > 0);
+                Assert.Equal(new Vector3(0, 0, -0.5f), TouchInput3D.GetRuntimePosition3D());
                 Host.SetMouseButton(0, false);
                 Host.Step();
                 Assert.Equal((1, 1), (starts, ends));
@@ -137,13 +140,16 @@ namespace Game.Tests
                 Host.SetMouseButton(0, false);
                 input.SetOffset3D(Vector2.zero, false);
 
-                Host.SetTouches(new Touch { position = new Vector2(540, 960), phase = TouchPhase.Began });
-                input.TouchUpdate();
+                foreach (var phase in new[] { TouchPhase.Began, TouchPhase.Canceled, TouchPhase.Began })
+                {
+                    Host.SetTouches(new Touch { position = new Vector2(540, 960), phase = phase });
+                    input.TouchUpdate();
+                }
                 Host.SetTouches(new Touch { position = new Vector2(540, 960), phase = TouchPhase.Moved });
                 input.TouchUpdate();
                 Host.SetTouches(new Touch { position = new Vector2(540, 960), phase = TouchPhase.Ended });
                 input.TouchUpdate();
-                Assert.Equal((2, 2, 1), (starts, ends, moves));
+                Assert.Equal((3, 3, mouseMoves + 1), (starts, ends, moves));
             }
             finally
             {

@@ -43,6 +43,7 @@ namespace FenlaDor
         void WriteOnDebug(string logString, string stackTrace, LogType type)
         {
             string newText = logText.text;
+            string closingTag = "</color>";
 
             if (type == LogType.Error || type == LogType.Exception)
             {
@@ -62,7 +63,9 @@ namespace FenlaDor
                     opaqueWarningStr
                     ;
             }
-            newText += "> " + logString + "</color>" + "\n";
+            else
+                closingTag = "";
+            newText += "> " + logString + closingTag + "\n";
             logText.text = newText;
 
             

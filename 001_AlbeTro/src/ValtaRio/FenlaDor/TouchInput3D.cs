@@ -98,6 +98,7 @@ namespace ValtaRio.FenlaDor
                     InputStarted(touch.position);
                     break;
                 case TouchPhase.Ended:
+                case TouchPhase.Canceled:
                     InputEnded(touch.position);
                     break;
                 default:
@@ -111,6 +112,10 @@ namespace ValtaRio.FenlaDor
             if (Input.GetMouseButtonDown(0))
             {
                 InputStarted(Input.mousePosition);
+            }
+            else if (Input.GetMouseButton(0))
+            {
+                InputRuntime(Input.mousePosition);
             }
 
             if (Input.GetMouseButtonUp(0))
