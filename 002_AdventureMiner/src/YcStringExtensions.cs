@@ -87,10 +87,8 @@ public static class YcStringExtensions {
                     newWord += word[j];
                 else
                 {
-                    // If the character is lowercase and it's not the first character in the word, append it with a space
-                    if (j > 0)
-                        newWord += " ";
-                    newWord += word[j];
+                    // The first letter of the word becomes a capital, the others stay as they are
+                    newWord += j == 0 ? char.ToUpper(word[j]) : word[j];
                 }
             }
 

@@ -166,6 +166,8 @@ namespace Game.Tests
             Assert.Equal(2, controller.PowerEffects.Count);
             settings.TogglePowerEffect();
             Assert.All(controller.PowerEffects, effect => Assert.True(effect.activeSelf));
+            settings.TogglePowerEffect();
+            Assert.All(controller.PowerEffects, effect => Assert.False(effect.activeSelf));
 
             user.HandleClick();
             Assert.False(picker.gameObject.activeSelf);
@@ -174,8 +176,19 @@ namespace Game.Tests
             picker.CurrentColor = Color.red;
             Assert.Equal(Color.red, floor.materials[0].GetColor("_Color"));
             Assert.Equal(Color.blue, cliff.sharedMaterial.GetColor("_Shade"));
+            var mountain = Make("Mountain").AddComponent<Mountain>();
+            mountain.MountainAppearance = Host.Prefab(Make("Look"));
+            mountain.MountainAppearance.AddComponent<MeshRenderer>().sharedMaterial = cliff.sharedMaterial;
+            controller.enabled = false;
+            Host.Step();
+            var cliffs = (List<MeshRenderer>)Host.Get(scenery, "cliffRenderers");
+            Assert.Equal(2, cliffs.Count);
             SceneryColorSettings.ToggleCliffs();
             Assert.False(cliff.gameObject.activeSelf);
+            // A removed mountain takes its hidden look out of the cliffs
+            Object.Destroy(mountain.gameObject);
+            Host.Step();
+            Assert.Equal(new[] { cliff }, cliffs);
             SceneryColorSettings.ToggleMiningBlocks();
             Assert.False(((GameObject)Host.Get(scenery, "miningBlocks")).activeSelf);
         }

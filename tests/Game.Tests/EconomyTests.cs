@@ -294,8 +294,24 @@ namespace Game.Tests
             Assert.False(hudObject.activeSelf);
             SaveSystem.SetInt("kept", 7);
 
+            // An animated change counts up to the multiplied value shown at once
+            coins.Hide();
+            Host.Step();
+            Host.Set(hud, "animateChange", true);
+            Host.Set(hud, "animationTime", 0.5f);
+            InGameManager.instance.EarningMultiplier = 2;
+            try
+            {
+                Cash.AddCoins(100);
+                Host.Run(0.25f);
+                Assert.Equal("3.1K", text.text);
+                Host.Run(0.5f);
+                Assert.Equal("3.2K", text.text);
+            }
+            finally { InGameManager.instance.EarningMultiplier = 1; }
+
             Host.Reset(Host.DataPath);
-            Assert.Equal(1500d, CurrencyManager.Currency);
+            Assert.Equal(1600d, CurrencyManager.Currency);
             Assert.Equal(7, SaveSystem.GetInt("kept"));
             Assert.Equal(3, SaveSystem.GetInt("missing", 3));
         }

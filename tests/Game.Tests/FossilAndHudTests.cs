@@ -98,6 +98,7 @@ namespace Game.Tests
             Host.Set(miner, "miningLayer", (LayerMask)(1 << 10));
             var strikes = miner.GetComponentInChildren<MinerAnimationEvents>();
             var screen = Wired<FossilCollectedUI>("FossilUI");
+            ((Image)Host.Get(screen, "fossilIcon")).transform.position = new Vector3(0, 5, 0);
             PlayerPrefs.SetInt(AppConfig.TUT_FOSSIL, 1);
             Host.Play();
             Host.Step();
@@ -112,6 +113,7 @@ namespace Game.Tests
             Assert.True(SetMuseumAsOpened.IsOpened);
             Assert.True(screen.gameObject.activeSelf);
             Assert.Equal("trilobite", ((Image)Host.Get(screen, "fossilIcon")).sprite.name);
+            Assert.Equal(Vector3.zero, ((Transform)Host.Get(fossil, "fossilVisual")).localPosition);
 
             ((Button)Host.Get(screen, "closeButton")).onClick.Invoke();
             Host.Run(1f);
@@ -360,6 +362,8 @@ namespace Game.Tests
             var slider = Make("FieldOfView").AddComponent<Slider>();
             slider.maxValue = 90;
             Host.Set(changer, "farCameraSliders", new[] { slider });
+            var field = Make("FieldOfView").AddComponent<TMP_InputField>();
+            Host.Set(changer, "farCameraInputFields", new[] { field });
             var shaker = Make("Shaker").AddComponent<ScreenShaker>();
             far.gameObject.AddComponent<CinemachineBasicMultiChannelPerlin>();
             Host.Set(shaker, "shakingCameras", new[] { far });
@@ -378,6 +382,10 @@ namespace Game.Tests
             changer.UpdateCameraValues();
             slider.value = 75;
             Assert.Equal(75f, far.m_Lens.FieldOfView);
+            // A cleared field keeps the value it had
+            field.text = "60";
+            field.text = "";
+            Assert.Equal(60f, far.m_Lens.FieldOfView);
             var bounds = Make("Bounds").AddComponent<BoxCollider>();
             ConfinerBoundingChanger.OnPlayerEnter(bounds);
             Assert.Same(bounds, far.GetComponent<CinemachineConfiner>().m_BoundingVolume);

@@ -45,6 +45,7 @@ namespace Game.Tests
             Assert.Equal("max Health Points", "maxHealthPoints".AddSpacesToSentence());
             Assert.Equal("HPBar", "HPBar".AddSpacesToSentence());
             Assert.Equal("Max Health", "MaxHealth".EnumToString());
+            Assert.Equal("Max Health Points", "maxHealthPoints".EnumToString());
             Assert.Equal("", "".ToCamelCase());
             Assert.Equal(new[] { "999", "1.5K", "2K", "2M", "1.2B", "-1.5K" },
                 new[] { 999, 1500, 2000, 2000000, 1200000000, -1500 }.Select(n => n.ToStringWithSuffix()));
@@ -213,6 +214,10 @@ namespace Game.Tests
             }
             Assert.Equal(3, finished);
             Assert.Equal("3", Label(2));
+
+            var star = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+            icons[0].Setup(star);
+            Assert.Same(star, ((Image)Host.Get(icons[0], "icon")).sprite);
         }
 
         [Fact]
@@ -402,6 +407,18 @@ namespace Game.Tests
             Assert.True(thrown.velocity.z > 0 && System.Math.Abs(thrown.velocity.x) < 1e-3f);
             Tap(new Vector2(0, 0));
             Assert.Single(Object.FindObjectsOfType<Rigidbody>());
+
+            // A tap on a touch screen also moves the mouse, and throws one ball
+            var centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            foreach (var phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+            {
+                Host.SetTouches(new Touch { position = centre, phase = phase });
+                Host.SetMouse(centre);
+                Host.SetMouseButton(0, phase == TouchPhase.Began);
+                Host.Step();
+            }
+            Host.SetTouches();
+            Assert.Equal(2, Object.FindObjectsOfType<Rigidbody>().Length);
         }
 
         [Fact]

@@ -74,11 +74,18 @@ namespace Game.Tests
             Assert.Same(table.definitionsDictionary["Gold"].rockInsideMaterial, gold.BlockRenderer.sharedMaterial);
             Assert.False(gold.IsFullOfOres());
 
+            // A made block starts at its state with its full HP: a hit that leaves HP spits nothing
+            var made = MiningBlock.GetMiningBlock("Gold", new Vector3(3, 0, 0), 1f / 3f);
+            made.GetHit(1, Vector3.zero, Vector3.up);
+            Assert.Equal(2f / 3f, made.CurrentState, 3);
+            Assert.Single(Ores());
+
+            // A double-ores hit counts as two hits and spits two ores
             MiningBlock.DoubleOres = true;
             gold.GetHit(1, Vector3.zero, Vector3.up);
             Assert.Equal(1f, gold.CurrentState, 3);
             Assert.True(gold.IsBroken);
-            Assert.Equal(2, Ores().Length);
+            Assert.Equal(3, Ores().Length);
         }
 
         [Fact]
@@ -107,6 +114,7 @@ namespace Game.Tests
         public void TouchedOresGoIntoTheBackpackAndComeOutByValue()
         {
             var stone = MinerScene.Block(table, "Stone", Vector3.zero);
+            var holder = MinerScene.Block(table, "Stone", new Vector3(5, 0, 0));
             var miner = MinerScene.Miner(new Vector3(0, 0, -2));
             Host.Play();
             stone.GetHit(1, Vector3.zero, Vector3.up);
@@ -125,6 +133,20 @@ namespace Game.Tests
             miner.DecreaseOreQuantity(4);
             Assert.Equal(new[] { "Stone", "Gold" }, removed);
             Assert.Equal(new[] { "Stone" }, miner.blocksCollected);
+            miner.DecreaseOreQuantity(10);
+            Assert.Empty(miner.blocksCollected);
+
+            // An ore set in a block comes loose when the block is mined, and a gone ore stops listening
+            var inside = CollectableOre.GetOre("Stone", holder.transform.position, Quaternion.identity, false);
+            inside.transform.SetParent(holder.transform);
+            holder.GetHit(1, Vector3.zero, Vector3.up);
+            holder.GetHit(1, Vector3.zero, Vector3.up);
+            Assert.Null(inside.transform.parent);
+            Assert.False(inside.GetComponent<Rigidbody>().isKinematic);
+            int listeners = MiningBlock.OnBlockMined.GetInvocationList().Length;
+            UnityEngine.Object.Destroy(inside.gameObject);
+            Host.Step();
+            Assert.Equal(listeners - 1, MiningBlock.OnBlockMined.GetInvocationList().Length);
 
             var kept = PoolManager.Instance.Spawn(AppConfig.COLLECTABLE_ORE, "Backpack", Vector3.zero, Quaternion.identity).GetComponent<CollectableOre>();
             miner.blocksInBackpack.Add(kept);

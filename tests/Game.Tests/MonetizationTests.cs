@@ -73,7 +73,8 @@ namespace Game.Tests
         [Fact]
         public void TheManagerSpawnsTheSpecialPickaxeAndShowsAnInterstitialOnceItsTimerRunsOut()
         {
-            Manager(PowerUpPrefab());
+            var manager = Manager(PowerUpPrefab());
+            Host.Set(manager, "timeToNextPickaxe", 30f);
             var shown = new List<string>();
             System.Action<string> onShown = shown.Add;
             MonetizationManager.OnInterstitialShowed += onShown;
@@ -85,6 +86,10 @@ namespace Game.Tests
                 var pickaxe = Object.FindObjectOfType<SpecialPickaxe>();
                 Assert.NotNull(pickaxe);
                 Assert.Equal(MonetizationManager.CurrentSpecialType, pickaxe.Type);
+                // Each schedule starts from the set time: a first power-up adds it once more
+                manager.ReceiveSpecialPickaxe();
+                manager.ReceiveSpecialPickaxe();
+                Assert.Equal(60f, manager.GetTimeToNextPickaxe());
                 Assert.InRange(ES3.Load("InterstitialSecondsLeft", 0f), 8.9f, 9.1f);
 
                 MonetizationManager.ResetInterstitialTimer();
@@ -273,10 +278,13 @@ namespace Game.Tests
             Assert.Equal("00:03", icon.timerText.text);
             Host.Run(1.5f);
             Assert.Equal("00:01", icon.timerText.text);
-            var buff = ((List<BuffInfo>)Host.Get(Object.FindObjectOfType<BuffOnUI>(), "activeBuffs"))[0];
+            var buffs = (List<BuffInfo>)Host.Get(Object.FindObjectOfType<BuffOnUI>(), "activeBuffs");
+            var buff = buffs[0];
             Assert.False(buff.ended);
             Host.Run(2f);
             Assert.True(buff.ended);
+            Assert.Empty(buffs);
+            Assert.False(icon);
         }
 
         [Fact]

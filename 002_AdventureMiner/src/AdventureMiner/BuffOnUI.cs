@@ -67,6 +67,10 @@ namespace AdventureMiner
                     callout.Update();
                 }
             }
+
+            // Entries whose time ran out are gone
+            activeBuffs.RemoveAll(buff => buff.ended && !buff.used);
+            activeCallouts.RemoveAll(callout => callout.ended && !callout.used);
         }
 
         private void OnDestroy()
@@ -342,6 +346,7 @@ namespace AdventureMiner
             if (passedTime >= duration)
             {
                 End();
+                UnityEngine.Object.Destroy(rect.gameObject);
 
                 return;
             }

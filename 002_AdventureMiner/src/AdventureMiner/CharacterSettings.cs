@@ -171,20 +171,21 @@ namespace AdventureMiner
         /// </summary>
         public void TogglePowerEffect()
         {
+            bool wasOn = powerEffects.Exists(effect => effect.activeSelf);
             switch (characterModelDropdown.value)
             {
                 case 0:
                     DisableAllEffects();
 
                     foreach (GameObject powerEffect in powerEffects)
-                        powerEffect.SetActive(!powerEffect.activeSelf);
+                        powerEffect.SetActive(!wasOn);
 
                     break;
                 case 1:
                     DisableAllEffects();
 
                     foreach (GameObject powerEffect in powerEffects)
-                        powerEffect.SetActive(!powerEffect.activeSelf);
+                        powerEffect.SetActive(!wasOn);
 
                     break;
             }
@@ -195,20 +196,21 @@ namespace AdventureMiner
         /// </summary>
         public void ToggleReachEffect()
         {
+            bool wasOn = reachEffects.Exists(effect => effect.activeSelf);
             switch (characterModelDropdown.value)
             {
                 case 0:
                     DisableAllEffects();
 
                     foreach (GameObject reachEffect in reachEffects)
-                        reachEffect.SetActive(!reachEffect.activeSelf);
+                        reachEffect.SetActive(!wasOn);
 
                     break;
                 case 1:
                     DisableAllEffects();
 
                     foreach (GameObject reachEffect in reachEffects)
-                        reachEffect.SetActive(!reachEffect.activeSelf);
+                        reachEffect.SetActive(!wasOn);
 
                     break;
             }

@@ -33,6 +33,8 @@ namespace AdventureMiner
         private Collider col;
         private bool collected;
         private bool onGround;
+        private Action<MiningBlock, double, Vector3> onHit;
+        private Action<MiningBlock> onBlockMined;
         // The ore this piece is; set on the prefab for pieces that are never spat.
         [SerializeField]
         private string oreName;
@@ -57,7 +59,7 @@ namespace AdventureMiner
         private void OnEnable()
         {
             // Handle when a mining interactable gets hit (e.g., block).
-            MiningInteractable.OnHit += (interactable, damage, origin) =>
+            MiningInteractable.OnHit += onHit = (interactable, damage, origin) =>
             {
                 if (interactable == null)
                     return;
@@ -68,7 +70,7 @@ namespace AdventureMiner
                     return;
 
                 // Only break if we hit our block instance.
-                if (block.GetInstanceID() != GetInstanceID())
+                if (block != GetComponentInParent<MiningBlock>())
                     return;
 
                 // Detach and enable physics.
@@ -81,10 +83,10 @@ namespace AdventureMiner
             };
 
             // Handle when a block is successfully mined.
-            MiningInteractable.OnBlockMined += block =>
+            MiningInteractable.OnBlockMined += onBlockMined = block =>
             {
                 // Ensure this ore instance belongs to the mined block before detaching.
-                if (block.GetInstanceID() != GetInstanceID())
+                if (block != GetComponentInParent<MiningBlock>())
                     return;
 
                 // Detach immediately when the block is broken (do not wait for hits).
@@ -103,8 +105,8 @@ namespace AdventureMiner
         // Unsubscribe during destruction.
         private void OnDisable()
         {
-            MiningInteractable.OnHit -= null;
-            MiningInteractable.OnBlockMined -= null;
+            MiningInteractable.OnHit -= onHit;
+            MiningInteractable.OnBlockMined -= onBlockMined;
         }
 
         // Set this ore instance as specified ore type.

@@ -38,7 +38,7 @@ namespace AdventureMiner
             {
                 StopAllCoroutines();
 
-                StartCoroutine(AnimationCoroutine(oldValue, newValue, animationTime));
+                StartCoroutine(AnimationCoroutine(multiplier * oldValue, multiplier * newValue, animationTime));
             }
         }
 
@@ -57,7 +57,7 @@ namespace AdventureMiner
                 yield return null;
             }
 
-            currencyText.text = Currency.Multiplier((int)System.Math.Round(InGameManager.BoosterCoinCount * to));
+            currencyText.text = Currency.Multiplier((int)System.Math.Round(to));
         }
 
         public void Initialize()

@@ -43,7 +43,7 @@ namespace AdventureMiner
 
             collectedFossil.SetParent(fossilIcon.transform);
 
-            collectedFossil.position = new Vector3(0, 0, 0);
+            collectedFossil.localPosition = new Vector3(0, 0, 0);
 
             gameObject.SetActive(true);
 

@@ -9,11 +9,6 @@ namespace AdventureMiner
     {
         public static InGameManager instance { get; } = new InGameManager();
 
-        /// <summary>
-        /// Coin boosters multiply the shown currency; none runs here.
-        /// </summary>
-        public static double BoosterCoinCount = 1;
-
         public double EarningMultiplier = 1;
 
         public static int CurrentZone => GameManager.Instance.Progression.CurrentZone;

@@ -390,7 +390,7 @@ namespace AdventureMiner {
                         block = blocksInBackpack[blocksInBackpack.Count - (blocksForEachBackpackSlot * c + 1 + i)].transform;
                     }
                     while (Vector3.Distance (newOre.position, newPos) > 0.1f) {
-                        newOre.position = Vector3.Lerp (originalPos, newPos, 0.5f);
+                        newOre.position = Vector3.Lerp (newOre.position, newPos, 0.5f);
                         block.position = Vector3.Lerp (block.position, newPos, 5 * Time.deltaTime);
                         block.rotation = Quaternion.Lerp (block.rotation, Quaternion.identity, 7 * Time.deltaTime);
                         yield return null;
@@ -407,7 +407,8 @@ namespace AdventureMiner {
                     OnMine?.Invoke ();
                 }
                 c++;
-                Destroy (newOre.gameObject);
+                if (c == numberOfVisualBlocks)
+                    Destroy (newOre.gameObject);
                 yield return new WaitForSeconds (time - 0.25f);
             }
         }
@@ -664,7 +665,7 @@ namespace AdventureMiner {
         /// <param name="decreaseQuantity">The amount of ores to reduce, use negative values to add instead of subtraction.</param>
         public void DecreaseOreQuantity (int decreaseQuantity) {
             if (blocksCollected.Count <= 0) return;
-            while (decreaseQuantity > 0) {
+            while (decreaseQuantity > 0 && blocksCollected.Count > 0) {
                 var leastValue = OreCalculator.LeastValueOre (blocksCollected);
                 var leastName = OreCalculator.ExtractOre (leastValue);
                 if (decreaseQuantity >= leastValue && blocksCollected.IsEmpty () == false) {

@@ -201,6 +201,7 @@ namespace AdventureMiner
             float statePerHit = 1f / oreTable.HitsToBeMined;
 
             bool willSpitOre = false;
+            int oresToSpit = 1;
 
             if (DoubleOres)
             {
@@ -208,12 +209,14 @@ namespace AdventureMiner
                 {
                     currentHP -= damage;
                     willSpitOre = true;
+                    oresToSpit = 2;
                     CurrentState += statePerHit;
                 }
             }
 
             CurrentState += statePerHit;
-            willSpitOre = true;
+            // The breaking hit spits its ore; other hits only once they use up the part's HP
+            willSpitOre |= CurrentState >= 1f;
 
             bool breaking = CurrentState >= 1f;
 
@@ -226,7 +229,7 @@ namespace AdventureMiner
             //In Debg Log attempt to spit ore message
             Debug.Log($"Attempt to spit OreName:{oreName}, PartResilience:{startingHP}, OreCounter: {currentOres + 1}, HP Remaining:{currentHP}, IsBreaking: {breaking}, Double Ores:{DoubleOres}, statePerHit:{statePerHit}, currentState:{CurrentState}");
 
-            if (willSpitOre)
+            for (int spat = 0; willSpitOre && spat < oresToSpit; spat++)
             {
                 currentOres++;
 
@@ -310,6 +313,7 @@ namespace AdventureMiner
 
             newBlock.gameObject.SetActive(true);
 
+            newBlock.CurrentState = state;
             newBlock.SetVisualBasedOnState(state);
 
             return newBlock;

@@ -64,16 +64,16 @@ namespace AdventureMiner
             {
                 foreach (TMP_InputField input in closeCameraInputFields)
                 {
-                    input.onSubmit.AddListener(delegate { CameraValues.UpdateCloseCameraValue(input.gameObject.name, float.Parse(input.text)); UpdateCamera(); });
-                    input.onDeselect.AddListener(delegate { CameraValues.UpdateCloseCameraValue(input.gameObject.name, float.Parse(input.text)); UpdateCamera(); });
-                    input.onValueChanged.AddListener(delegate { CameraValues.UpdateCloseCameraValue(input.gameObject.name, float.Parse(input.text)); UpdateCamera(); });
+                    input.onSubmit.AddListener(delegate { if (float.TryParse(input.text, out float value)) { CameraValues.UpdateCloseCameraValue(input.gameObject.name, value); UpdateCamera(); } });
+                    input.onDeselect.AddListener(delegate { if (float.TryParse(input.text, out float value)) { CameraValues.UpdateCloseCameraValue(input.gameObject.name, value); UpdateCamera(); } });
+                    input.onValueChanged.AddListener(delegate { if (float.TryParse(input.text, out float value)) { CameraValues.UpdateCloseCameraValue(input.gameObject.name, value); UpdateCamera(); } });
                 }
 
                 foreach (TMP_InputField input in farCameraInputFields)
                 {
-                    input.onSubmit.AddListener(delegate { CameraValues.UpdateFarCameraValue(input.gameObject.name, float.Parse(input.text)); UpdateCamera(); });
-                    input.onDeselect.AddListener(delegate { CameraValues.UpdateFarCameraValue(input.gameObject.name, float.Parse(input.text)); UpdateCamera(); });
-                    input.onValueChanged.AddListener(delegate { CameraValues.UpdateFarCameraValue(input.gameObject.name, float.Parse(input.text)); UpdateCamera(); });
+                    input.onSubmit.AddListener(delegate { if (float.TryParse(input.text, out float value)) { CameraValues.UpdateFarCameraValue(input.gameObject.name, value); UpdateCamera(); } });
+                    input.onDeselect.AddListener(delegate { if (float.TryParse(input.text, out float value)) { CameraValues.UpdateFarCameraValue(input.gameObject.name, value); UpdateCamera(); } });
+                    input.onValueChanged.AddListener(delegate { if (float.TryParse(input.text, out float value)) { CameraValues.UpdateFarCameraValue(input.gameObject.name, value); UpdateCamera(); } });
                 }
 
                 foreach (Slider slider in closeCameraSliders)

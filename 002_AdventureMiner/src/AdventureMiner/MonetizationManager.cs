@@ -59,6 +59,8 @@ namespace AdventureMiner
 
         [SerializeField] [Header("Inputs")]
         private float timeToNextPickaxe;
+        // The time set in the inspector, which each schedule starts from
+        private float baseTimeToNextPickaxe;
         [SerializeField] private float interstitialTimer;
 
         [SerializeField] private bool changeBanner;
@@ -188,6 +190,7 @@ namespace AdventureMiner
         private void Awake()
         {
             player = FindObjectOfType<PickAxe>().transform;
+            baseTimeToNextPickaxe = timeToNextPickaxe;
             
             ResetInterstitialTimer();
 
@@ -321,13 +324,13 @@ namespace AdventureMiner
         private void SetNextSpecialPickaxeTime()
         {
             if (PlayerPrefs.GetInt(Constants.SPECIAL_PICKAXE_SAW_KEY) == 0 && GameManager.Instance.Progression.CurrentZone >= minZoneForExtratime)
-                powerupSpawnExtratime = (int)timeToNextPickaxe;
+                powerupSpawnExtratime = (int)baseTimeToNextPickaxe;
             else
                 powerupSpawnExtratime = 0;
             
             currentSpecialType = SpecialEffectType.Coins;
             
-            timeToNextPickaxe = timeMiningWallsToAppear + powerupSpawnExtratime + Random.Range(timeToNextPickaxe - timeVariability, timeToNextPickaxe);
+            timeToNextPickaxe = timeMiningWallsToAppear + powerupSpawnExtratime + Random.Range(baseTimeToNextPickaxe - timeVariability, baseTimeToNextPickaxe);
             
             ES3.Save("TimeToNextPickaxe", GetTimeToNextPickaxe());
             

@@ -12,7 +12,7 @@ namespace AdventureMiner
         public MeshRenderer Renderer => renderer;
 
         // The cliffs' renderers, whether it is a block or decoration, its look, and its mesh offset
-        public MeshRenderer[] Cliffs => GetComponentsInChildren<MeshRenderer>();
+        public MeshRenderer[] Cliffs => GetComponentsInChildren<MeshRenderer>(true);
         public bool IsBlockOrDx;
         public GameObject MountainAppearance;
         public Vector2 RandomPosMesh;

@@ -39,8 +39,11 @@ namespace ValtaRio.Demolition
 
         void Update()
         {
-            TouchUpdate();
-            MouseUpdate();
+            // A touch also raises mouse events, so the mouse is read only without touches
+            if (Input.touchCount > 0)
+                TouchUpdate();
+            else
+                MouseUpdate();
         }
 
         void TouchUpdate()

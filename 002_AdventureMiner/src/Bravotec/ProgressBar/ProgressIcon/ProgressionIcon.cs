@@ -36,6 +36,7 @@ namespace Bravotec.ProgressBar.ProgressIcon
         /// </summary>
         public void Setup(Sprite icon)
         {
+            this.icon.sprite = icon;
             var color = this.icon.GetComponent<Image>().color;
             completedColor = new Color(color.r * .5f, color.g * .5f, color.b * .5f);
             normalIconColor = new Color(color.r * .7f, color.g * .7f, color.b * .7f);
