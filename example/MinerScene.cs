@@ -97,6 +97,7 @@ namespace Example
             var miner = go.AddComponent<Miner>();
             Host.Set(miner, "miningPosition", Child(go, "MiningPosition", new Vector3(0, 0, 0.6f)).transform);
             Host.Set(miner, "miningLayer", (LayerMask)(1 << BlockLayer));
+            Host.Set(miner, "miningRadius", 2f);
             Host.Set(miner, "backpackTopObj", Child(go, "BackpackTop", Vector3.up).transform);
             Host.Set(miner, "backpackRootObj", Child(go, "BackpackRoot", Vector3.up).transform);
             Host.Set(miner, "oreMagnet", magnet.AddComponent<OreMagnet>());

@@ -74,8 +74,11 @@ namespace Game.Tests
             CurrencyManager.Currency = 30;
             Assert.Equal(10d, upgrader.currentPrice);
 
+            // A coin a quarter second pays a quarter of the price
             Walk(Vector3.zero);
             Host.Run(1.6f);
+            Assert.Equal(30d - 7.5, CurrencyManager.Currency);
+            Host.Run(0.5f);
             Assert.Equal(20d, CurrencyManager.Currency);
             Assert.Equal(1, upgrader.currentLevel);
             Assert.Equal(2d, Host.Get(miner, "damage"));
@@ -84,7 +87,7 @@ namespace Game.Tests
             Walk(new Vector3(0, 0, -20));
             Walk(Vector3.zero);
             Host.Run(1.6f);
-            Assert.Equal((1, 20d), (upgrader.currentLevel, CurrencyManager.Currency));
+            Assert.Equal((1, 0d, 20d), (upgrader.currentLevel, CurrencyManager.Currency, upgrader.currentPrice));
 
             Building_ToolUpgrade.IncreaseDamageStatic();
             Assert.Equal(4d, Player.Instance.pickaxeHand.CurrentPickaxe.data.damage);
@@ -150,7 +153,7 @@ namespace Game.Tests
             CurrencyManager.Currency = 30;
 
             Walk(Vector3.zero);
-            Host.Run(1.5f);
+            Host.Run(2.1f);
             Assert.Equal((1, 0d), (upgrader.currentLevel, CurrencyManager.Currency));
             Assert.Equal(7, Player.Instance.inventory.StackCapacity);
             Assert.Equal(2, BackpackMaster.CurrentCapacity);
@@ -197,7 +200,7 @@ namespace Game.Tests
             Walk(new Vector3(10, 0, 0));
             Assert.Equal((0, 0), (conveyor.childCount, MinerData.idleOre));
             Assert.Equal(210d, CurrencyManager.Currency);
-            Host.Run(1.5f);
+            Host.Run(2.1f);
             Assert.Equal((2, 110d), (idle.currentLevel, CurrencyManager.Currency));
         }
 
@@ -265,9 +268,14 @@ namespace Game.Tests
             interact.onClick.Invoke();
             Assert.True(screen.gameObject.activeSelf);
             Assert.Same(hq, screen.Headquarters);
+            Assert.Equal(1, screen.HeadquartersId);
             BuyableHeadquarters.OnMustShowShipCall();
             Assert.False(hq.gameObject.activeSelf);
             Assert.Equal(1, PlayerPrefs.GetInt("HQ_0_INACTIVE"));
+            // A headquarters gone with the ship opens no screen
+            screen.gameObject.SetActive(false);
+            interact.onClick.Invoke();
+            Assert.False(screen.gameObject.activeSelf);
         }
 
         [Fact]

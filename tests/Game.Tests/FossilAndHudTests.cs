@@ -26,7 +26,7 @@ namespace Game.Tests
         public void AGroundFossilIsRevealedAnnouncedSavedOnceAndLightsUpAndOpensTheMuseum()
         {
             var trilobite = Icon("trilobite");
-            void Build()
+            GroundFossil Build()
             {
                 var movements = Wired<Movements>("Movements");
                 movements.MinerPrefab = Host.Prefab(Make("Guide"));
@@ -37,8 +37,14 @@ namespace Game.Tests
                 var fossil = Make("Fossil").AddComponent<GroundFossil>();
                 Host.Set(fossil, "collection", "Trilobite");
                 Host.Set(fossil, "fossilIcon", trilobite);
+                return fossil;
             }
-            Build();
+            // The fossil lies under a block until the block is mined
+            var buried = Build();
+            buried.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            buried.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+            Host.Set(buried, "revealingMask", (LayerMask)(1 << MinerScene.BlockLayer));
+            var cover = MinerScene.Block(table, "Stone", Vector3.zero);
             var ui = Wired<FossilCollectedUI>("FossilUI");
             var canvas = Wired<CanvasManager>("Canvas");
             var museum = Wired<MuseumUI>("Museum");
@@ -53,6 +59,9 @@ namespace Game.Tests
             try
             {
                 Host.Play();
+                Host.Run(1f);
+                Assert.False(Movements.Instance.MinerAnimator.GetBool("IsWalkingFossil"));
+                Object.Destroy(cover.gameObject);
                 Host.Run(10f);
                 Assert.Equal("Trilobite", announced);
                 Assert.Null(Object.FindObjectOfType<GroundFossil>());

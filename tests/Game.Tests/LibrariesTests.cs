@@ -215,6 +215,17 @@ namespace Game.Tests
             Assert.Equal(3, finished);
             Assert.Equal("3", Label(2));
 
+            // The bar advances to its last icon, and from a fake level below the chapter's
+            bar.Setup(5, 5, 5);
+            for (int step = 0; step < 3; step++)
+            {
+                bar.AnimateNextLevel(6, 5);
+                Host.Run(1f);
+            }
+            bar.Setup(5, 9, 2);
+            bar.AnimateNextLevel(3, 9);
+            Host.Run(1f);
+            Assert.Equal(7, finished);
             var star = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
             icons[0].Setup(star);
             Assert.Same(star, ((Image)Host.Get(icons[0], "icon")).sprite);

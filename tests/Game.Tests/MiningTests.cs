@@ -57,6 +57,10 @@ namespace Game.Tests
             Assert.Equal(2, Ores().Length);
             Assert.All(Ores(), ore => Assert.True(ore.CanBeCollected));
             Assert.Empty(Host.Exceptions);
+            // The gold lies beyond the pickaxe's reach
+            Host.Run(2f);
+            animationEvents.Mine();
+            Assert.Equal(0f, gold.CurrentState);
 
             var made = MiningBlock.GetMiningBlock("Stone", new Vector3(4, 0, 0));
             Assert.Equal("Stone", made.OreName);
@@ -93,6 +97,7 @@ namespace Game.Tests
         {
             var left = MinerScene.Block(table, "Stone", new Vector3(-1, 0, 0.5f));
             var ahead = MinerScene.Block(table, "Stone", new Vector3(0, 0, 1));
+            var behind = MinerScene.Block(table, "Stone", new Vector3(0, 0, -0.9f));
             var sensorObject = new GameObject("Sensor");
             sensorObject.AddComponent<Rigidbody>().isKinematic = true;
             var range = sensorObject.AddComponent<SphereCollider>();
@@ -103,11 +108,11 @@ namespace Game.Tests
             sensor.Initialize(1 << MinerScene.BlockLayer);
             Host.Run(0.1f);
 
-            Assert.Equal(2, sensor.numberOfCloseBlocks);
+            Assert.Equal(3, sensor.numberOfCloseBlocks);
             Assert.Same(ahead, sensor.GetClosestBlock(Vector3.zero, Vector3.forward));
             ahead.GetHit(1, Vector3.zero, Vector3.up);
             ahead.GetHit(1, Vector3.zero, Vector3.up);
-            Assert.Equal(new[] { left }, sensor.closeBlocks);
+            Assert.Equal(new[] { left, behind }, sensor.closeBlocks);
         }
 
         [Fact]
@@ -167,6 +172,10 @@ namespace Game.Tests
             stone.GetHit(1, Vector3.zero, Vector3.up);
             Host.Run(2f);
             Assert.Equal(new[] { "Stone" }, collected);
+            // A magnet given again lasts its new time
+            miner.ApplyMagnetBuffForTime(10);
+            Host.Run(9f);
+            Assert.True(miner.IsMagnetActive);
 
             BackpackMaster.SetCapacity(4);
             Assert.True(miner.IsFullCapacity);
@@ -253,6 +262,7 @@ namespace Game.Tests
             Assert.Equal(1f, fill.fillAmount);
             Assert.True(active.activeSelf);
             Assert.Equal(SpecialEffectType.Speed, Host.Get(miner, "boostEffects"));
+            Assert.False(miner.IsMagnetActive);
             Host.Run(1.2f);
             Assert.False(active.activeSelf);
         }
@@ -355,6 +365,8 @@ namespace Game.Tests
                 body.useGravity = false;
                 return body;
             }).ToList();
+            for (int i = 0; i < 6; i++)
+                Make("Trim" + i, parts.transform);
             Host.Set(obelisk, "partsParent", parts.transform);
             Host.Set(obelisk, "hitsToBreak", 2);
             Host.Set(obelisk, "timeAfterBreak", 1f);
@@ -370,7 +382,7 @@ namespace Game.Tests
             Assert.False(bodies[0].isKinematic);
             Assert.False(bodies[1].isKinematic);
             Assert.True(bodies[2].isKinematic);
-            Assert.Equal(2, Selrenor.MobileMonetization.AdvertisingSystem.Shown.Count);
+            Assert.Single(Selrenor.MobileMonetization.AdvertisingSystem.Shown);
             Host.Run(1.1f);
             Assert.False(obelisk.gameObject.activeSelf);
             Assert.Equal(2d, Stats.DamageDealt - damageBefore);

@@ -71,6 +71,9 @@ namespace Game.Tests
             Strike(miner, 1, 3);
             Assert.False(blocks[0]);
             Assert.False(blocks[1]);
+            terrain.SaveTXT();
+            terrain.SaveTXT();
+            Assert.Equal("Gold|" + terrain.Blocks.IndexOf(blocks[2]), blocks[2].name);
 
             Host.Reset(Host.DataPath);
             BuildTerrain();

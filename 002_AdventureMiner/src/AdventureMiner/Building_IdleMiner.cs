@@ -214,6 +214,7 @@ namespace AdventureMiner
             data.Set(currentLevel, $"{next.numberOfOre} {next.miningOre} / {next.timeToFillUp}s", null);
             base.PlayerEnter();
             if(data.level <= 0){
+                miningOre = next.miningOre;
                 UpdateText();
 
                 Button upgradeButton = UpgradePopup.instance.GetUpgradeButton();

@@ -173,7 +173,7 @@ namespace AdventureMiner {
 
             payStartTime = Time.time;
 
-            currencyPerFrame = currentPrice * 10 / (currentTimePerLevel / timeBetweenCoins);
+            currencyPerFrame = currentPrice / (currentTimePerLevel / timeBetweenCoins);
 
             animator.SetBool ("Pay", true);
             animator.SetBool ("Payed", false);

@@ -102,6 +102,7 @@ namespace AdventureMiner
         void HandleShipCalled()
         {
             ShowStackBoat = false;
+            InputManager.OnInteract -= ShowHeadquarters;
             gameObject.SetActive(false);
             SaveHQAsActive();
         }
@@ -126,7 +127,7 @@ namespace AdventureMiner
         {
             MainScreen.GetScreen<BuyableHeadquartersScreen>().OpenScreen <BuyableHeadquartersScreen>(true, screen =>
             {
-                screen.SetupHeadquarters(0, this);
+                screen.SetupHeadquarters(buyableHeadquartersId, this);
             });
         }
         #endregion

@@ -58,6 +58,8 @@ namespace AdventureMiner
             if (obj == null)
                 return;
 
+            obj.gameObject.layer = layer;
+
             foreach (Transform child in obj)
             {
                 if (child == null)

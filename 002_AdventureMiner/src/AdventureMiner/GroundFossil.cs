@@ -64,11 +64,14 @@ namespace AdventureMiner
                 gameObject.SetActive(false);
                 return;
             }
+            active = true;
         }
 
+        // Each physics step starts without blocks; the blocks still over the fossil say so
         private void FixedUpdate()
         {
             fixedUpdate = true;
+            collidingWithBlocks = false;
         }
 
         private void OnTriggerStay(Collider other)
@@ -76,12 +79,15 @@ namespace AdventureMiner
             if (!active) {
                 return;
             }
+            if ((revealingMask.value & (1 << other.gameObject.layer)) != 0)
+                collidingWithBlocks = true;
         }
 
         public delegate void MinerDelegate();
         private void Update()
         {
-            if (!revealed)
+            // Once a physics step finds no block over it, the fossil is dug out
+            if (!revealed && fixedUpdate && !collidingWithBlocks)
             {
                 revealed = true;
                 

@@ -42,7 +42,8 @@ namespace AdventureMiner {
         }
 
         public void Deactivate() {
-            StartCoroutine(QuestManager.Instance.FinishIntro());
+            // The letter goes at the end of this frame, so the stick, which stays, runs the intro's end
+            joystick.StartCoroutine(QuestManager.Instance.FinishIntro());
             AudioLayerHandler.Instance.MuteMusic(false);
             
             CameraController.Instance.DeactivateCamera("TownCamera");

@@ -102,6 +102,8 @@ namespace AdventureMiner
         }
 
         private void OnDestroy() {
+            // A copy that gave way to the first one has no zone to save
+            if (instance != this) return;
             Zone.OnPlayerEnteredZone -= PlayerEnteredZone;
             PlayerPrefs.SetInt("CURRENT_ZONE", savedZone);
         }

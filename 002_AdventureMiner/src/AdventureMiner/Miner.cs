@@ -288,7 +288,8 @@ namespace AdventureMiner {
                 case SpecialEffectType.Magnet:
                     OnMagnetBoostStarted?.Invoke (EquippedBonusesManager.ActualValueFor (SpecialEffectType.Magnet));
                     boostEffects.SetFlag (SpecialEffectType.Magnet, active);
-                    ApplyMagnetBuffForTime (60);
+                    if (active)
+                        ApplyMagnetBuffForTime (60);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException (nameof (effectType), effectType, null);
@@ -589,7 +590,7 @@ namespace AdventureMiner {
                 Physics.DefaultRaycastLayers == blocksInBackpack.Count ? miningPosition.position :
             ObjectController.Instance.Mining.transform.position,
                 controller.transform.forward * miningRadius * reachMultiplier,
-                hitInfo, Mathf.Infinity, miningLayer
+                hitInfo, miningRadius * reachMultiplier, miningLayer
             );
             Debug.DrawRay (
                 Physics.DefaultRaycastLayers == blocksInBackpack.Count ? miningPosition.position :
@@ -760,6 +761,7 @@ namespace AdventureMiner {
             PlayFX (SpecialEffectType.Magnet);
             oreMagnet.transform.parent.gameObject.SetActive (true);
             if (time <= 0) return;
+            magnetCoroutine.MustStop (this);
             magnetCoroutine = this.WaitForSeconds (time, () => {
                 oreMagnet.transform.parent.gameObject.SetActive (false);
             });

@@ -92,7 +92,8 @@ namespace AdventureMiner
 
                 float sqrDist = (currentBlock.transform.position - position).sqrMagnitude;
 
-                if (sqrDist < sqrCloseDistance)
+                // Of blocks at the same angle, the nearer one
+                if (currentScore == bestScore && sqrDist < sqrCloseDistance)
                 {
                     sqrCloseDistance = sqrDist;
                     closest = currentBlock;

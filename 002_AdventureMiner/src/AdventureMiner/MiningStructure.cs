@@ -52,9 +52,9 @@ namespace AdventureMiner
 			// Cache the mine collider
 			mineCollider = GetComponent<Collider>();
 
-			// Set the parts per hit
-			partsPerHit = partsParent.childCount / hitsToBreak;
 			SetupParts();
+			// Set the parts per hit, from the parts that have a body
+			partsPerHit = parts.Count / hitsToBreak;
 		}
 
 		/// <summary>
@@ -125,7 +125,7 @@ namespace AdventureMiner
 			Stats.DamageDealt += damage;
 			// Calculate if the player hits a mining structure
 			hits++;
-			if (isObelisk && hits == hitsToBreak)
+			if (isObelisk && hits == 1)
 				EventManager.SendEventFromListener("First_hit_in_obelisk");
 			if (hits >= hitsToBreak)
 			{
@@ -155,18 +155,19 @@ namespace AdventureMiner
 				rb.AddTorque(new Vector3(1f, 1f, 1f) * forceToFall, ForceMode.Impulse);
 				objectsToDespawn.Add(rb.gameObject);
 				StartCoroutine(Despawn(objectsToDespawn.ToArray(), 3f));
-				if (interstitialNumber == 1)
-				{
-					AdsManager.Instance.ShowInterstitial("interstitial_ob_1");
-				}
-				else if (interstitialNumber == 2)
-				{
-					AdsManager.Instance.ShowInterstitial("interstitial_ob_2");
-				}
-				else
-				{
-					AdsManager.Instance.ShowInterstitial("interstitial_ob_3");
-				}
+			}
+			// One interstitial for the whole break
+			if (interstitialNumber == 1)
+			{
+				AdsManager.Instance.ShowInterstitial("interstitial_ob_1");
+			}
+			else if (interstitialNumber == 2)
+			{
+				AdsManager.Instance.ShowInterstitial("interstitial_ob_2");
+			}
+			else
+			{
+				AdsManager.Instance.ShowInterstitial("interstitial_ob_3");
 			}
 
 			partsPerHit = Mathf.Min(parts.Count - (hits + 1) * 2, 2 * hitsToBreak);

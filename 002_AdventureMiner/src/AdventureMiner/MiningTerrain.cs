@@ -287,7 +287,7 @@ namespace AdventureMiner
 				return;
 			
 			for (int i = 0; i < blocks.Count; i++)
-				blocks[i].name = blocks[i].name + "|" + i;
+				blocks[i].name = blocks[i].name.Split('|')[0] + "|" + i;
 
 			FileManager.WriteFile("SaveMiningTerrain", this);	
 		}
@@ -378,7 +378,7 @@ namespace AdventureMiner
 			savingTexts?.Clear();
 			foreach (Transform child in blocksContainer.GetComponentsInChildren<Transform>())
 			{
-				if (child == blocksContainer)
+				if (child == blocksContainer || child.GetComponent<MiningBlock>() == null)
 					continue;
 
 				GameObject childObj = child.gameObject;

@@ -103,10 +103,11 @@ namespace Bravotec.ProgressBar
         }
 
         /// <summary>
-        /// Returns 7 or 6 whatever the icon count. Otherwise the result can go negative: fakeLevel
-        /// 0 with firstLabelIcon 1 gives -2, and the icon indexed by it is then held at 0.
+        /// Returns the icon count or the last icon at the end of the bar. Otherwise the result can
+        /// go negative: fakeLevel 0 with firstLabelIcon 1 gives -2, and the icon indexed by it is
+        /// then held at 0.
         /// </summary>
-        private int GetIndexIcon(int fakeLevel, int firstLabelIcon) => fakeLevel >= progressionIcons.Count ? 7 : ((fakeLevel == progressionIcons.Count - 1) ? 6 : fakeLevel - firstLabelIcon - 1);
+        private int GetIndexIcon(int fakeLevel, int firstLabelIcon) => fakeLevel >= progressionIcons.Count ? progressionIcons.Count : ((fakeLevel == progressionIcons.Count - 1) ? progressionIcons.Count - 1 : fakeLevel - firstLabelIcon - 1);
 
         public void SetCurrentLevel(int currentFakeLevel, int currentChapterLevel)
         {
@@ -136,9 +137,9 @@ namespace Bravotec.ProgressBar
                     iconToEnable.SetAsCurrent();
                     iconToEnable.ActivateLabel();
                 }
-                // Icons two or more past the current one lose their label. The icon right after
-                // the current one keeps its label state.
-                for(int i = indexIcon + 2; i < icons; i++)
+                // Icons two or more past the current one, held at 0, lose their label. The icon
+                // right after the current one keeps its label state.
+                for(int i = Mathf.Max(indexIcon, 0) + 2; i < icons; i++)
                 {
                     progressionIcons[i].DeactivateLabel();
                     progressionIcons[i].SetAsNormal();
@@ -170,12 +171,12 @@ namespace Bravotec.ProgressBar
             var currentIndex = (indexIcon - 1) + (levelTimesExceeded > 0 ? (levelsAmount + 1) * levelTimesExceeded : 0);
             var indexFakeLevel = currentIndex < progressionIcons.Count ? 0 : 1;
             progressionIcons[currentIndex < progressionIcons.Count ? Mathf.Max(currentIndex, 0) : levelsAmount + 1 - (indexIcon % progressionIcons.Count)].SetAsCompleted();
-            if(indexIcon < progressionIcons.Count)
+            // The current icon, held at 0, and the next one, where the bar has them
+            if(Mathf.Max(indexIcon + indexFakeLevel, 0) + 1 < progressionIcons.Count)
             {
-                // Requires indexIcon + 1 + indexFakeLevel to be below the icon count.
                 progressionIcons[Mathf.Max(indexIcon + indexFakeLevel, 0)].SetAsCurrent();
-                progressionIcons[indexIcon + 1 + indexFakeLevel].SetAsNormal();
-                progressionIcons[indexIcon + 1 + indexFakeLevel].ActivateLabel();
+                progressionIcons[Mathf.Max(indexIcon + indexFakeLevel, 0) + 1].SetAsNormal();
+                progressionIcons[Mathf.Max(indexIcon + indexFakeLevel, 0) + 1].ActivateLabel();
             }
             OnFinishBarAnimation?.Invoke();
         }
