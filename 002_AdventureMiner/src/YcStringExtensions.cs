@@ -36,7 +36,7 @@ public static class YcStringExtensions {
             var word = words[i];
             
             // Skip words that start with two capital letters
-            if (char.IsUpper(word[0]) && word.Length > 1 && char.IsUpper(word[1]))
+            if (word.Length > 1 && char.IsUpper(word[0]) && char.IsUpper(word[1]))
                 continue;
 
             var newWord = "";
@@ -75,7 +75,7 @@ public static class YcStringExtensions {
             var word = words[i];
             
             // Check if the first letter is lowercase
-            if (!char.IsLower(word[0]))
+            if (word.Length == 0 || !char.IsLower(word[0]))
                 continue;
 
             var newWord = "";

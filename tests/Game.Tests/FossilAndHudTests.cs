@@ -378,6 +378,7 @@ namespace Game.Tests
             Host.Set(shaker, "shakingCameras", new[] { far });
             Host.Set(shaker, "intensity", 3f);
             Host.Set(shaker, "time", 0.5f);
+            Host.Set(shaker, "hittingBlocks", true);
             var follower = Make("Follower");
             follower.SetActive(false);
             Host.Set(follower.AddComponent<FollowOnEnable>(), "followed", far.transform);

@@ -86,7 +86,8 @@ namespace AdventureMiner
 
         protected override void Update(){
             base.Update();
-            if(level > 0)
+            // The timer is shared, so one miner runs it
+            if(level > 0 && Instance == this)
                 oreTimer += Time.deltaTime;
             // Each fill of the conveyor adds its ores, up to the capacity.
             if(level > 0 && oreTimer >= timeToFillUp){

@@ -81,12 +81,12 @@ namespace AdventureMiner {
 
         public static void SetInitialStackValues (int capacity, int price) {
             var mine = Instances[0];
-            mine.currentPrice = Instances[0].stackTable.GetValue (0, 0);
+            mine.currentPrice = price;
             sharedCurrentLevel = mine.currentLevel;
             sharedCurrentPrice = mine.currentPrice;
             for (int i = 0; i < Instances.Length; i++) {
                 var data = Instances[i].data;
-                data.Set (Instances[i].currentLevel, Instances[i].secondaryStackTable.values[Instances[i].currentLevel]);
+                data.Set (Instances[i].currentLevel, capacity);
                 Player.Instance.inventory.ChangeStackCapacity (data);
             }
         }

@@ -34,6 +34,7 @@ namespace AdventureMiner
                 if (!shipWasCalled)
                     shipWasCalled = true;
                 PlayerPrefs.SetInt(PlayerPrefKeywords.BuyableHQShipWasCalled, 1);
+                InputManager.OnInteract -= ShowHeadquarters;
                 InputManager.OnInteract += ShowHeadquarters;
                 if (ShowStackBoat)
                 {

@@ -105,6 +105,7 @@ namespace AdventureMiner
                     {
                         case 0:
                             playerController.ModelRenderer = standardRenderer;
+                            playerController.SecondModelRenderer = null;
                             HSVPicker.ColorPicker.HexColorChange += HandleColorChange;
                             break;
                         case 1:
@@ -297,6 +298,7 @@ namespace AdventureMiner
         {
             // setup starter settings for models
             SetupSettings();
+            HSVPicker.ColorPicker.HexColorChange -= HandleColorChange;
 
             // set current material
             for (int i = 0; i < characterModelMenus.Length; i++)

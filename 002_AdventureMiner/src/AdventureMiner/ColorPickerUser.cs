@@ -47,6 +47,7 @@ namespace AdventureMiner
             if (colorPickerMenu.activeInHierarchy)
             {
                 CharacterSettings.ColorPicker.onValueChanged.RemoveListener(HandleColorChange);
+                OnTakingColorPicker -= HandleColorPickerTaken;
                 usingColorPicker = false;
             }
             else

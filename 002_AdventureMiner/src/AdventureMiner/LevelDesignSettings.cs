@@ -52,6 +52,10 @@ namespace AdventureMiner
             GameObject zone = Instantiate(zonePrefabs[zonePrefabDropdown.value], zoneLocations[location].position, 
                 zoneLocations[location].rotation, this.transform);
             zone.SetActive(false);
+            // The zone made at a location takes the place of the one made there before
+            if (locationSpawnedZones.TryGetValue(location, out GameObject old))
+                Destroy(old);
+            locationSpawnedZones[location] = zone;
         }
     }
 }

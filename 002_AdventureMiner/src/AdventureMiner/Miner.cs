@@ -129,7 +129,7 @@ namespace AdventureMiner {
             upgradeBalloonShown = false;
             sellOresBalloon.SetActive (false);
             upgradeBalloon.SetActive (false);
-            SellOresPanel.OnConfirmPanelSelected += () => sellOresBalloonShown = false;
+            SellOresPanel.OnConfirmPanelSelected += SellOresConfirmed;
         }
 
         private void Start () {
@@ -144,7 +144,10 @@ namespace AdventureMiner {
         private void OnDestroy () {
             BackpackMaster.OnCapacityChanged -= CapacityChanged;
             EquippedBonusesManager.OnBoostChanged -= BoostChanged;
+            SellOresPanel.OnConfirmPanelSelected -= SellOresConfirmed;
         }
+
+        private void SellOresConfirmed () => sellOresBalloonShown = false;
 
         private void OnApplicationPause (bool pause) { }
 
@@ -361,6 +364,8 @@ namespace AdventureMiner {
                         time,
                         numberOfVisualBlocks,
                         collectPower));
+                } else {
+                    Destroy (newVisualObj);
                 }
             }
         }

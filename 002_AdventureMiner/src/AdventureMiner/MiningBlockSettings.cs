@@ -67,7 +67,6 @@ namespace AdventureMiner
             MiningTerrain.OnRespawn += GetMiningTerrains;
             MiningTerrain.OnRemove += RemoveMiningTerrain;
 
-            targetBlockDropdown.AddOptions(miningblocks.Select(x=>x.gameObject.name).ToList());
             newBlockDropdown.AddOptions(blocksPrefabs.Select(x=>x.name).ToList());
             
             miningTerrains = FindObjectsOfType<MiningTerrain>().ToList();
@@ -76,6 +75,8 @@ namespace AdventureMiner
             {
                 miningblocks.AddRange(miningTerrain.MiningBlocks);
             }
+            // The terrains' blocks can be chosen too
+            targetBlockDropdown.AddOptions(miningblocks.Select(x=>x.gameObject.name).ToList());
         }
         
         private void OnDestroy()
@@ -199,7 +200,7 @@ namespace AdventureMiner
                             
                 MiningBlockSettings blockSettings = instance;
 
-                if (blockSettings == null) continue;
+                if (blockSettings == null || blockSettings.TargetBlock == null) continue;
 
                 foreach (MiningBlock block in blockSettings.Miningblocks)
                 {

@@ -62,6 +62,7 @@ namespace AdventureMiner
                     break;
                 case BoostState.Decaying:
                     currentHits -= decaySpeed * Time.deltaTime;
+                    OnBoostFillChange?.Invoke(currentHits / numberOfHitsToActivate);
 
                     if (currentHits <= 0)
                     {

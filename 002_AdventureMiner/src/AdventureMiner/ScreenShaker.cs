@@ -49,7 +49,7 @@ namespace AdventureMiner
 		
 		private void ShakeCameras(MiningBlock block)
 		{
-			if (!block.IsBroken && hittingBlocks) return;
+			if (!block.IsBroken && !hittingBlocks) return;
 
 			Shake();
 		}

@@ -44,7 +44,7 @@ namespace AdventureMiner
                 Miner.Current.ZoneActive = null;
                 if(OnPlayerExitedZone!=null) OnPlayerExitedZone(id,numberOfCollectables);
                 
-                numberOfCollectables = 0;
+                UpdateNumberOfCollectables(true);
             }
         }
 
@@ -112,8 +112,8 @@ namespace AdventureMiner
             UpdateBarrelsAndObelisks();
             
             SaveManager.Current.LoadZone(this);
-            UpdateNumberOfCollectables(true);
             UpdateNumberOfBlocks();
+            UpdateNumberOfCollectables(true);
 
             foreach (MiningBlock block in SaveManager.Current.SaveZone.miningBlocks)
             {

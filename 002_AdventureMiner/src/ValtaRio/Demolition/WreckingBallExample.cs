@@ -71,7 +71,7 @@ namespace ValtaRio.Demolition
             if (other.CompareTag("Respawn"))
             {
                 StopCoroutine(nameof(RestoreDrag));
-                StartCoroutine(RestoreDrag());
+                StartCoroutine(nameof(RestoreDrag));
             }
         }
         #endregion
