@@ -385,7 +385,6 @@ namespace AdventureMiner {
                                     .position +
                     new Vector3 (0, miningPosition.position.y * 2 - 0.8f, 0) + Random.insideUnitSphere * 0.5f;
                 newOre.transform.rotation = Quaternion.identity;
-                var originalPos = newOre.position;
                 Vector3 newPos;
                 for (int i = 0; i < movingPositions.childCount - 1; i++) {
                     newPos = movingPositions.GetChild (i).position;

@@ -215,10 +215,10 @@ namespace AdventureMiner
             }
 
             CurrentState += statePerHit;
-            // The breaking hit spits its ore; other hits only once they use up the part's HP
-            willSpitOre |= CurrentState >= 1f;
 
             bool breaking = CurrentState >= 1f;
+            // The breaking hit spits its ore; other hits only once they use up the part's HP
+            willSpitOre |= breaking;
 
             if(breaking == false && currentHP <= 0)
             {

@@ -172,11 +172,12 @@ namespace Bravotec.ProgressBar
             var indexFakeLevel = currentIndex < progressionIcons.Count ? 0 : 1;
             progressionIcons[currentIndex < progressionIcons.Count ? Mathf.Max(currentIndex, 0) : levelsAmount + 1 - (indexIcon % progressionIcons.Count)].SetAsCompleted();
             // The current icon, held at 0, and the next one, where the bar has them
-            if(Mathf.Max(indexIcon + indexFakeLevel, 0) + 1 < progressionIcons.Count)
+            var currentIcon = Mathf.Max(indexIcon + indexFakeLevel, 0);
+            if(currentIcon + 1 < progressionIcons.Count)
             {
-                progressionIcons[Mathf.Max(indexIcon + indexFakeLevel, 0)].SetAsCurrent();
-                progressionIcons[Mathf.Max(indexIcon + indexFakeLevel, 0) + 1].SetAsNormal();
-                progressionIcons[Mathf.Max(indexIcon + indexFakeLevel, 0) + 1].ActivateLabel();
+                progressionIcons[currentIcon].SetAsCurrent();
+                progressionIcons[currentIcon + 1].SetAsNormal();
+                progressionIcons[currentIcon + 1].ActivateLabel();
             }
             OnFinishBarAnimation?.Invoke();
         }
