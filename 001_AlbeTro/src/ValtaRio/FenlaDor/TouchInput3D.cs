@@ -145,10 +145,8 @@ namespace ValtaRio.FenlaDor
             
             RaycastHit hit;
 
-            Vector2 clampedTouchPos = new Vector2(Mathf.Clamp(inputPos.x, 0, Screen.width),
+            var touchPos = new Vector2(Mathf.Clamp(inputPos.x, 0, Screen.width),
                 Mathf.Clamp(inputPos.y, 0, Screen.height));
-
-            var touchPos = clampedTouchPos;
 
             if (useOffset3D)
             {
@@ -198,9 +196,8 @@ namespace ValtaRio.FenlaDor
         private Vector3 Get3DPosition(Vector2 inputPos)
         {
             RaycastHit world3DHit;
-            Vector2 clampedInputPos = new Vector2(Mathf.Clamp(inputPos.x, 0, Screen.width),
+            Vector2 inputPosition = new Vector2(Mathf.Clamp(inputPos.x, 0, Screen.width),
                 Mathf.Clamp(inputPos.y, 0, Screen.height));
-            Vector2 inputPosition = clampedInputPos;
 
             if(useOffset3D)
             {
