@@ -36,9 +36,5 @@ namespace SytaVex
 		private void LateUpdate()
 		{
 		}
-
-		public MenuHome()
-		{
-		}
 	}
 }

@@ -21,9 +21,5 @@ namespace SytaVex
 				UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex + 1);
 			});
 		}
-
-		public MenuWin()
-		{
-		}
 	}
 }

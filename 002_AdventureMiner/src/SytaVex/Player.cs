@@ -4,8 +4,5 @@ namespace SytaVex
 {
 	public class Player : YCBehaviour
 	{
-		public Player()
-		{
-		}
 	}
 }

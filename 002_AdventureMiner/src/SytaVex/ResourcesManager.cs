@@ -37,9 +37,5 @@ namespace SytaVex
 			mapLast = map;
 			return map;
 		}
-
-		public ResourcesManager()
-		{
-		}
 	}
 }

@@ -4,8 +4,5 @@ namespace SytaVex
 {
 	public class Shortcut : YCBehaviour
 	{
-		public Shortcut()
-		{
-		}
 	}
 }

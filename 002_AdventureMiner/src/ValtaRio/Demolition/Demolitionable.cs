@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace ValtaRio.Demolition
 {
-    // Token: 0x020000A1 RID: 161
     public class Demolitionable : MonoBehaviour
     {
         /// <summary>
@@ -45,7 +44,6 @@ namespace ValtaRio.Demolition
 
         private List<DemolitionablePart> destroyedParts;
 
-        // Token: 0x17000062 RID: 98
         public float DestroyedPercentage
         {
             get
@@ -54,7 +52,6 @@ namespace ValtaRio.Demolition
             }
         }
 
-        // Token: 0x06000369 RID: 873
         private void OnCrash(DemolitionablePart part)
         {
             destroyedParts = demolitionableParts.FindAll(p => p == null || p.IsCrashed);
@@ -77,13 +74,11 @@ namespace ValtaRio.Demolition
             }
         }
 
-        // Token: 0x0600036A RID: 874
         private void Start()
         {
             GenerateDemolitionableParts();
         }
 
-        // Token: 0x0600036B RID: 875
         private void GenerateDemolitionableParts()
         {
             demolitionableParts = new List<DemolitionablePart>(GetComponentsInChildren<DemolitionablePart>());
@@ -96,7 +91,6 @@ namespace ValtaRio.Demolition
             OnCrash(null);
         }
 
-        // Token: 0x0600036C RID: 876
         /// <summary>
         /// Splits the parts into quantityLayers layers by height, bottom first: layerParts holds the
         /// layer of each part and originalParts the number of parts each layer starts with.
