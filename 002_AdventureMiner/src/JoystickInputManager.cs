@@ -65,8 +65,7 @@ public class JoystickInputManager : MonoBehaviour
     {
         if (instance != null)
         {
-            Vector2 input = instance.joystick.Direction;
-            return input;
+            return instance.joystick.Direction;
         }
         return Vector2.zero;
     }

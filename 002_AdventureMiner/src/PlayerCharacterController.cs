@@ -128,11 +128,9 @@ public class PlayerCharacterController : MonoBehaviour
     }
     public float GetAnimatorFloat(string parameter)
     {
-        float value = 0;
         // Returns 0 when no animator is assigned.
-        if (animator == null) return value;
-        value = animator.GetFloat(parameter);
-        return value;
+        if (animator == null) return 0;
+        return animator.GetFloat(parameter);
     }
     public void SetAnimatorFloat(string parameter, float value)
     {

@@ -4,9 +4,7 @@ public static class YcRendererExtensions {
     public static float GetOpacity(this Renderer that) {
         // Renderer.material returns this renderer's own material instance, so these changes leave
         // the shared material alone.
-        var color = that.material.color;
-        var a = color.a;
-        return a;
+        return that.material.color.a;
     }
 
     public static void SetOpacity(this Renderer that, float a) {

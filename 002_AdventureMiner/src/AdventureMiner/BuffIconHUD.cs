@@ -34,7 +34,7 @@ namespace AdventureMiner
                 movingIcon.localPosition = Vector3.zero;
                 movingIcon.localScale = Vector3.one;
                 mainIcon.sprite = icon;
-                animator.SetBool("" + icon.name, true);
+                animator.SetBool(icon.name, true);
 
                 Vector3 scale = movingIcon.localScale;
 

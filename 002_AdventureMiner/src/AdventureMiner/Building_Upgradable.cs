@@ -46,7 +46,6 @@ namespace AdventureMiner {
 
         Interactable interactable;
         protected Miner playerMiner;
-        Transform footNode;
         public Transform FootNode { get; private set; }
         bool isPaying;
         double currencyPerFrame;
@@ -85,7 +84,7 @@ namespace AdventureMiner {
         }
 
         protected virtual void Start () {
-            footNode = FootNode = transform.Find ("Node");
+            FootNode = transform.Find ("Node");
             playerMiner = Player.Instance.miner;
             LoadGame ();
         }

@@ -72,18 +72,18 @@ namespace AdventureMiner
         {
             for (int i = 0; i < MinerManager.Instance.BuyableHeadquartersDefinitions.BuyableHeadquartersDefinitionsList.Count; i++)
             {
-                var values = new[] { MinerManager.Instance.BuyableHeadquartersDefinitions.BuyableHeadquartersDefinitionsList[i].AccessLevel };
+                var accessLevel = MinerManager.Instance.BuyableHeadquartersDefinitions.BuyableHeadquartersDefinitionsList[i].AccessLevel;
 
-                if (values[0] == (BuyableHeadquartersManager.Instance.AccessLevel))
+                if (accessLevel == BuyableHeadquartersManager.Instance.AccessLevel)
                 {
                     buyableHeadquartersId = i;
 
-                    if (values[0] > 0)
+                    if (accessLevel > 0)
                     {
                         headquartersBuildings[0].SetActive(false);
                         headquartersBuildings[1].SetActive(true);
                     }
-                    if (values[0] > 1)
+                    if (accessLevel > 1)
                     {
                         headquartersBuildings[0].SetActive(false);
                         headquartersBuildings[1].SetActive(false);
@@ -112,9 +112,7 @@ namespace AdventureMiner
         {
             for (int i = 0; i < MinerManager.Instance.BuyableHeadquartersDefinitions.BuyableHeadquartersDefinitionsList.Count; i++)
             {
-                var values = new[] { MinerManager.Instance.BuyableHeadquartersDefinitions.BuyableHeadquartersDefinitionsList[i].AccessLevel };
-
-                if (values[0] == (BuyableHeadquartersManager.Instance.AccessLevel))
+                if (MinerManager.Instance.BuyableHeadquartersDefinitions.BuyableHeadquartersDefinitionsList[i].AccessLevel == BuyableHeadquartersManager.Instance.AccessLevel)
                 {
                     BuyableHeadquartersManager.Instance.HeadquartersSO.SetHQInactive(i - 1);
                 }

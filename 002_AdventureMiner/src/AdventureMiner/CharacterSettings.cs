@@ -120,7 +120,6 @@ namespace AdventureMiner
                         case 2:
                             playerController.ModelRenderer = hyperRenderer;
                             playerController.ModelRenderer.material.SetFloat("_Metallic", 0.51f);
-                            playerController.ModelRenderer.material.SetFloat("_Metallic", 0.51f);
                             break;
                     }
                 }

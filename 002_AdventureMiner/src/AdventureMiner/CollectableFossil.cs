@@ -118,7 +118,7 @@ namespace AdventureMiner
 
             Collider[] hits = Physics.OverlapSphere(block.transform.position, 1.5f, 1 << 10);
 
-            bool isUndergroundFossil = hits.Length == 2 ? true : false;
+            bool isUndergroundFossil = hits.Length == 2;
 
             if (!isUndergroundFossil)
                 return;
@@ -133,7 +133,7 @@ namespace AdventureMiner
                 var destroyer = fossilDefinition.GetFossilDestroyer(block.FossilID);
 
                 CollectableFossil fossil = gameObject.GetComponent<CollectableFossil>();
-                fossil.DestroyBlock = destroyer == null ? true : destroyer.DestroysFossil;
+                fossil.DestroyBlock = destroyer == null || destroyer.DestroysFossil;
 
                 Debug.Log("Block to destroy: " + fossil.DestroyBlock);
 

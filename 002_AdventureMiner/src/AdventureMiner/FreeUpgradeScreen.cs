@@ -39,10 +39,9 @@ namespace AdventureMiner
                     { BuildingType.PickAxe, "Reward-Offer-Attack" }
                 };
         
-                var keyValuePairs = referencePlacementIDs;
                 EnumAttributesMap.AddRelationships<NorvoVikUnity.Scripts.AdsExtensions.CoreUnity.RewardedVideoAdPlacement, BuildingType>( (enumValue, attribute) =>
                 {
-                    enumValue.id = keyValuePairs[attribute];
+                    enumValue.id = referencePlacementIDs[attribute];
                     enumValue.isPlayable = enumValue.id != "";
                     return enumValue;
                 }, NorvoVikUnity.Scripts.AdsExtensions.CoreUnity.RewardedVideoAdPlacement.placements);

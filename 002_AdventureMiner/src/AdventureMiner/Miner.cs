@@ -213,9 +213,9 @@ namespace AdventureMiner {
                         blocksForEachBackpackSlot += (64700 + (magnetism == -1 ? 0 : (magnetism) * 70)) / 6500;
                     }
                     if (ganancia != -1) { // foods
-                        oreMagnet.Foods += (SaveAndLoad.SavedGame.upgrades.ganancia + 2) / 10.0 +
-                            (garantida == -1 ? 0 : (SaveAndLoad.SavedGame.upgrades.garantida + 1) / 5.0) +
-                            (bencao == -1 || SaveAndLoad.SavedGame.upgrades.bencao == 5 ? 0 : SaveAndLoad.SavedGame.upgrades.bencao * 2 / 10.0);
+                        oreMagnet.Foods += (ganancia + 2) / 10.0 +
+                            (garantida == -1 ? 0 : (garantida + 1) / 5.0) +
+                            (bencao == -1 || bencao == 5 ? 0 : bencao * 2 / 10.0);
                     }
                     if (velocidade != -1) { // miningSpeed
                         miningCooldown = 1.05f + (velocidade / 6);
@@ -447,10 +447,8 @@ namespace AdventureMiner {
         private void SpeedBoostEnded () {
             var selected = UIMaster.Instance.BoostSelectionPanel.CurrentSelected;
             int boughtCount = SaveAndLoad.SavedGame.boughtIndexes.hast;
-            var newValue = 0;
             if (selected != null) {
-                newValue = EquippedBonusesManager.ActualValueFor (SpecialEffectType.Velocity);
-                OnSpeedBoostStarted (newValue);
+                OnSpeedBoostStarted (EquippedBonusesManager.ActualValueFor (SpecialEffectType.Velocity));
             } else if (boughtCount > 0) {
                 OnSpeedBoostStarted (0);
             }
@@ -460,10 +458,8 @@ namespace AdventureMiner {
         private void StrengthBoostEnded () {
             var selected = UIMaster.Instance.BoostSelectionPanel.CurrentSelected;
             int boughtCount = SaveAndLoad.SavedGame.boughtIndexes.goldFrenzy;
-            var newValue = 0;
             if (selected != null) {
-                newValue = EquippedBonusesManager.ActualValueFor (SpecialEffectType.Damage);
-                OnStrengthBoostStarted (newValue);
+                OnStrengthBoostStarted (EquippedBonusesManager.ActualValueFor (SpecialEffectType.Damage));
             } else if (boughtCount > 0) {
                 OnStrengthBoostStarted (0);
             }
@@ -473,10 +469,8 @@ namespace AdventureMiner {
         private void ReachBoostEnded () {
             var selected = UIMaster.Instance.BoostSelectionPanel.CurrentSelected;
             int boughtCount = SaveAndLoad.SavedGame.boughtIndexes.miningReach;
-            var newValue = 0;
             if (selected != null) {
-                newValue = EquippedBonusesManager.ActualValueFor (SpecialEffectType.Reach);
-                OnReachBoostStarted (newValue);
+                OnReachBoostStarted (EquippedBonusesManager.ActualValueFor (SpecialEffectType.Reach));
             } else if (boughtCount > 0) {
                 OnReachBoostStarted (0);
             }
@@ -486,10 +480,8 @@ namespace AdventureMiner {
         private void DoubleOresBoostEnded () {
             var selected = UIMaster.Instance.BoostSelectionPanel.CurrentSelected;
             int boughtCount = SaveAndLoad.SavedGame.boughtIndexes.goldDush;
-            var newValue = 0;
             if (selected != null) {
-                newValue = EquippedBonusesManager.ActualValueFor (SpecialEffectType.ExtraGold);
-                OnDoubleOreBoostStarted (newValue);
+                OnDoubleOreBoostStarted (EquippedBonusesManager.ActualValueFor (SpecialEffectType.ExtraGold));
             } else if (boughtCount > 0) {
                 OnDoubleOreBoostStarted (0);
             }
@@ -530,9 +522,8 @@ namespace AdventureMiner {
                     destinationColor = new Color32 (0xf0, 0x7c, 0x14, 0xff);
                     break;
                 case SpecialEffectType.Damage:
-                    var normalColor = new Color32 (0xfd, 0xe0, 0x78, 0xff);
                     originalColor = new Color32 (0xfd, 0xe0, 0x78, 0);
-                    destinationColor = normalColor;
+                    destinationColor = new Color32 (0xfd, 0xe0, 0x78, 0xff);
                     break;
                 case SpecialEffectType.Reach:
                     originalColor = new Color32 (0x42, 0x10, 0x86, 0xff);
@@ -618,15 +609,11 @@ namespace AdventureMiner {
                     continue;
                 var blockDistance = Vector3.Distance (hit.transform.position, transform.position);
                 if (nearestBlock == null) {
-                    if (true) {
-                        nearestBlock = hitBlock;
-                        lowestDistance = blockDistance;
-                    }
+                    nearestBlock = hitBlock;
+                    lowestDistance = blockDistance;
                 } else if (blockDistance < lowestDistance) {
-                    if (true) {
-                        nearestBlock = hitBlock;
-                        lowestDistance = blockDistance;
-                    }
+                    nearestBlock = hitBlock;
+                    lowestDistance = blockDistance;
                 }
             }
 
@@ -638,7 +625,7 @@ namespace AdventureMiner {
                 return;
             }
             hitTimer = (float) (1 / damage / 5);
-            if (nearestBlock.IsOpen () && (int) hitTimer < 100) {
+            if (nearestBlock.IsOpen () && hitTimer < 100) {
                 hitTimer *= 30;
             }
 

@@ -72,7 +72,7 @@ namespace AdventureMiner
 			}
 
 			// Keep the child list always in order
-			parts = new List<Rigidbody>(parts.OrderBy(x => x.transform.localPosition.y).ToList());
+			parts = parts.OrderBy(x => x.transform.localPosition.y).ToList();
 			
 			// Set forces for the rigibodies
 			foreach (Rigidbody rb in parts)

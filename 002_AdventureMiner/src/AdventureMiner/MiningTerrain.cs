@@ -326,9 +326,7 @@ namespace AdventureMiner
 				if (length <= 0)
 					return;
 
-				var blockIndex = stringBlocks[i];
-
-				int index = int.Parse(blockIndex);
+				int index = int.Parse(stringBlocks[i]);
 
 				MiningBlock newBlock = Instantiate(oreTable.miningBlocks[index], blocksContainer);
                 newBlock.name = stringBlocks[i + 1];

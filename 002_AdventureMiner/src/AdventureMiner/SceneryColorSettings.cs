@@ -144,9 +144,7 @@ namespace AdventureMiner
 
             if (mountain.MountainAppearance != null)
             {
-                GameObject meshParent = null;
-
-                meshParent = ObjectPoolManager.Instance.Get(mountain.MountainAppearance,
+                GameObject meshParent = ObjectPoolManager.Instance.Get(mountain.MountainAppearance,
                     mountain.transform.position + Vector3.up * 0.05f, Quaternion.Euler(270, 0, 0));
 
                 if (!mountain.IsBlockOrDx)

@@ -26,8 +26,7 @@ namespace SytaVex
         }
         public bool HasKey(string key)
         {
-            bool value = PlayerPrefs.HasKey(GetKey(key));
-            return value;
+            return PlayerPrefs.HasKey(GetKey(key));
         }
 
         /// <summary>
@@ -65,8 +64,7 @@ namespace SytaVex
 
         public int GetInt(string key, int defaultValue = 0)
         {
-            int value = PlayerPrefs.GetInt(GetKey(key), defaultValue);
-            return value;
+            return PlayerPrefs.GetInt(GetKey(key), defaultValue);
         }
         public void SetInt(string key, int value)
         {
@@ -74,8 +72,7 @@ namespace SytaVex
         }
         public bool GetBool(string key, bool defaultValue = false)
         {
-            bool value = GetInt(key, defaultValue ? 1 : 0) == 1;
-            return value;
+            return GetInt(key, defaultValue ? 1 : 0) == 1;
         }
         public void SetBool(string key, bool value)
         {
@@ -83,8 +80,7 @@ namespace SytaVex
         }
         public float GetFloat(string key, float defaultValue = 0F)
         {
-            float value = PlayerPrefs.GetFloat(GetKey(key), defaultValue);
-            return value;
+            return PlayerPrefs.GetFloat(GetKey(key), defaultValue);
         }
         public void SetFloat(string key, float value)
         {

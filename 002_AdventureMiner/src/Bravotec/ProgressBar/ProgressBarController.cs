@@ -165,7 +165,7 @@ namespace Bravotec.ProgressBar
             if(indexIcon == progressionIcons.Count - 1)
                 levelTimesExceeded++;
             // With 7 icons and indexIcon now 3, the fill runs from 2/7 to 3/7. It tops out at 6/7.
-            yield return AnimateFill((float)(indexIcon - 1) / (float)progressionIcons.Count, (float)indexIcon / (float)progressionIcons.Count);
+            yield return AnimateFill((float)(indexIcon - 1) / progressionIcons.Count, (float)indexIcon / progressionIcons.Count);
             // With indexIcon 6, levelsAmount 5 and levelTimesExceeded 1, this gives 5 + 6 = 11.
             // The wrap below then picks 5 + 1 - 6 = 0.
             var currentIndex = (indexIcon - 1) + (levelTimesExceeded > 0 ? (levelsAmount + 1) * levelTimesExceeded : 0);

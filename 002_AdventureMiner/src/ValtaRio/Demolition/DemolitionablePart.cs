@@ -108,8 +108,7 @@ namespace ValtaRio.Demolition
                 }
                 else if (gameObject.layer == 8 && Stability >= 25)
                 {
-                    Quaternion rotationGoal = Quaternion.Slerp(transform.rotation, Quaternion.identity, Time.deltaTime * rotationWhenStable);
-                    transform.rotation = rotationGoal;
+                    transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.identity, Time.deltaTime * rotationWhenStable);
                 }
             }
         }

@@ -37,7 +37,7 @@ namespace Bravotec.ProgressBar.ProgressIcon
         public void Setup(Sprite icon)
         {
             this.icon.sprite = icon;
-            var color = this.icon.GetComponent<Image>().color;
+            var color = this.icon.color;
             completedColor = new Color(color.r * .5f, color.g * .5f, color.b * .5f);
             normalIconColor = new Color(color.r * .7f, color.g * .7f, color.b * .7f);
         }
@@ -69,10 +69,10 @@ namespace Bravotec.ProgressBar.ProgressIcon
         /// <summary>
         /// Inactive children are searched too, so the label is still found after DeactivateLabel.
         /// </summary>
-        public void SetLabelNumber(int newNumber) => icon.GetComponent<Image>().gameObject.GetComponentInChildren<TextMeshProUGUI>(true).text = newNumber.ToString();
+        public void SetLabelNumber(int newNumber) => icon.gameObject.GetComponentInChildren<TextMeshProUGUI>(true).text = newNumber.ToString();
 
-        public void DeactivateLabel() => icon.GetComponent<Image>().gameObject.GetComponentInChildren<TextMeshProUGUI>(true).gameObject.SetActive(false);
+        public void DeactivateLabel() => icon.gameObject.GetComponentInChildren<TextMeshProUGUI>(true).gameObject.SetActive(false);
 
-        public void ActivateLabel() => icon.GetComponent<Image>().gameObject.GetComponentInChildren<TextMeshProUGUI>(true).gameObject.SetActive(true);
+        public void ActivateLabel() => icon.gameObject.GetComponentInChildren<TextMeshProUGUI>(true).gameObject.SetActive(true);
     }
 }
