@@ -302,7 +302,7 @@ namespace Game.Tests
                 Host.Step();
                 boost.GiveBoost();
                 var callout = Object.FindObjectOfType<RVCalloutUI>();
-                Assert.Equal(SpecialEffectType.Reach, callout.buffType);
+                Assert.Equal(SpecialEffectType.Reach, callout.effectType);
                 var buffs = (List<BuffInfo>)Host.Get(hud, "activeBuffs");
 
                 AdvertisingSystem.RewardedAvailable = false;

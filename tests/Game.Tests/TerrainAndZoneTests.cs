@@ -156,23 +156,23 @@ namespace Game.Tests
                 Assert.Equal((0, 0), (started, LevelManager.CurrentZone));
                 Assert.True(first.gameObject.activeSelf);
                 Assert.False(second.gameObject.activeSelf);
-                Assert.Equal(new Vector3(0, 0, 5), Miner.Current.transform.position);
+                Assert.Equal(new Vector3(0, 0, 5), Miner.Instance.transform.position);
                 Assert.Same(first.Lobby, QuestManager.Instance.Lobby);
 
-                Miner.Current.transform.position = new Vector3(0, 0, 10);
+                Miner.Instance.transform.position = new Vector3(0, 0, 10);
                 Host.Run(0.1f);
                 Assert.Equal(1, LevelManager.CurrentZone);
                 Assert.False(first.gameObject.activeSelf);
                 Assert.True(second.gameObject.activeSelf);
-                Assert.Same(second, Miner.Current.ZoneActive);
-                Assert.Equal(new Vector3(0, 0, 35), Miner.Current.transform.position);
+                Assert.Same(second, Miner.Instance.ZoneActive);
+                Assert.Equal(new Vector3(0, 0, 35), Miner.Instance.transform.position);
 
                 Host.Reset(Host.DataPath);
                 Build();
                 Host.Play();
                 Host.Step();
                 Assert.Equal((1, 1), (started, LevelManager.CurrentZone));
-                Assert.Equal(new Vector3(0, 0, 35), Miner.Current.transform.position);
+                Assert.Equal(new Vector3(0, 0, 35), Miner.Instance.transform.position);
             }
             finally
             {

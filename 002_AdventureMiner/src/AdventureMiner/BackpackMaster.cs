@@ -29,7 +29,7 @@ namespace AdventureMiner
         /// </summary>
         public bool TryRegisterCollectable(Collectable collectable)
         {
-            if (Miner.Current && Miner.Current.CheckStackFull())
+            if (Miner.Instance && Miner.Instance.CheckStackFull())
                 return false;
             LastItem = collectable;
             return true;

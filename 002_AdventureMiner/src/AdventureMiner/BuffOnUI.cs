@@ -257,7 +257,7 @@ namespace AdventureMiner
 
         private void RVCalloutClicked(RVCalloutUI rvCallout)
         {
-            SpecialEffectType buffType = rvCallout.buffType;
+            SpecialEffectType buffType = rvCallout.effectType;
             currentAdReward = buffType;
             WatchAd();
 

@@ -148,14 +148,14 @@ namespace AdventureMiner
             int tempLevel = data.level - 1;
             if (tempLevel >= 0){
                 if (tempLevel >= idleMinerTable.data.Length-1){
-                    miningOre = idleMinerTable.data[idleMinerTable.data.Length-1].mineOre;
-                    timeToFillUp = idleMinerTable.data[idleMinerTable.data.Length-1].time; 
+                    miningOre = idleMinerTable.data[idleMinerTable.data.Length-1].miningOre;
+                    timeToFillUp = idleMinerTable.data[idleMinerTable.data.Length-1].timeToFillUp; 
                     numberOfOres = idleMinerTable.data[idleMinerTable.data.Length-1].numberOfOre;
                     maxCapacity = idleMinerTable.data[idleMinerTable.data.Length-1].maxCapacity;
                 }
                 else{
-                    miningOre = idleMinerTable.data[tempLevel].mineOre;
-                    timeToFillUp = idleMinerTable.data[tempLevel].time; 
+                    miningOre = idleMinerTable.data[tempLevel].miningOre;
+                    timeToFillUp = idleMinerTable.data[tempLevel].timeToFillUp; 
                     numberOfOres = idleMinerTable.data[tempLevel].numberOfOre;
                     maxCapacity = idleMinerTable.data[tempLevel].maxCapacity;
                 }

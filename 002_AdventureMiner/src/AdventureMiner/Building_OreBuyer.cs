@@ -30,14 +30,14 @@ namespace AdventureMiner
 
         private void Start(){
             interactable = GetComponentInChildren<Interactable>();
-            interactable.onCursorEnter += PlayerEnter;
-            interactable.onCursorExit += PlayerExit;
+            interactable.OnPlayerEnterRangeInstance += PlayerEnter;
+            interactable.OnPlayerExitRangeInstance += PlayerExit;
         }
 
         private void OnDestroy(){
             OnExchangeOres -= GiveCash;
-            interactable.onCursorEnter -= PlayerEnter;
-            interactable.onCursorExit -= PlayerExit;
+            interactable.OnPlayerEnterRangeInstance -= PlayerEnter;
+            interactable.OnPlayerExitRangeInstance -= PlayerExit;
         }
 
         // Trigger on player entering circle.

@@ -72,7 +72,7 @@ namespace AdventureMiner
 
         // Trigger on player entering circle: a revealed building is built for its price.
         private void PlayerEnter(){
-            playerMiner = Miner.Current;
+            playerMiner = Miner.Instance;
             if (!revealed || built || CurrencyManager.Currency < blockPrice)
                 return;
             built = true;

@@ -14,8 +14,8 @@ namespace AdventureMiner {
         [SerializeField] string costAdditionalText;
         StackUpgradeData data = new StackUpgradeData ();
 
-        public float inflationMultiplier { get => side_Global.SideInflation (stackTable.inflationInUpgradeCost); }
-        public static float InflationMultiplier { get => Instances[0].stackTable.inflationInUpgradeCost; }
+        public float inflationMultiplier { get => side_Global.SideInflation (stackTable.inflationMultiplier); }
+        public static float InflationMultiplier { get => Instances[0].stackTable.inflationMultiplier; }
         public static Building_StackCapacity[] Instances { get; private set; }
 
         protected override void Update () {

@@ -7,7 +7,7 @@ namespace AdventureMiner {
         [SerializeField] int buffTime;
         public override void GiveBoost () {
             var mineMul = SpecialsManager.Instance.PumpkinPower ();
-            Player.Instance.buffs.AddBuff (
+            Player.Instance.miner.AddBuff (
                 new PickaxePowerBuff (strengthMultiplier * mineMul, buffTime)
             );
         }

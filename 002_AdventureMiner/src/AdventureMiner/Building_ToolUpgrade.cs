@@ -38,7 +38,7 @@ namespace AdventureMiner {
             var level = 0;
             currentLevel = PlayerPrefs.GetInt (type + "_L", 0);
 
-            currentLevel = Mathf.Min (currentLevel, pickaxeTable.lvls.Count);
+            currentLevel = Mathf.Min (currentLevel, pickaxeTable.upgrades.Count);
             var savedLevel = currentLevel;
             currentLevel = 0;
 

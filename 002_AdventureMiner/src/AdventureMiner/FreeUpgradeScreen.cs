@@ -106,7 +106,7 @@ namespace AdventureMiner
                     upgradable.upgradeLevel = (Stack.Current.Level/Stack.Current.LevelsToUpgrade + 1) * Stack.Current.LevelsToUpgrade;
                     break;
                 case BuildingType.PickAxe:
-                    Miner.Current.Stats.IncreaseLevel(PickaxeLevelData.Quantity);
+                    Miner.Instance.Stats.IncreaseLevel(PickaxeLevelData.Quantity);
                     break;
             }
             

@@ -10,7 +10,6 @@ namespace AdventureMiner
 
 		private MeshRenderer renderer;
 		public MeshRenderer Renderer => renderer;
-		public MeshRenderer GroundMeshRenderer => renderer;
 
 		private void Awake()
 		{

@@ -13,9 +13,5 @@ namespace AdventureMiner
         public Hack Hack;
         
         public KeyCode InputKeyCode;
-
-        public KeyCode key => InputKeyCode;
-
-        public Hack hack => Hack;
     }
 }

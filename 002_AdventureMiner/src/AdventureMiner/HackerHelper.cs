@@ -44,8 +44,8 @@ namespace AdventureMiner
 
             foreach (HackKeyMapping hackMapping in hackKeyMappings)
             {
-                if (hackMapping != null && Input.GetKeyDown(hackMapping.key))
-                    OnMustHack?.Invoke(hackMapping.hack);
+                if (hackMapping != null && Input.GetKeyDown(hackMapping.InputKeyCode))
+                    OnMustHack?.Invoke(hackMapping.Hack);
             }
         }
         #endregion

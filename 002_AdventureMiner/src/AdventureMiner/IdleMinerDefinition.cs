@@ -21,9 +21,5 @@ namespace AdventureMiner
 		public int numberOfOre;
 
 		public double levelUpPrice;
-
-		public string mineOre => miningOre;
-
-		public float time => timeToFillUp;
     }
 }

@@ -13,10 +13,8 @@ namespace AdventureMiner
         public static Action<InteractableType> OnPlayerExitRange;
         public Action OnPlayerExitRangeInstance;
 
-        // The same events under the names the ore buyer uses, and the player's miner who came
-        public Action onCursorEnter { get => OnPlayerEnterRangeInstance; set => OnPlayerEnterRangeInstance = value; }
-        public Action onCursorExit { get => OnPlayerExitRangeInstance; set => OnPlayerExitRangeInstance = value; }
-        public Miner currentMiner => Miner.Current;
+        // The player's miner who came
+        public Miner currentMiner => Miner.Instance;
 
         private void OnTriggerEnter(Collider other)
         {

@@ -27,10 +27,10 @@ namespace AdventureMiner
         {
             Zone next = LevelManager.NextZone;
             if (next == null || !other.CompareTag("Miner")) return;
-            Miner.Current.ZoneActive = next;
+            Miner.Instance.ZoneActive = next;
             Zone.OnPlayerEnteredZone?.Invoke(next.id, next.zoneName);
-            Miner.Current.transform.position = next.SpawnPoint.position;
-            Miner.Current.transform.rotation = next.SpawnPoint.rotation;
+            Miner.Instance.transform.position = next.SpawnPoint.position;
+            Miner.Instance.transform.rotation = next.SpawnPoint.rotation;
         }
 
         public static void SetNextPortal(bool next)

@@ -5,8 +5,6 @@ using UnityEngine;
 
 namespace AdventureMiner {
     public partial class Miner {
-        public static Miner Current => instance;
-
         public Zone ZoneActive { get; set; }
 
         public Stats Stats { get; } = new Stats ();
@@ -93,10 +91,6 @@ namespace AdventureMiner {
             upgradeBalloonShown = true;
             yield return new WaitForSeconds (balloonTime);
             upgradeBalloon.SetActive (false);
-        }
-
-        public void BuffMiner (Buff buff) {
-            buff.Apply (this);
         }
 
         public void AddBuff (Buff buff) {

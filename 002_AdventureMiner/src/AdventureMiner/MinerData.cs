@@ -19,7 +19,7 @@ namespace AdventureMiner
 
         public static double Cash => CurrencyManager.Currency;
 
-        public static int totalOreCollected => Miner.Current ? Miner.Current.oresCollected.Count : 0;
+        public static int totalOreCollected => Miner.Instance ? Miner.Instance.oresCollected.Count : 0;
 
         /// <summary>
         /// Ores the idle miner has mined and not yet handed over, kept in PlayerPrefs.

@@ -11,15 +11,6 @@ namespace AdventureMiner
     public class MiningBlock : GamePiece
     {
         public static Action<MiningBlock> OnBlockHit, OnBlockMined;
-
-        /// <summary>
-        /// The same event as OnBlockHit.
-        /// </summary>
-        public static Action<MiningBlock> OnAnyBlockHit
-        {
-            get => OnBlockHit;
-            set => OnBlockHit = value;
-        }
         public static bool DoubleOres = false;
         private static GameObject oresContainer;
         public static GameObject OresContainer => oresContainer;

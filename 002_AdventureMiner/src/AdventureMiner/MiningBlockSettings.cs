@@ -64,8 +64,8 @@ namespace AdventureMiner
         
         private void Start()
         {
-            MiningTerrain.OnRespawn += GetMiningTerrains;
-            MiningTerrain.OnRemove += RemoveMiningTerrain;
+            MiningTerrain.OnMiningTerrainCreated += GetMiningTerrains;
+            MiningTerrain.OnMiningTerrainDestroyed += RemoveMiningTerrain;
 
             newBlockDropdown.AddOptions(blocksPrefabs.Select(x=>x.name).ToList());
             
@@ -81,8 +81,8 @@ namespace AdventureMiner
         
         private void OnDestroy()
         {
-            MiningTerrain.OnRespawn -= GetMiningTerrains;
-            MiningTerrain.OnRemove -= RemoveMiningTerrain;
+            MiningTerrain.OnMiningTerrainCreated -= GetMiningTerrains;
+            MiningTerrain.OnMiningTerrainDestroyed -= RemoveMiningTerrain;
         }
         
         #region Changing Methods

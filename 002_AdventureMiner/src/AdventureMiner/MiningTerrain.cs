@@ -13,10 +13,6 @@ namespace AdventureMiner
 		// Store a self reference to this class
 		public static Action<MiningTerrain> OnMiningTerrainCreated;
 		public static Action<MiningTerrain> OnMiningTerrainDestroyed;
-
-		// The same events under the names the block settings use
-		public static Action<MiningTerrain> OnRespawn { get => OnMiningTerrainCreated; set => OnMiningTerrainCreated = value; }
-		public static Action<MiningTerrain> OnRemove { get => OnMiningTerrainDestroyed; set => OnMiningTerrainDestroyed = value; }
 		
 		// This mining terrain image showcase all the existent blocks in this mining terrain
 		[SerializeField] private OreTable oreTable;

@@ -76,9 +76,9 @@ namespace AdventureMiner
     /// </summary>
     public class PickAxe : MonoBehaviour
     {
-        public static float ReachMultiplier { get => Miner.Current.ReachMultiplier; set => Miner.Current.ReachMultiplier = value; }
-        public static float StrenghtMultiplier { get => Miner.Current.StrengthMultiplier; set => Miner.Current.StrengthMultiplier = value; }
-        public static float SpeedMultiplier { get => Miner.Current.SpeedMultiplier; set => Miner.Current.SpeedMultiplier = value; }
+        public static float ReachMultiplier { get => Miner.Instance.ReachMultiplier; set => Miner.Instance.ReachMultiplier = value; }
+        public static float StrenghtMultiplier { get => Miner.Instance.StrengthMultiplier; set => Miner.Instance.StrengthMultiplier = value; }
+        public static float SpeedMultiplier { get => Miner.Instance.SpeedMultiplier; set => Miner.Instance.SpeedMultiplier = value; }
     }
 
     /// <summary>
@@ -88,7 +88,7 @@ namespace AdventureMiner
     {
         public static Main Instance { get; } = new Main();
 
-        public Transform Player => Miner.Current.transform;
+        public Transform Player => Miner.Instance.transform;
 
         /// <summary>
         /// The pickaxe's controls are the player's miner's.
@@ -98,7 +98,7 @@ namespace AdventureMiner
         public void SetMagnet(bool on, int time = 0, int ores = 0)
         {
             if (on)
-                Miner.Current.ApplyMagnetBuffForTime(time);
+                Miner.Instance.ApplyMagnetBuffForTime(time);
         }
     }
 
@@ -200,6 +200,4 @@ namespace AdventureMiner
 public static class _ScriptsLoader
 {
     public static void TimerCallback(float delay, Action callback) => AdventureMiner.Timer.Instance.WaitForSeconds(delay, callback);
-
-    public static void InvokeCallback(float delay, Action callback) => TimerCallback(delay, callback);
 }

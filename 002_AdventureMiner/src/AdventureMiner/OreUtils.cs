@@ -11,7 +11,7 @@ namespace AdventureMiner
     {
         public static string[] GetCollectedOres()
         {
-            return Miner.Current ? Miner.Current.oresCollected.ToArray() : new string[0];
+            return Miner.Instance ? Miner.Instance.oresCollected.ToArray() : new string[0];
         }
 
         /// <summary>
@@ -36,8 +36,8 @@ namespace AdventureMiner
                 if (!instant)
                     yield return new WaitForSeconds(0.05f);
             }
-            if (Miner.Current)
-                Miner.Current.blocksCollected.Clear();
+            if (Miner.Instance)
+                Miner.Instance.blocksCollected.Clear();
             if (GameManager.Instance.UI.MineOres.MustMultiply)
                 total *= MonetizationManager.CoinMultiplier;
             Building_OreBuyer.OnExchangeOres?.Invoke(total);

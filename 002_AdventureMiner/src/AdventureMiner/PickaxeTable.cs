@@ -10,8 +10,7 @@ namespace AdventureMiner
 		public float damageInfiniteMultiplier;
 		public List<PickaxeUpgradeDefinition> upgrades;
 
-		// The levels of the table; by level, the price to upgrade from it and its damage
-		public List<PickaxeUpgradeDefinition> lvls => upgrades;
+		// By level, the price to upgrade from it and its damage
 		public TableColumn<int> prices => new TableColumn<int>(upgrades.Count, level => (int)GetUpgradeCost(level));
 		public TableColumn<double> values => new TableColumn<double>(upgrades.Count, GetLevelDamage);
 

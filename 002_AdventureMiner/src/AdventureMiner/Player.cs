@@ -13,11 +13,6 @@ namespace AdventureMiner
         public PlayerInventory inventory = new PlayerInventory();
         public PickaxeHand pickaxeHand = new PickaxeHand();
 
-        /// <summary>
-        /// The miner takes the player's buffs.
-        /// </summary>
-        public Miner buffs => miner;
-
         private void Awake()
         {
             Instance = this;

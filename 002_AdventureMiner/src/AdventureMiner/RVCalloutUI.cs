@@ -37,8 +37,6 @@ namespace AdventureMiner
 			rectBuff.anchoredPosition = Vector2.zero;
 		}
 
-		public SpecialEffectType buffType => effectType;
-
 		public BuffIconHUD buffIconHUD;
 
 		public RectTransform rectBuff;

@@ -202,7 +202,7 @@ namespace AdventureMiner
 
         private void GetGround(Ground ground)
         {
-            floorRenderers.Add(ground.GroundMeshRenderer);
+            floorRenderers.Add(ground.Renderer);
         }
 
         private void RemoveCliffs(Mountain mountain)
@@ -218,9 +218,9 @@ namespace AdventureMiner
 
         private void RemoveGround(Ground ground)
         {
-            if (floorRenderers.Contains(ground.GroundMeshRenderer))
+            if (floorRenderers.Contains(ground.Renderer))
             {
-                floorRenderers.Remove(ground.GroundMeshRenderer);
+                floorRenderers.Remove(ground.Renderer);
             }
         }
 

@@ -35,7 +35,7 @@ namespace AdventureMiner
 			}
 
 			// Subscribe to events
-			MiningBlock.OnAnyBlockHit += ShakeCameras;
+			MiningBlock.OnBlockHit += ShakeCameras;
 		}
 
 		/// <summary>
@@ -44,7 +44,7 @@ namespace AdventureMiner
 		private void OnDestroy()
 		{
 			// Unsubscribe to events
-			MiningBlock.OnAnyBlockHit -= ShakeCameras;
+			MiningBlock.OnBlockHit -= ShakeCameras;
 		}
 		
 		private void ShakeCameras(MiningBlock block)

@@ -13,13 +13,9 @@ namespace AdventureMiner
 		
 		public GameObject ReferencedObject;
 
-		public GameObject IconObject => ReferencedObject;
-
 		/// <summary>
 		/// The pickaxe the entry shows is the entry itself, by its effect.
 		/// </summary>
 		public SpecialEffectAndObject Pickaxe => this;
-
-		public SpecialEffectType Type => SpecialEffectType;
 	}
 }

@@ -85,14 +85,14 @@ namespace AdventureMiner
             int randomObject = UnityEngine.Random.Range(0, GameController.Instance.StackedPickaxeIndexList.Count);
             // Select skin gameobject and show in UI
             int pickaxeSkinIndex = GameController.Instance.StackedPickaxeIndexList[randomObject];
-            var items = pickaxeImages.FindAll(t => t.Pickaxe.Type == ( SpecialEffectType ) GameController.Instance.PickaxeTypeShiftumbers[pickaxeSkinIndex]);
+            var items = pickaxeImages.FindAll(t => t.Pickaxe.SpecialEffectType == ( SpecialEffectType ) GameController.Instance.PickaxeTypeShiftumbers[pickaxeSkinIndex]);
 
             for (int i = 0; i < items.Count; i++)
             {
-                items[i].IconObject.SetActive(false);
+                items[i].ReferencedObject.SetActive(false);
             }
 
-            items[Random.Range(0, items.Count)].IconObject.SetActive(true);
+            items[Random.Range(0, items.Count)].ReferencedObject.SetActive(true);
             Show(true, false, false);
         }
         #endregion

@@ -15,7 +15,6 @@ namespace AdventureMiner
 		// By level, the price to upgrade from it and its capacity
 		public TableColumn<int> prices => new TableColumn<int>(upgrades.Count, level => (int)GetUpgradeCost(level));
 		public TableColumn<int> values => new TableColumn<int>(upgrades.Count, GetLevelCapacity);
-		public float inflationInUpgradeCost => inflationMultiplier;
 
 		public double GetUpgradeCost(int currentLevel) => GetLevelPrice(currentLevel + 1);
 

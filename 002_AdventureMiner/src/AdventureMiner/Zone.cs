@@ -32,7 +32,7 @@ namespace AdventureMiner
         {
             if( other.CompareTag("Miner") )
             {
-                Miner.Current.ZoneActive = this;
+                Miner.Instance.ZoneActive = this;
                 if(OnPlayerEnteredZone!=null) OnPlayerEnteredZone(id,zoneName);
             }
         }
@@ -41,7 +41,7 @@ namespace AdventureMiner
         {
             if(other.CompareTag("Miner") )
             {
-                Miner.Current.ZoneActive = null;
+                Miner.Instance.ZoneActive = null;
                 if(OnPlayerExitedZone!=null) OnPlayerExitedZone(id,numberOfCollectables);
                 
                 UpdateNumberOfCollectables(true);
