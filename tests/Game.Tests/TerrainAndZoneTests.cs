@@ -107,7 +107,7 @@ namespace Game.Tests
             settings.HandleNewBlockDropdownChange();
             settings.ChangeBlocks();
             Assert.False(blocks[0]);
-            var replacement = settings.Miningblocks[0];
+            var replacement = settings.MiningBlocks[0];
             Assert.Equal("Gold", replacement.OreName);
             Assert.Equal(new Vector3(0, 0, 1), replacement.transform.position);
             Assert.Equal(blocks.Skip(1).Append(replacement), terrain.Blocks);
@@ -201,7 +201,7 @@ namespace Game.Tests
             fossil.gameObject.layer = 10;
             Host.Set(fossil, "fossilDefinition", definition);
             Host.Set(fossil, "fossilVisual", Make("Visual", fossil.transform).transform);
-            settings.Miningblocks.Add(fossil);
+            settings.MiningBlocks.Add(fossil);
             blocks[3].gameObject.layer = 10;
             Host.Set(blocks[3], "fossilID", "F1");
             var miner = MinerScene.Miner(Vector3.zero);
@@ -304,7 +304,7 @@ namespace Game.Tests
                 gate.SetAsOpen();
 
                 Assert.Equal(new[] { "confiner", "end", "event", "ground", "key", "mountain", "stage 2.3", "terrain", "CONFIRMATION" }.OrderBy(s => s), raised.OrderBy(s => s));
-                Assert.Contains(typeof(Mountain), PathManager.ObstecleList);
+                Assert.Contains(typeof(Mountain), PathManager.ObstacleList);
                 Assert.False(stage.gameObject.activeSelf);
                 Assert.Equal(1, PlayerPrefs.GetInt("Reached23"));
                 Assert.Equal(new[] { "OpenGate" }, gate.GetComponent<Animator>().Triggers);

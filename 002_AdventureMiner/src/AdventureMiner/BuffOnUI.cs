@@ -305,9 +305,9 @@ namespace AdventureMiner
             currentAdReward = SpecialEffectType.None;
         }
 
-        private IEnumerator _InvokeCallback(float delay, Action lambda, bool unscaleTIme)
+        private IEnumerator _InvokeCallback(float delay, Action lambda, bool unscaledTime)
         {
-            if (unscaleTIme)
+            if (unscaledTime)
             {
                 yield return new WaitForSecondsRealtime(delay);
             }
@@ -319,9 +319,9 @@ namespace AdventureMiner
             lambda();
         }
 
-        public void InvokeCallback(float delay, Action lambda, bool unscaleTIme = false)
+        public void InvokeCallback(float delay, Action lambda, bool unscaledTime = false)
         {
-            StartCoroutine(_InvokeCallback(delay, lambda, unscaleTIme));
+            StartCoroutine(_InvokeCallback(delay, lambda, unscaledTime));
         }
     }
 

@@ -68,7 +68,7 @@ namespace AdventureMiner
 		{
 		}
 
-		protected virtual void OnDectivated()
+		protected virtual void OnDeactivated()
 		{
 		}
 		
@@ -80,7 +80,7 @@ namespace AdventureMiner
 			if (b)
 				OnActivated();
 			else
-				OnDectivated();
+				OnDeactivated();
 		}
 	}
 }

@@ -24,7 +24,7 @@ namespace AdventureMiner
         /// <summary>
         /// The player's miner, who takes the boost.
         /// </summary>
-        protected Miner buff => Player.Instance.miner;
+        protected Miner miner => Player.Instance.miner;
 
         public abstract void GiveBoost();
     }

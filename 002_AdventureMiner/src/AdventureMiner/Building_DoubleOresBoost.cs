@@ -15,7 +15,7 @@ namespace AdventureMiner
 			MMVibrationManager.Haptic(HapticTypes.Success);
 			EquippedBonusesManager.Equip(SpecialEffectType.ExtraGold, buffTime);
 			MiningBlock.DoubleOres = true;
-			buff.ChangeDoubleOresForTime(buffTime);
+			miner.ChangeDoubleOresForTime(buffTime);
 			Invoke(nameof(EndBoost), buffTime);
 		}
 

@@ -11,7 +11,7 @@ namespace AdventureMiner
         /// Method to give the boost to the player.
         /// </summary>
         public override void GiveBoost(){
-            buff.AddBuff(new Buff(BuffType.Reach, reachMultiplier, buffTime));
+            miner.AddBuff(new Buff(BuffType.Reach, reachMultiplier, buffTime));
         }
    }
 }

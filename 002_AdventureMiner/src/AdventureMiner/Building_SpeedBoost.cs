@@ -14,7 +14,7 @@ namespace AdventureMiner
         /// Method to give the boost to the player.
         /// </summary>
         public override void GiveBoost(){
-            buff.AddBuff(new Buff(BuffType.Move, speedMultiplier, buffTime));
+            miner.AddBuff(new Buff(BuffType.Move, speedMultiplier, buffTime));
         }
     }
 }

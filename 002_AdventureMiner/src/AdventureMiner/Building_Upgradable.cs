@@ -162,7 +162,7 @@ namespace AdventureMiner {
             currentTimePerLevel = timePerLevel * timePerLevelDecRate.Evaluate (currentLevel);
         }
 
-        protected override void OnDectivated () {
+        protected override void OnDeactivated () {
             base.IsActive = false;
             gameObject.layer = 9;
         }

@@ -8,8 +8,8 @@ namespace AdventureMiner
     public static class EventManager
     {
         public static Action<string> OnEventFromListener;
-        public static Action OnPickaxeApppear;
-        public static Action OnPickaxeApppearComplete;
+        public static Action OnPickaxeAppear;
+        public static Action OnPickaxeAppearComplete;
         public static Action<bool> OnOptionsScreenActiveChanged;
 
         public static void Send_OnOptionsScreenActiveChanged(bool active)

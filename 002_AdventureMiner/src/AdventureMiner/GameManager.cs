@@ -16,7 +16,7 @@ namespace AdventureMiner
         public float playedTime;
 
         public Indicator ReachIndicator { get; } = new Indicator();
-        public Indicator StrenghtIndicator { get; } = new Indicator();
+        public Indicator StrengthIndicator { get; } = new Indicator();
         public Indicator SpeedIndicator { get; } = new Indicator();
         public ProgressionState Progression { get; } = new ProgressionState();
         public UIState UI { get; } = new UIState();

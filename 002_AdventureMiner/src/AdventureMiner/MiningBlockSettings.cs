@@ -26,7 +26,7 @@ namespace AdventureMiner
         [SerializeField] private MiningBlock targetBlock;
         [SerializeField] private MiningBlock newBlock;
 
-        public List<MiningBlock> Miningblocks => miningblocks;
+        public List<MiningBlock> MiningBlocks => miningblocks;
         public MiningBlock TargetBlock => targetBlock;
         public MiningBlock NewBlock => newBlock;
         
@@ -141,13 +141,13 @@ namespace AdventureMiner
 
         public void ReplaceBlocksReferences(MiningBlockSettings miningBlockSettings)
         {
-            int index = miningBlockSettings.Miningblocks.FindIndex(block => block == targetBlock);
+            int index = miningBlockSettings.MiningBlocks.FindIndex(block => block == targetBlock);
             
             if(index == -1) return;
             
             MiningBlock newMiningBlock = Instantiate(newBlock);
 
-            miningBlockSettings.Miningblocks[index] = newMiningBlock;
+            miningBlockSettings.MiningBlocks[index] = newMiningBlock;
 
             newMiningBlock.BlockMesh.MaterialBlockSettings = miningBlockSettings;
             newMiningBlock.BlockMesh.Material.SetTexture(topTexProperty, topTex);
@@ -202,7 +202,7 @@ namespace AdventureMiner
 
                 if (blockSettings == null || blockSettings.TargetBlock == null) continue;
 
-                foreach (MiningBlock block in blockSettings.Miningblocks)
+                foreach (MiningBlock block in blockSettings.MiningBlocks)
                 {
                     block.BlockMesh.Material.SetTexture(blockSettings.topTexProperty, blockSettings.TargetBlock.BlockMesh.Material.GetTexture(blockSettings.topTexProperty) == blockSettings.topTex ? default : blockSettings.topTex);
                 }

@@ -15,7 +15,7 @@ namespace AdventureMiner
         public static Action<SpecialEffectType> OnSpecialEffectGot;
         private static MonetizationManager _instance;
 
-        public static double CurrentTreasureChestValue => (GameManager.Instance.Progression.CurrentZone + 1) * Config.TresureChestUpgradeFactor * 5;
+        public static double CurrentTreasureChestValue => (GameManager.Instance.Progression.CurrentZone + 1) * Config.TreasureChestUpgradeFactor * 5;
 
         private static MonetizationManager instance
         {
@@ -144,8 +144,8 @@ namespace AdventureMiner
                 
                 case SpecialEffectType.Strength:
                     AmpliProxy.PowerUpStarted(strengthBuff, strengthBuffTime);
-                    PickAxe.StrenghtMultiplier = strengthBuff;
-                    GameManager.Instance.StrenghtIndicator.Show();
+                    PickAxe.StrengthMultiplier = strengthBuff;
+                    GameManager.Instance.StrengthIndicator.Show();
                     break;
                 
                 case SpecialEffectType.Magnet:
@@ -272,7 +272,7 @@ namespace AdventureMiner
         /// </summary>
         public static void SpawnSpecialPickaxe()
         {
-            EventManager.OnPickaxeApppear?.Invoke();
+            EventManager.OnPickaxeAppear?.Invoke();
             Vector3 destination = FindDestinationForDroppable();
             GameObject spawned = Instantiate(instance.randomPowerUpPrefab, destination + Vector3.up * 10, Quaternion.identity);
             SpecialPickaxe pickaxe = spawned.GetComponent<SpecialPickaxe>();
@@ -304,8 +304,8 @@ namespace AdventureMiner
                     GameManager.Instance.SpeedIndicator.Hide();
                     break;
                 case SpecialEffectType.Strength:
-                    PickAxe.StrenghtMultiplier = 1;
-                    GameManager.Instance.StrenghtIndicator.Hide();
+                    PickAxe.StrengthMultiplier = 1;
+                    GameManager.Instance.StrengthIndicator.Hide();
                     break;
             }
             AmpliProxy.PowerUpExpired();

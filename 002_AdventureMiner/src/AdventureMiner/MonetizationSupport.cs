@@ -15,7 +15,7 @@ namespace AdventureMiner
 
     public static class Config
     {
-        public const double TresureChestUpgradeFactor = 100;
+        public const double TreasureChestUpgradeFactor = 100;
     }
 
     public static class GameSession
@@ -77,7 +77,7 @@ namespace AdventureMiner
     public class PickAxe : MonoBehaviour
     {
         public static float ReachMultiplier { get => Miner.Instance.ReachMultiplier; set => Miner.Instance.ReachMultiplier = value; }
-        public static float StrenghtMultiplier { get => Miner.Instance.StrengthMultiplier; set => Miner.Instance.StrengthMultiplier = value; }
+        public static float StrengthMultiplier { get => Miner.Instance.StrengthMultiplier; set => Miner.Instance.StrengthMultiplier = value; }
         public static float SpeedMultiplier { get => Miner.Instance.SpeedMultiplier; set => Miner.Instance.SpeedMultiplier = value; }
     }
 

@@ -25,13 +25,13 @@ namespace AdventureMiner
         private void Start()
         {
             OnMountainCreated?.Invoke(this);
-            PathManager.ObstecleList.Add(this.GetType());
+            PathManager.ObstacleList.Add(this.GetType());
         }
 
         private void OnDestroy()
         {
             OnMountainDestroyed?.Invoke(this);
-            PathManager.ObstecleList.Remove(this.GetType());
+            PathManager.ObstacleList.Remove(this.GetType());
         }
     }
 }

@@ -8,6 +8,6 @@ namespace AdventureMiner
     /// </summary>
     public static class PathManager
     {
-        public static readonly List<Type> ObstecleList = new List<Type>();
+        public static readonly List<Type> ObstacleList = new List<Type>();
     }
 }

@@ -19,7 +19,7 @@ namespace AdventureMiner
             }
             transform.position = to;
             onArrived();
-            EventManager.OnPickaxeApppearComplete?.Invoke();
+            EventManager.OnPickaxeAppearComplete?.Invoke();
         }
     }
 }

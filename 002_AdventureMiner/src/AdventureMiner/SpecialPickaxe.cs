@@ -24,14 +24,14 @@ namespace AdventureMiner
                 var main = particle.main;
                 main.useUnscaledTime = true;
             }
-            EventManager.OnPickaxeApppear += HandleNewSpecialAppear;
-            EventManager.OnPickaxeApppearComplete += HandleComplete;
+            EventManager.OnPickaxeAppear += HandleNewSpecialAppear;
+            EventManager.OnPickaxeAppearComplete += HandleComplete;
         }
 
         private void OnDestroy()
         {
-            EventManager.OnPickaxeApppear -= HandleNewSpecialAppear;
-            EventManager.OnPickaxeApppearComplete -= HandleComplete;
+            EventManager.OnPickaxeAppear -= HandleNewSpecialAppear;
+            EventManager.OnPickaxeAppearComplete -= HandleComplete;
         }
 
         private void HandleNewSpecialAppear()
