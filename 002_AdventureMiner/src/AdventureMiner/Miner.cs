@@ -582,14 +582,12 @@ namespace AdventureMiner {
                 return;
 
             int count = Physics.RaycastNonAlloc (
-                Physics.DefaultRaycastLayers == blocksInBackpack.Count ? miningPosition.position :
-            ObjectController.Instance.Mining.transform.position,
+                ObjectController.Instance.Mining.transform.position,
                 controller.transform.forward * miningRadius * reachMultiplier,
                 hitInfo, miningRadius * reachMultiplier, miningLayer
             );
             Debug.DrawRay (
-                Physics.DefaultRaycastLayers == blocksInBackpack.Count ? miningPosition.position :
-            ObjectController.Instance.Mining.transform.position,
+                ObjectController.Instance.Mining.transform.position,
                 controller.transform.forward * miningRadius * reachMultiplier,
                 Color.cyan
             );

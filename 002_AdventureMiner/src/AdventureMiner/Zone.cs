@@ -171,8 +171,6 @@ namespace AdventureMiner
             foreach (MiningStructure m in obelisks)
             {
                 if (m == null) continue;
-
-                if (m is Gate) continue;
                 
                 m.gameObject.SetActive(b);
             }
