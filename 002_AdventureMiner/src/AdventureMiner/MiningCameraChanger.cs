@@ -64,16 +64,16 @@ namespace AdventureMiner
             {
                 foreach (TMP_InputField input in closeCameraInputFields)
                 {
-                    input.onSubmit.AddListener(delegate { if (float.TryParse(input.text, out float value)) { CameraValues.UpdateCloseCameraValue(input.gameObject.name, value); UpdateCamera(); } });
-                    input.onDeselect.AddListener(delegate { if (float.TryParse(input.text, out float value)) { CameraValues.UpdateCloseCameraValue(input.gameObject.name, value); UpdateCamera(); } });
-                    input.onValueChanged.AddListener(delegate { if (float.TryParse(input.text, out float value)) { CameraValues.UpdateCloseCameraValue(input.gameObject.name, value); UpdateCamera(); } });
+                    input.onSubmit.AddListener(delegate { UpdateFromField(input, CameraValues.UpdateCloseCameraValue); });
+                    input.onDeselect.AddListener(delegate { UpdateFromField(input, CameraValues.UpdateCloseCameraValue); });
+                    input.onValueChanged.AddListener(delegate { UpdateFromField(input, CameraValues.UpdateCloseCameraValue); });
                 }
 
                 foreach (TMP_InputField input in farCameraInputFields)
                 {
-                    input.onSubmit.AddListener(delegate { if (float.TryParse(input.text, out float value)) { CameraValues.UpdateFarCameraValue(input.gameObject.name, value); UpdateCamera(); } });
-                    input.onDeselect.AddListener(delegate { if (float.TryParse(input.text, out float value)) { CameraValues.UpdateFarCameraValue(input.gameObject.name, value); UpdateCamera(); } });
-                    input.onValueChanged.AddListener(delegate { if (float.TryParse(input.text, out float value)) { CameraValues.UpdateFarCameraValue(input.gameObject.name, value); UpdateCamera(); } });
+                    input.onSubmit.AddListener(delegate { UpdateFromField(input, CameraValues.UpdateFarCameraValue); });
+                    input.onDeselect.AddListener(delegate { UpdateFromField(input, CameraValues.UpdateFarCameraValue); });
+                    input.onValueChanged.AddListener(delegate { UpdateFromField(input, CameraValues.UpdateFarCameraValue); });
                 }
 
                 foreach (Slider slider in closeCameraSliders)
@@ -87,6 +87,16 @@ namespace AdventureMiner
                 }
 
                 firstUpdateDone = true;
+            }
+        }
+
+        // A field's text updates its camera value once it reads as a number
+        private void UpdateFromField(TMP_InputField input, System.Action<string, float> updateValue)
+        {
+            if (float.TryParse(input.text, out float value))
+            {
+                updateValue(input.gameObject.name, value);
+                UpdateCamera();
             }
         }
 
